@@ -1,0 +1,101 @@
+using System;
+
+using Core;
+namespace AcctObj
+{
+    /// <summary>
+    /// One time entry for a person against a customer and service item, with duration, billing flag
+    /// and payroll item.
+    /// </summary>
+    public class TimeEntry : AcctObj
+    {
+        /// <summary>
+        /// Unlike other objects, the date defaults to the moment of creation, time included.
+        /// </summary>
+        protected DateTime m_dtTxnDate = DateTime.Now;
+        protected Customer m_cust = new Customer();
+        protected string m_sNotes = "";
+        protected Item m_itemService = new Item();
+        protected bool m_bBillable = false;
+        protected TimeSpan m_tsDuration = new TimeSpan(0,0,0);
+
+        protected Class m_class = new Class();
+
+        protected AcctObjRef m_refEntiity = new AcctObjRef();
+        protected AcctObjRef m_refPayrollItem = new AcctObjRef();
+
+        protected bool m_bIsEmployee = false;
+
+        public TimeEntry()
+        {
+            // New entries are marked for adding, so they are treated as new records unless the
+            // operation type is changed.
+            base.m_oprtype = eOperationType.ADD;
+        }
+
+        public Class Class
+        {
+            get { return m_class; }
+            set { m_class = value; }
+        }
+
+        public DateTime TxnDate
+        {
+            get { return m_dtTxnDate; }
+            set { m_dtTxnDate = value; }
+        }
+
+        public Customer Customer
+        {
+            get { return m_cust; }
+            set { m_cust = value; }
+        }
+
+        public string Notes
+        {
+            get { return m_sNotes; }
+            set { m_sNotes = value; }
+        }
+
+        /// <summary>
+        /// Name reads and writes the entity reference's full name, so setting it changes EntityRef
+        /// too, and replacing EntityRef changes Name.
+        /// </summary>
+        public string Name
+        {
+            get { return m_refEntiity.FullName; }
+            set { m_refEntiity.FullName = value; }
+        }
+        public Item Service
+        {
+            get { return m_itemService; }
+            set { m_itemService = value; }
+        }
+        public bool IsBillable
+        {
+            get { return m_bBillable; }
+            set { m_bBillable = value; }
+        }
+
+        public TimeSpan Duration
+        {
+            get { return m_tsDuration; }
+            set { m_tsDuration = value; }
+        }
+        public AcctObjRef EntityRef
+        {
+            get { return m_refEntiity; }
+            set { m_refEntiity = value; }
+        }
+        public bool IsEmployee
+        {
+            get { return m_bIsEmployee; }
+            set { m_bIsEmployee = value; }
+        }
+        public AcctObjRef PayrollItem
+        {
+            get { return m_refPayrollItem; }
+            set { m_refPayrollItem = value; }
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using AcctObj;
+using System.Collections;
+
+namespace CustomSyncProcessor
+{
+	/// <summary>
+	/// Summary description for TimeEntryDP.
+	/// </summary>
+	public class TimeEntryDP:CustomDP
+	{
+		/// <summary>
+		/// Always returns a new empty list, so a sync finds no time entries here.
+		/// </summary>
+		public override ArrayList SelectAll()
+		{
+			ArrayList arrObj = new ArrayList();
+			return arrObj;
+		}
+		public override bool UpdateSyncStatus(AcctObj.AcctObj obj)
+		{
+			bool bRet = true;
+			return bRet;
+		}
+		/// <summary>
+		/// Reports success without doing any work, whatever list it receives.
+		/// </summary>
+		public override bool PostProcess(ArrayList arrListObj)
+		{
+			bool bRet = true;
+			return bRet;
+		}
+	}
+}

@@ -1,0 +1,52 @@
+using System.Collections;
+using DataProvider;
+
+namespace DradeTo
+{
+    /// <summary>
+    /// Summary description for InvoiceDP.
+    /// </summary>
+    public class InvoiceDP : CustomerTxnDP
+    {
+        /// <summary>
+        /// Shared across instances: only the first Insert in the process starts from an empty list
+        /// and replaces the invoices in the file.
+        /// </summary>
+        protected static bool m_bFirstInsert = true;
+
+        public InvoiceDP()
+        {
+        }
+        #region Overridden Methods
+        public override ArrayList SelectAll()
+        {
+            ArrayList arrList = SelectAll(CustomerTxnDP.TxnType.eInvoice);
+            return arrList;
+        }
+
+        public override bool InsertAll(ArrayList arrList)
+        {
+            return InsertAll(arrList,TxnType.eInvoice);
+        }
+        public override bool Insert(AcctObj.AcctObj obj)
+        {
+            ArrayList arrList = null;
+            if(m_bFirstInsert == true)
+            {
+                m_bFirstInsert = false;
+                arrList = new ArrayList();
+            }
+            else
+            {
+                // Later inserts reload all invoices, append, and rewrite the whole set.
+                arrList = this.SelectAll();
+            }   
+
+            // Insert the item to the ArrayList
+            arrList.Add(obj);
+
+            return InsertAll(arrList);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,47 @@
+#region Using declarations
+
+using System;
+using System.Collections;
+using MsgLog;
+using DataProvider;
+using AcctObj;
+
+#endregion
+
+namespace FreshBooksDP
+{
+    /// <summary>
+    /// TimeEntry Data Provider.
+    /// </summary>
+    public class TimeEntryDP : FreshBooksDP
+    {
+        #region DataProvider Overrides
+        /// <summary>
+        /// There is no full listing; callers get an empty list.
+        /// </summary>
+        public override ArrayList SelectAll()
+        {
+            ArrayList arrRetVal = new ArrayList();
+            
+            return arrRetVal;
+        }
+        public override bool UpdateSyncStatus(AcctObj.AcctObj obj)
+        {
+            bool bRetVal = true;
+            
+            return bRetVal;
+        }
+        /// <summary>
+        /// Post process after select completes.
+        /// </summary>
+        /// <param name="arrListObj">Array list of AcctObj returned by the select method.</param>
+        /// <returns>True if successful.</returns>
+        override public bool PostProcess(ArrayList arrListObj)
+        {
+            bool bRetVal = true;
+
+            return bRetVal;
+        }
+		#endregion
+    }
+}
