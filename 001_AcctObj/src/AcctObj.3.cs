@@ -767,6 +767,12 @@ namespace AcctObj
         protected List<ItemLineItem> m_ItemLineItems = new List<ItemLineItem>();
         protected Double m_dAmount = 0.00;
 
+        public Check()
+        {
+            // Each check is tagged with its record kind.
+            Type = eOperationType.eCheck;
+        }
+
         public Double Amount
         {
             get

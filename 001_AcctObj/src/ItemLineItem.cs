@@ -8,7 +8,7 @@ namespace AcctObj
     /// A line item that adds description, billable flag, cost and customer reference on top of the
     /// LineItem field set.
     /// </summary>
-    public class ItemLineItem : AcctObj
+    public class ItemLineItem : LineItem
     {
         protected string m_sDescription = "";
         protected double m_dCost = 0.0;

@@ -33,7 +33,7 @@ namespace AcctObj
         public Payment()
         {
             // Each payment is tagged as a receive-payment operation.
-            Type = eOperationType.eOpTypeReceivePayment;
+            Type = eOperationType.ePayment;
         }
         #endregion
 

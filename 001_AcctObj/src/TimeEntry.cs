@@ -28,9 +28,8 @@ namespace AcctObj
 
         public TimeEntry()
         {
-            // New entries are marked for adding, so they are treated as new records unless the
-            // operation type is changed.
-            base.m_oprtype = eOperationType.ADD;
+            // Each entry is tagged with its record kind.
+            base.m_eOpType = eOperationType.eTimeEntries;
         }
 
         public Class Class

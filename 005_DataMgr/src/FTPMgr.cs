@@ -17,7 +17,8 @@ namespace DataMgr
                 eFileDownloaded = 2,
                 eFailure = 3,
                 eSuccess = 4,
-                eNotLoggedIn = 5
+                eNotLoggedIn = 5,
+                eFileCreateError = 6
             }
         
         protected bool m_bIsSecure;

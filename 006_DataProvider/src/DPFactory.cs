@@ -45,74 +45,74 @@ namespace DataProvider
 			DataProvider dp = null;
 			switch( eOp )
 			{
-				case eOperationType.kAccount:
+				case eOperationType.eAccount:
 					dp = CreateAccountDP();
 					break;
-				case eOperationType.kCheck:
+				case eOperationType.eCheck:
 					dp = CreateCheckDP();
 					break;
-				case eOperationType.kCreditCard:
+				case eOperationType.eCreditCardEntry:
 					dp = CreateCreditCardDP();
 					break;
-				case eOperationType.kCreditMemo:
+				case eOperationType.eCreditMemo:
 					dp = CreateCreditMemoDP();
 					break;
-				case eOperationType.kCustomer:
+				case eOperationType.eCustomer:
 					dp = CreateCustomerDP();
 					break;
-                case eOperationType.kDeposit:
+                case eOperationType.eDeposit:
                     dp = CreateDepositDP();
                     break;
-				case eOperationType.kEmployee:
+				case eOperationType.eEmployee:
 					dp = CreateEmployeeDP();
 					break;
-				case eOperationType.kEstimate:
+				case eOperationType.eEstimate:
 					dp = CreateEstimateDP();
 					break;
-				case eOperationType.kExpense:
+				case eOperationType.eExpense:
 					dp = CreateExpenseDP();
 					break;
-				case eOperationType.kInvoice:
+				case eOperationType.eInvoice:
 					dp = CreateInvoiceDP();
 					break;
-				case eOperationType.kItem:
+				case eOperationType.eItem:
 					dp = CreateItemDP();
 					break;
-				case eOperationType.kJournalEntry:
+				case eOperationType.eJournalEntry:
 					dp = CreateJournalEntryDP();
 					break;
-				case eOperationType.kPayment:
+				case eOperationType.ePayment:
 					dp = CreatePaymentDP();
 					break;
-				case eOperationType.kPurchaseOrder:
+				case eOperationType.ePurchaseOrder:
 					// The misspelled name matches the abstract member below, so derived factories
 					// must override it with the same spelling.
 					dp = CreatePurcahseOrderDP();
 					break;
-				case eOperationType.kSalesOrder:
+				case eOperationType.eSalesOrder:
 					dp = CreateSalesOrderDP();
 					break;
-				case eOperationType.kSalesReceipt:
+				case eOperationType.eSalesReceipt:
 					dp = CreateSalesReceiptDP();
 					break;
-				case eOperationType.kSalesTaxCode:
+				case eOperationType.eSalesTaxItem:
 					dp = CreateItemSalesTaxDP();
 					break;
-				case eOperationType.kVendor:
+				case eOperationType.eVendor:
 					dp = CreateVendorDP();
 					break;
-				case eOperationType.kVendorCredit:
+				case eOperationType.eVendorCredit:
 					dp = CreateVendorCreditDP();
 					break;
 				// This goes through CreateCoInfoDP, which throws by default, and not through the
 				// abstract GetCoInfoDP.
-				case eOperationType.kCoInfo:
+				case eOperationType.eCoInfo:
 					dp = CreateCoInfoDP();
 					break;
-                case eOperationType.kTimeEntry:
+                case eOperationType.eTimeEntries:
                     dp = CreateTimeEntryDP();
                     break;
-				case eOperationType.kUnknown:
+				case eOperationType.eNull:
 				// kUnknown and any value not listed above are logged and then thrown, so callers
 				// never receive null for an unsupported type.
 				default:

@@ -211,7 +211,7 @@ namespace DelimitedFileDP
                 // Trim removes the "\n" left at the start of each line after splitting a "\r\n"
                 // file on "\r" alone.
                 sLines[iRow]=sLines[iRow].Trim();
-                arrStr[iRow]=DataFieldMgr.SplitString( sLines[iRow], DataFieldMgr.eSplitType.CommasQuotes);
+                arrStr[iRow]=DataFieldMgr.SplitString( sLines[iRow], DataFieldMgr.eSplitType.eColumn);
             }
 
             // create an array of DFL, one per data row

@@ -381,17 +381,17 @@ namespace Core
 		string sError = "";
 			switch (rc)
 			{
-				case FTPMgr.RetCode.UserPassIncorrect:
+				case FTPMgr.RetCode.eNotLoggedIn:
 					sError = "Invalid FTP username or password.";
 					break;
-				case FTPMgr.RetCode.UnableToDownload:
+				case FTPMgr.RetCode.eFileNotFound:
 					sError = "File not found on FTP server";
 					break;
         // A file creation error produces no exception, and the path is returned even though the
         // file may not exist.
-        case FTPMgr.RetCode.FileCreateError:
+        case FTPMgr.RetCode.eFileCreateError:
           break;
-        case FTPMgr.RetCode.Success:
+        case FTPMgr.RetCode.eSuccess:
           break;
         default:
           sError = "Unknown FTP Error";
@@ -436,10 +436,10 @@ namespace Core
 				FTPMgr.RetCode rc = ftp.GetTextFile(dsd.DataLocation.DataFilePath, ftpPath);
 				switch (rc)
 				{
-					case FTPMgr.RetCode.Success:
+					case FTPMgr.RetCode.eSuccess:
 						tr = new StreamReader(ftpPath);
 						break;
-					case FTPMgr.RetCode.UserPassIncorrect:
+					case FTPMgr.RetCode.eNotLoggedIn:
 						tr = null;
 						break;
 					default:

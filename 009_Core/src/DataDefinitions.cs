@@ -29,6 +29,9 @@ namespace Core
 		eCustom,
 		eCoInfo,
 		eTimeEntries,
+		eQBAdd,
+		eModify,
+		eImport,
 	}
 	#endregion
 
@@ -51,7 +54,8 @@ namespace Core
 		FTP,
 		Local,
 		URL,
-		eNull
+		eNull,
+		Directory
 	}
 	#endregion
 

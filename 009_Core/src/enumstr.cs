@@ -232,7 +232,7 @@ namespace Core
     public static eDataProvider eDataProviderFromString( string strDataProvider )
     {
       strDataProvider = strDataProvider.ToLower();
-      if( "quickbooks" == strDataProvider )
+      if( "quickbooks" == strDataProvider || "sdk" == strDataProvider || "sdk9" == strDataProvider )
       {
         return eDataProvider.eQuickBooks;
       }

@@ -18,7 +18,9 @@ namespace MsgLog
          eSyncOp = 3,
          eOutboundOp = 4,
          eInboundOp = 5,
-         eUnknown = 6
+         eUnknown = 6,
+         MultiSync = 7,
+         SingleSync = 8
       };
 
       #endregion
