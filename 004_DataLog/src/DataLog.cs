@@ -17,9 +17,9 @@ namespace DataLog {
                     sFolder = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                 }
                 m_sLogFolder = sFolder;
-                // A trailing backslash is ensured so "C:\Logs" joins the name as "C:\Logs\name".
-                if(!m_sLogFolder.EndsWith("\\")) {
-                    m_sLogFolder += "\\";
+                // A trailing separator is ensured so "C:\Logs" joins the name as "C:\Logs\name".
+                if(!m_sLogFolder.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString())) {
+                    m_sLogFolder += System.IO.Path.DirectorySeparatorChar;
                 }
                 m_sLogFile = String.Format("{0}{1}", m_sLogFolder, m_sLogFileName);
             } }

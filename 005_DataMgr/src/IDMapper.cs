@@ -22,8 +22,7 @@ namespace DataMgr
             m_sType = sType;
 
             //Create Path to Store In Assembly Directory
-            m_sDataFile = string.Format("{0}\\{1}.AFMap", Assembly.GetExecutingAssembly()
-                            .Location.Substring(0, Assembly.GetExecutingAssembly().Location.LastIndexOf("\\")), sType);
+            m_sDataFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), sType + ".AFMap");
         }
 
         public void Load() 

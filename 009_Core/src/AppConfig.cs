@@ -558,7 +558,7 @@ namespace Core
 								xr.Read( );
 								oc.ConfigFile = xr.Value.ToString( );
 							}
-							oc.ConfigFile = oc.ConfigFile.Replace( "[%UserAppDataPath%]", System.Windows.Forms.Application.UserAppDataPath + @"\" );
+							oc.ConfigFile = oc.ConfigFile.Replace( "[%UserAppDataPath%]", System.Windows.Forms.Application.UserAppDataPath + System.IO.Path.DirectorySeparatorChar );
 							if( string.Empty == oc.ConfigFile )		//Don't add blank paths
 							{
 								break;
@@ -566,11 +566,11 @@ namespace Core
 							if( false == System.IO.File.Exists( oc.ConfigFile ) )
 							{
 								//Try copying it to that location.
-								System.IO.File.Copy( oc.ConfigFile.Substring( oc.ConfigFile.LastIndexOf( @"\" ) + 1 ), oc.ConfigFile );
+								System.IO.File.Copy( System.IO.Path.GetFileName( oc.ConfigFile ), oc.ConfigFile );
 							}
-							if( false == oc.ConfigFile.Contains( @"\" ) )		//If the configfile isn't a fully-qualified path
+							if( false == oc.ConfigFile.Contains( System.IO.Path.DirectorySeparatorChar.ToString( ) ) )		//If the configfile isn't a fully-qualified path
 							{
-								oc.ConfigFile = System.Reflection.Assembly.GetExecutingAssembly( ).Location.Substring( 0, System.Reflection.Assembly.GetExecutingAssembly( ).Location.LastIndexOf( @"\" ) ) + @"\" + oc.ConfigFile;
+								oc.ConfigFile = System.IO.Path.Combine( System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly( ).Location ), oc.ConfigFile );
 							}
 							SyncConfigFiles.Add( oc );
 							do

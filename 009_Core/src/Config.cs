@@ -334,9 +334,9 @@ namespace Core
             // FileName must end with ConfigManager.FileExtension, or the cut is wrong or throws.
             // With a four-character extension, "C:\jobs\daily.cfg" gives "daily".
             string sFileBase = FileName.Substring(0, FileName.Length - ConfigManager.FileExtension.Length );
-            int iLastFileIndex = sFileBase.LastIndexOf( "\\" );
+            int iLastFileIndex = sFileBase.LastIndexOf( System.IO.Path.DirectorySeparatorChar );
             string sLastFile = sFileBase.Substring( iLastFileIndex + 1 );
-            sFileName = sDir + "\\AF_EXP_" + sLastFile + "_" + DateTime.Now.Year;
+            sFileName = System.IO.Path.Combine( sDir, "AF_EXP_" + sLastFile + "_" + DateTime.Now.Year );
             sFileName += GetTwoDigitIntegerString( DateTime.Now.Month ) + GetTwoDigitIntegerString( DateTime.Now.Day );
             // Hour, minute and second are not padded, so 1:11:05 and 11:01:05 both give "1115".
             // DateTime.Now is read on each use, so the parts can come from different moments.

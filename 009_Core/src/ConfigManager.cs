@@ -40,10 +40,10 @@ namespace Core
 		public Config LoadConfigFile(string path)
 		{
 			Config cfg = new Config();
-			// Everything up to and including the last backslash, e.g. "C:\jobs\a.cfg" gives
-			// "C:\jobs\". A path with no backslash gives an empty string, because LastIndexOf
+			// Everything up to and including the last directory separator, e.g. "C:\jobs\a.cfg" gives
+			// "C:\jobs\". A path with no separator gives an empty string, because LastIndexOf
 			// returns -1 and the +1 makes it 0.
-			cfg.DataDirectory = path.Substring(0, path.LastIndexOf('\\')+1);	//default for batch files
+			cfg.DataDirectory = path.Substring(0, path.LastIndexOf(Path.DirectorySeparatorChar)+1);	//default for batch files
 
 			XmlReaderSettings settings = new XmlReaderSettings();
 			settings.DtdProcessing = DtdProcessing.Prohibit;
@@ -152,7 +152,7 @@ namespace Core
 					{
 						try
 						{
-							// An unrecognised string does not throw. It comes back as Undefined.
+							// An unrecognised string does not throw. It comes back as eNull.
 							cfg.OpType = EnumStr.eOperationTypeFromString(itChildren.Current.Value.Trim());
 						}
 						catch (Exception ex)
@@ -751,7 +751,7 @@ namespace Core
 					}
 					catch (Exception ex)
 					{
-						// An unknown string returns Unknown without throwing, so this branch is
+						// An unknown string returns eNull without throwing, so this branch is
 						// reached only on an exception such as a null value.
 						OnError("Invalid data location type found in operation file.");
 					}
