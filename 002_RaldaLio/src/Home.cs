@@ -182,12 +182,12 @@ namespace RaldaLio
             CustomSyncProcessor.DPFactory dpf = new CustomSyncProcessor.DPFactory();
             dpf.Initialize(syncMgr.Config);
 
-            if (syncMgr.Config.DataSource.DataProvider == eDataProvider.Custom)
+            if (syncMgr.Config.DataSource.DataProvider == eDataProvider.eCustom)
             {
                 syncMgr.SetCustomSourceDPFactory(dpf);
             }
 
-            if (syncMgr.Config.DataDestination.DataProvider == eDataProvider.Custom)
+            if (syncMgr.Config.DataDestination.DataProvider == eDataProvider.eCustom)
             {
                 syncMgr.SetCustomDestDPFactory(dpf);
             }         

@@ -152,9 +152,20 @@ namespace SyncMgr
             m_SyncLogEntry = new MsgLog.SyncLogEntry();
             m_SyncLogEntry.EntryTypeString = String.Format("{0} sync",
                 m_sSyncType);
-			m_SyncLogEntry.Type = SyncLogEntry.eLogEntryType.Info;
+			m_SyncLogEntry.Type = SyncLogEntry.eLogEntryType.eInfo;
 			m_SyncLogEntry.Summary = "Unsuccessful";
             
+            // For an FTP source the file is downloaded first, and its local name replaces
+            // DataFilePath before its existence is checked and the source factory
+            // reads from it.
+            if(Core.eDataLocationType.FTP == 
+                m_config.DataSource.DataLocation.DataLocationType)
+            {
+                m_config.DataSource.DataFilePath = 
+                    m_configMgr.GetDownloadedFtpFilename(
+                        m_config.DataSource, m_config.DataDirectory);
+            }
+
             // check to see if the source data exists
 			if(    String.Empty != m_config.DataSource.DataFilePath
                 && false == File.Exists( m_config.DataSource.DataFilePath )
@@ -173,22 +184,22 @@ namespace SyncMgr
             if (null == m_dpFactoryDest)
             {
 			    if (m_config.DataDestination.DataProvider ==
-                    eDataProvider.QuickBooksWin 
+                    eDataProvider.eQuickBooks 
                     || m_config.DataDestination.DataProvider ==
-                        eDataProvider.QuickBooksOnlineEdition)
+                        eDataProvider.eQBOE)
 			    {
 				    m_dpFactoryDest = new DPFactoryQB();
 				    ((DPFactoryQB)m_dpFactoryDest).AppName = m_sAppName;
 				    ((DPFactoryQB)m_dpFactoryDest).CoFile = 
 					    m_config.DataDestination.DataFilePath;
 				    m_sPackage = "QuickBooks";
-                    if (eDataProvider.QuickBooksOnlineEdition ==
+                    if (eDataProvider.eQBOE ==
                         m_config.DataDestination.DataProvider)
                     {
                         ((DPFactoryQB)m_dpFactoryDest).IsQBOE = true;
                     }
 			    }
-			    else if (m_config.DataDestination.DataProvider == eDataProvider.XML)
+			    else if (m_config.DataDestination.DataProvider == eDataProvider.eDRARITECXml)
 			    {
 				    m_dpFactoryDest = new DradeToFactory();
 
@@ -197,15 +208,14 @@ namespace SyncMgr
 				    ((DradeToFactory)m_dpFactoryDest).DataFile = 
 					    m_config.GetExportFileName();
 
-					string sPath = FileManager.Instance().DataFile.Substring(
-						0, FileManager.Instance().DataFile.LastIndexOf("\\") );
+					string sPath = Path.GetDirectoryName( FileManager.Instance().DataFile );
 					if( false == Directory.Exists( sPath ) )
 					{
 						Directory.CreateDirectory( sPath );
 					}
                 }
                 else if (m_config.DataDestination.DataProvider ==
-                    eDataProvider.DelimitedText)
+                    eDataProvider.eCSV)
                 {
 					// have to set the data file manager to the dest
 					// location so we know where the output file is.
@@ -221,27 +231,17 @@ namespace SyncMgr
                 }
             }
 
-            // For an FTP source the file is downloaded first, and its local name replaces
-            // DataFilePath before the source factory reads from it.
-            if(Core.eDataLocationType.FTP == 
-                m_config.DataSource.DataLocation.DataLocationType)
-            {
-                m_config.DataSource.DataFilePath = 
-                    m_configMgr.GetDownloadedFtpFilename(
-                        m_config.DataSource, m_config.DataDirectory);
-            }
-
             if (null == m_dpFactorySrc)
             {
                 // we could be dealing with text or XML files for input
-                if (m_config.DataSource.DataProvider == eDataProvider.DelimitedText
-                    || m_config.DataSource.DataProvider == eDataProvider.XML)
+                if (m_config.DataSource.DataProvider == eDataProvider.eCSV
+                    || m_config.DataSource.DataProvider == eDataProvider.eDRARITECXml)
                 {
                     FileManager.Instance().DataFile =
                         m_config.DataSource.DataFilePath;
                     FileManager.Instance().IsSource = true;
                     if (m_config.DataSource.DataProvider ==
-                        eDataProvider.DelimitedText)
+                        eDataProvider.eCSV)
                     {
                         m_dpFactorySrc = new DelimitedDPFactory();
                         ((DelimitedDPFactory)m_dpFactorySrc).DataFieldsMap =
@@ -252,7 +252,7 @@ namespace SyncMgr
                             new StreamReader(m_config.DataSource.DataFilePath);
                     }
                     else if (m_config.DataSource.DataProvider ==
-                        eDataProvider.XML)
+                        eDataProvider.eDRARITECXml)
                     {
                         m_dpFactorySrc = new DradeToFactory();
                         ((DradeToFactory)m_dpFactorySrc).DataFile =
@@ -260,21 +260,21 @@ namespace SyncMgr
                     }
                 }
                 else if (m_config.DataSource.DataProvider ==
-                    eDataProvider.QuickBooksWin
+                    eDataProvider.eQuickBooks
                     || m_config.DataSource.DataProvider ==
-                        eDataProvider.QuickBooksOnlineEdition)
+                        eDataProvider.eQBOE)
                 {
                     m_dpFactorySrc = new DPFactoryQB();
                     ((DPFactoryQB)m_dpFactorySrc).AppName = m_sAppName;
                     ((DPFactoryQB)m_dpFactorySrc).CoFile = 
                         m_config.DataSource.DataFilePath;
-                    if (eDataProvider.QuickBooksOnlineEdition ==
+                    if (eDataProvider.eQBOE ==
                         m_config.DataSource.DataProvider)
                     {
                         ((DPFactoryQB)m_dpFactorySrc).IsQBOE = true;
                     }
                 }
-                else if (eDataProvider.FreshBooksOnline == 
+                else if (eDataProvider.eFreshBooks == 
                     m_config.DataSource.DataProvider)
                 {
                     m_dpFactorySrc = new FreshBooksDP.DPFactory();
@@ -282,7 +282,7 @@ namespace SyncMgr
 
                 // Sales receipt exports initialize only the source factory here and skip the
                 // destination preparation below.
-                if (eOperationType.ExportSalesReceipts == m_config.OpType
+                if (eOperationType.eSalesReceipt == m_config.OpType
                     && null != m_dpFactorySrc)
                 {
                     m_dpFactorySrc.Initialize(m_config);
@@ -291,11 +291,11 @@ namespace SyncMgr
 
             // Each factory is initialized before the company info lookup and SyncData. If either
             // fails the run ends early and no sync log result is written.
-            if (eOperationType.ExportSalesReceipts != m_config.OpType)
+            if (eOperationType.eSalesReceipt != m_config.OpType)
             {
                 FileManager.Instance().DataFile = 
                     Config.DataDestination.DataLocation.DataFilePath;
-                if (eDataProvider.QuickBooksWin ==
+                if (eDataProvider.eQuickBooks ==
                     m_config.DataDestination.DataProvider)
                 {
                     m_frmUI.AddProgressMsg(
@@ -341,8 +341,8 @@ namespace SyncMgr
             
             // if we have a QB file then we want to make sure that we will be
             // able to get the company file name associated with it.
-            if (eDataProvider.QuickBooksWin == m_config.DataSource.DataProvider
-                || eDataProvider.QuickBooksWin ==
+            if (eDataProvider.eQuickBooks == m_config.DataSource.DataProvider
+                || eDataProvider.eQuickBooks ==
                     m_config.DataDestination.DataProvider)
             {
                 QBCompanyInfoDP dpCoInfo = new QBCompanyInfoDP();
@@ -358,12 +358,12 @@ namespace SyncMgr
                     // The company file name reported by the running QuickBooks session replaces
                     // the configured path on whichever side is QuickBooks, with the source checked
                     // first.
-                    if(eDataProvider.QuickBooksWin
+                    if(eDataProvider.eQuickBooks
                         == m_config.DataSource.DataProvider)
                     {
                         m_config.DataSource.DataFilePath = m_sCoFileName;
                     }
-                    else if(eDataProvider.QuickBooksWin
+                    else if(eDataProvider.eQuickBooks
                         == m_config.DataDestination.DataProvider)
                     {
                         m_config.DataDestination.DataFilePath = m_sCoFileName;
@@ -409,10 +409,10 @@ namespace SyncMgr
 				// Sales receipt exports never initialize the factories in the block above, so they
 				// are not destroyed here either. For a delimited destination the writer is closed
 				// before Destroy so the export file is flushed.
-				if( eOperationType.ExportSalesReceipts != m_config.OpType )
+				if( eOperationType.eSalesReceipt != m_config.OpType )
 				{
 					if (m_config.DataDestination.DataProvider ==
-						eDataProvider.DelimitedText)
+						eDataProvider.eCSV)
 					{
 						((DelimitedDPFactory)m_dpFactoryDest).TextWriter.Close();
 					}
@@ -439,12 +439,12 @@ namespace SyncMgr
                     }
                     bRet = true;
                     m_config.LastRun = m_config.SyncStartTime;
-					m_SyncLogEntry.Type = SyncLogEntry.eLogEntryType.Success;
+					m_SyncLogEntry.Type = SyncLogEntry.eLogEntryType.eSuccessOp;
 					m_SyncLogEntry.Summary = "Successful";
 
-                    if ((eDataProvider.XML == m_config.DataSource.DataProvider)
+                    if ((eDataProvider.eDRARITECXml == m_config.DataSource.DataProvider)
                         || (m_config.DataSource.DataProvider ==
-                            eDataProvider.DelimitedText
+                            eDataProvider.eCSV
                             && eDataLocationType.Directory ==
                             m_config.DataSource.DataLocation.DataLocationType))
                     {
@@ -533,12 +533,15 @@ namespace SyncMgr
 		{
 			bool bRet = true;
 
-			m_dpDest = m_dpFactoryDest.CreateDP( m_config.OpType );
-			m_dpSrc = m_dpFactorySrc.CreateDP( m_config.OpType );
+			// Providers that a derived manager has already set are kept.
+			if( null == m_dpDest )
+				m_dpDest = m_dpFactoryDest.CreateDP( m_config.OpType );
+			if( null == m_dpSrc )
+				m_dpSrc = m_dpFactorySrc.CreateDP( m_config.OpType );
 
 			m_frmUI.AddProgressMsg( String.Format(
 				"Retrieving {0}.  Please wait.", m_sSyncTypePlural.ToLower()));
-            if (eDataProvider.DelimitedText == m_config.DataSource.DataProvider)
+            if (eDataProvider.eCSV == m_config.DataSource.DataProvider)
             {
                 // The shared FileManager points at one file at a time, so it is set to the source
                 // file and then to the destination file before selection.
@@ -549,7 +552,7 @@ namespace SyncMgr
                 ((DelimitedDP)m_dpSrc).FieldMgr.Fields =
                     m_config.FieldsMap;
             }
-            if(eDataProvider.DelimitedText == m_config.DataDestination.DataProvider)
+            if(eDataProvider.eCSV == m_config.DataDestination.DataProvider)
             {
 				FileManager.Instance().DataFile = 
 					m_config.DataDestination.DataLocation.DataFilePath;
@@ -728,7 +731,7 @@ namespace SyncMgr
                 arrayObj = localDP.SelectByTxnDate(
                     startDateTime, System.DateTime.Now);
             }
-            else if (eDataProvider.XML == m_config.DataSource.DataProvider)
+            else if (eDataProvider.eDRARITECXml == m_config.DataSource.DataProvider)
             {
                 // For a folder of XML files each file with the configured extension is read in
                 // turn by pointing the factory at it. A file that throws is logged and skipped, so
@@ -774,7 +777,7 @@ namespace SyncMgr
             {
                 DateTime modTime = DateTime.Today.AddMonths(-12);
                 if (m_config.DataSource.DataProvider ==
-                    eDataProvider.QuickBooksWin)
+                    eDataProvider.eQuickBooks)
                     return ((QuickBooksDP.QuickBooksDP)m_dpSrc).
                         SelectByModTime(modTime, DateTime.Now, false);
                 return m_dpSrc.SelectByModTime(modTime, DateTime.Now);
@@ -788,7 +791,7 @@ namespace SyncMgr
                     modTime = m_config.LastRun;
 
                 if (m_config.DataSource.DataProvider ==
-                    eDataProvider.QuickBooksWin)
+                    eDataProvider.eQuickBooks)
                     return ((QuickBooksDP.QuickBooksDP)m_dpSrc).
                         SelectByModTime(modTime, DateTime.Now, false);
                 return m_dpSrc.SelectByModTime(modTime, DateTime.Now);
@@ -826,8 +829,8 @@ namespace SyncMgr
 		public override bool SyncData()
 		{
 			// set up the initial values
-			if( eDataProvider.QuickBooksWin != m_config.DataSource.DataProvider
-				|| eDataProvider.XML != m_config.DataDestination.DataProvider )
+			if( eDataProvider.eQuickBooks != m_config.DataSource.DataProvider
+				|| eDataProvider.eDRARITECXml != m_config.DataDestination.DataProvider )
 			{
 				throw new Exception( "TxnSummary is only supported for QB to XML" );
 			}
@@ -886,7 +889,7 @@ namespace SyncMgr
 			ArrayList payMethArray = null;
             // Payment methods are loaded only for a desktop QuickBooks destination. If the lookup
             // fails, the list stays null and method matching is skipped.
-            if (eDataProvider.QuickBooksWin == m_config.DataDestination.DataProvider)
+            if (eDataProvider.eQuickBooks == m_config.DataDestination.DataProvider)
             {
                 PaymentMethodDP dpPayMeth = new PaymentMethodDP();
                 try
@@ -904,8 +907,8 @@ namespace SyncMgr
 				try
 				{
 					Payment obj = (Payment)payments[i];
-                    if (eDataProvider.QuickBooksWin == m_config.DataDestination.DataProvider
-                        || eDataProvider.QuickBooksOnlineEdition == m_config.DataDestination.DataProvider)
+                    if (eDataProvider.eQuickBooks == m_config.DataDestination.DataProvider
+                        || eDataProvider.eQBOE == m_config.DataDestination.DataProvider)
                     {
                         // Card details are copied onto the customer, and the customer is created
                         // or updated before the payment so the payment has a customer to
@@ -934,10 +937,10 @@ namespace SyncMgr
                             {
                                 AcctObjRef aObjPayMeth = payMethArray[iPayMethi] as AcctObjRef;
                                 // With duplicate full names the last match wins. The method's ID
-                                // is written into the payment's own ID.
+                                // goes into the payment's method reference.
                                 if (sPayMethFullName == aObjPayMeth.FullName)
                                 {
-                                    obj.ID = aObjPayMeth.ID;
+                                    obj.PaymentMethodRef.ID = aObjPayMeth.ID;
                                 }
                             }
                         }
@@ -973,6 +976,9 @@ namespace SyncMgr
                                     "Could not create the payment {0}. Details: {1}." +
                                     "\nCannot create the {2}",
                                     obj.FullName, m_dpDest.ErrorMsg, m_sSyncType));
+                                Error err = new Error();
+                                err.Details = string.Empty; // already added this
+                                ErrorList.Add(err);
                                 bRet = false;
                             }
                             else
@@ -1038,7 +1044,7 @@ namespace SyncMgr
             // by modification time since the last run, passing true to the provider. Otherwise the
             // base selection applies.
             if ("PRODUCTS_ONLY" == m_config.DataSource.SelectConditions
-                && eDataProvider.QuickBooksWin == m_config.DataSource.DataProvider)
+                && eDataProvider.eQuickBooks == m_config.DataSource.DataProvider)
             {
                 ArrayList arrayObj = new ArrayList();
                 DateTime modTime = DateTime.Parse("1/1/1985");

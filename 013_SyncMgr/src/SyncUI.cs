@@ -291,12 +291,12 @@ namespace SyncMgr
 					cfg.DataDestination.DataLocation.LoginInfo.Token    = m_cfgApp.Token;
 
 
-					if(cfg.DataDestination.DataProvider == eDataProvider.QuickBooks)
+					if(cfg.DataDestination.DataProvider == eDataProvider.eQuickBooks)
 					{
 						cfg.DataDestination.DataFilePath = m_cfgApp.DataFilePath;
 					}//if
 
-					else if(cfg.DataSource.DataProvider == eDataProvider.QuickBooks)
+					else if(cfg.DataSource.DataProvider == eDataProvider.eQuickBooks)
 					{
 						cfg.DataSource.DataFilePath = m_cfgApp.DataFilePath;
 					}//else if
@@ -311,12 +311,12 @@ namespace SyncMgr
 				{
 					//Display this message for all providers. 
 					DataSourceDest invalidDSD = null;
-					if(cfg.DataDestination.DataProvider == eDataProvider.QuickBooks)
+					if(cfg.DataDestination.DataProvider == eDataProvider.eQuickBooks)
 					{
 						invalidDSD = cfg.DataDestination;
 					}//if
 					
-					else if(cfg.DataSource.DataProvider == eDataProvider.QuickBooks)
+					else if(cfg.DataSource.DataProvider == eDataProvider.eQuickBooks)
 					{
 						invalidDSD = cfg.DataSource;
 					}//else if
@@ -353,71 +353,71 @@ namespace SyncMgr
 						//
 						// SYNC TRANSACTIONs
 						//
-					case eOperationType.TimeSheetExport:
-					case eOperationType.InvoiceExport:
-					case eOperationType.InvoiceImport:
-					case eOperationType.TimeSheetImport:
-					case eOperationType.ROExport:
+					case eOperationType.eTimeEntries:
+					case eOperationType.eInvoice:
+					case eOperationType.eSalesReceipt:
+					case eOperationType.eSalesOrder:
+					case eOperationType.eEstimate:
+					case eOperationType.eCreditMemo:
+					case eOperationType.eJournalEntry:
+					case eOperationType.eDeposit:
+					case eOperationType.eCreditCardEntry:
+					case eOperationType.eExpense:
+					case eOperationType.eVendorCredit:
 						syncMgr = new SyncMgrTxns(this);
 						break;
 
 						//
 						//Sync Payments
 						//
-					case eOperationType.PaymentsExport:
+					case eOperationType.ePayment:
 						syncMgr = new SyncMgrPayments(this);
 						break;
 
 						//
 						//Sync POs
 						//
-					case eOperationType.POExport:
+					case eOperationType.ePurchaseOrder:
 						syncMgr = new SyncMgrPOs(this);
 						break;
 
 						//
 						//Sync Summary transactions
 						//
-					case eOperationType.SummTimeSheetExport:
+					case eOperationType.eTxnSummary:
 						syncMgr = new SyncMgrTxnSummary(this);
 						break;
 
 						//
 						//Sync checks
 						//
-					case eOperationType.CheckExport:
+					case eOperationType.eCheck:
 						syncMgr = new SyncMgrChecks(this);
 						break;
 
 						//
 						// SYNC ITEMs
 						//
-					case eOperationType.ItemsExport:
+					case eOperationType.eItem:
 						syncMgr = new SyncMgrItem(this);
 						break;
 
 						//
 						//  SYNC "everything else" 
 						//
-					case eOperationType.EmployeesImport:
-					case eOperationType.EmployeesExport:
-					case eOperationType.CustomersImport:
-					case eOperationType.CustomersExport:
-					case eOperationType.VendorsImport:
-					case eOperationType.VendorsExport:
-					case eOperationType.ClassesImport:
-					case eOperationType.AccountsImport:
-					case eOperationType.UnitsImport:
-					case eOperationType.ClientsExport:
-					case eOperationType.CustomType:
-					case eOperationType.ProjectsExport:
+					case eOperationType.eEmployee:
+					case eOperationType.eCustomer:
+					case eOperationType.eVendor:
+					case eOperationType.eAccount:
+					case eOperationType.eSalesTaxItem:
+					case eOperationType.eCoInfo:
 						syncMgr = new SyncMgrAF(this);
 						break;
 
 						//
 						// Custom sync
 						//
-					case eOperationType.Custom:
+					case eOperationType.eCustom:
 						// Uses CustomSyncMgr. If that is null, syncMgr stays null and the throw
 						// below reports the file as failed.
 						if(null != m_syncMgrCustom)
@@ -488,9 +488,9 @@ namespace SyncMgr
 		/// </summary>
 		protected void LoadOperationConfigs()
 		{
-			// Directory of the executing assembly, with a trailing backslash, used to resolve
+			// Directory of the executing assembly, with a trailing separator, used to resolve
 			// relative config file names.
-			string sLocalDir = Assembly.GetExecutingAssembly().Location.Substring(0, Assembly.GetExecutingAssembly().Location.LastIndexOf("\\"))+ "\\";
+			string sLocalDir = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar;
 				
 			foreach(OperationConfig op in m_cfgApp.SyncConfigFiles)
 			{

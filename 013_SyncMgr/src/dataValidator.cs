@@ -59,13 +59,10 @@ namespace SyncMgr
 			bool bSuccess = true;
 			switch(obj.Type)
 			{
-				case eOperationType.TimeSheetExport:
-				case eOperationType.InvoiceExport:
-				case eOperationType.InvoiceImport:
-				case eOperationType.TimeSheetImport:
+				case eOperationType.eInvoice:
 					break;
 				
-				case eOperationType.CheckExport:
+				case eOperationType.eCheck:
 					{
 						AcctObj.Check chk = obj as AcctObj.Check;
 						AcctObj.AcctObjRef eRef = chk.PayeeEntityRef;
@@ -76,7 +73,7 @@ namespace SyncMgr
 					}
 					break;
 
-				case eOperationType.ProjectsExport:
+				case eOperationType.eTimeEntries:
 					{
 						AcctObj.TimeEntry te = obj as AcctObj.TimeEntry;
 
@@ -116,7 +113,7 @@ namespace SyncMgr
 		{
 			bool bSuccess = true;
 			// File-based destinations (Excel, delimited) skip customer validation entirely.
-			if(m_config.DataDestination.DataProvider != eDataProvider.Excel && m_config.DataDestination.DataProvider != eDataProvider.Delimited)
+			if(m_config.DataDestination.DataProvider != eDataProvider.eCSV)
 			{
 				m_frmUI.AddProgressMsg(string.Format("Retrieving customer information"));
 				DataProvider.DataProvider dp = m_dpFacDest.CreateCustomerDP();
@@ -162,7 +159,7 @@ namespace SyncMgr
 					//Insert a mapping for this new 
 					if(m_config.UseIDMapping && String.Empty != obj.ID && String.Empty != obj.ExternalID)
 					{
-						IDMapper idMapper = new IDMapper(EnumStr.eOperationTypeToString(eOperationType.CustomersExport));
+						IDMapper idMapper = new IDMapper(EnumStr.eOperationTypeToString(eOperationType.eCustomer));
 						idMapper.AddItem(new DataMgr.IDMap(obj.ID, obj.ExternalID));
 					}//if
 				}//else
@@ -214,7 +211,7 @@ namespace SyncMgr
 			
 
 			// If we can't find the item, let the user create it. 
-			if(!bFoundItem && !m_config.SilentMode && m_config.DataDestination.DataProvider != eDataProvider.Excel && m_config.DataDestination.DataProvider != eDataProvider.Delimited)
+			if(!bFoundItem && !m_config.SilentMode && m_config.DataDestination.DataProvider != eDataProvider.eCSV)
 			{
 				//let the user create the item if they want 
 				DesktopWidgets.ItemDetailsDlg dlg = new DesktopWidgets.ItemDetailsDlg(item);
@@ -269,7 +266,7 @@ namespace SyncMgr
 							//Insert a mapping for this new 
 							if(m_config.UseIDMapping && String.Empty != item.ID && String.Empty != item.ExternalID)
 							{
-								IDMapper idMapper = new IDMapper(EnumStr.eOperationTypeToString(eOperationType.ItemsExport));
+								IDMapper idMapper = new IDMapper(EnumStr.eOperationTypeToString(eOperationType.eItem));
 								idMapper.AddItem(new DataMgr.IDMap(item.ID, item.ExternalID));
 							}//if
 						}//if
@@ -348,7 +345,7 @@ namespace SyncMgr
 			bool bSuccess = true;
 
 			//Only supported in quickbooks
-			if(m_config.DataDestination.DataProvider == eDataProvider.QuickBooks)
+			if(m_config.DataDestination.DataProvider == eDataProvider.eQuickBooks)
 			{
 				QuickBooksDP.DPFactoryQB fac = new QuickBooksDP.DPFactoryQB();
 				QuickBooksDP.EntityDP e = new QuickBooksDP.EntityDP();
