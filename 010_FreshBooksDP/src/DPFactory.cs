@@ -18,6 +18,7 @@ namespace FreshBooksDP
         protected string m_sUserName = string.Empty;
         protected string m_sPassword = string.Empty;
         protected string m_sToken =  string.Empty;
+        protected string m_sServer = string.Empty;
 		#endregion
 		
 		#region Constructor
@@ -35,6 +36,7 @@ namespace FreshBooksDP
         {
             m_sUserName = cfg.DataSource.DataLocation.LoginInfo.UserName;
             m_sPassword = cfg.DataSource.DataLocation.LoginInfo.Password;
+            m_sServer = cfg.DataSource.DataLocation.LoginInfo.Server;
 
             return true;
         }
@@ -61,7 +63,7 @@ namespace FreshBooksDP
         public override DataProvider.DataProvider CreateInvoiceDP()
         {
             InvoiceDP dp = new InvoiceDP();
-            dp.Initialize(m_sUserName, m_sPassword, m_sToken);
+            dp.Initialize(m_sUserName, m_sPassword, m_sToken, m_sServer);
 
             return dp;
         }
@@ -71,16 +73,24 @@ namespace FreshBooksDP
             // Estimates reuse InvoiceDP. The flag switches the request method, the date field and
             // the element names it parses.
             InvoiceDP dp = new InvoiceDP();
-            dp.Initialize(m_sUserName, m_sPassword, m_sToken);
+            dp.Initialize(m_sUserName, m_sPassword, m_sToken, m_sServer);
             dp.ProcessEstimates = true;
 
             return dp;
         }
  
+        public override DataProvider.DataProvider CreatePaymentDP()
+        {
+            PaymentDP dp = new PaymentDP();
+            dp.Initialize(m_sUserName, m_sPassword, m_sToken, m_sServer);
+
+            return dp;
+        }
+
         public override DataProvider.DataProvider CreateCustomerDP()
         {
             CustomerDP dp = new CustomerDP();
-            dp.Initialize(m_sUserName, m_sPassword, m_sToken);
+            dp.Initialize(m_sUserName, m_sPassword, m_sToken, m_sServer);
 
             return dp;
         }
@@ -134,7 +144,7 @@ namespace FreshBooksDP
         public override DataProvider.DataProvider CreateTimeEntryDP()
         {            
             TimeEntryDP dp = new TimeEntryDP();
-            dp.Initialize(m_sUserName, m_sPassword, m_sToken);
+            dp.Initialize(m_sUserName, m_sPassword, m_sToken, m_sServer);
 
             return dp;
         }

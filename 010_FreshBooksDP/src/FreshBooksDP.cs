@@ -32,15 +32,15 @@ namespace FreshBooksDP
         #endregion
 
         #region Public Methods
-        public void Initialize(string sUser, string sPass, string sToken)
+        public void Initialize(string sUser, string sPass, string sToken, string sServer)
         {
             m_sUserName = sUser;
             m_sPassword = sPass;
             m_sToken = sToken;
 
             // This overwrites the field itself, so a second call finds no placeholder left and
-            // keeps the first account's address.
-            m_sUri = string.Format(m_sUri, m_sUserName);
+            // keeps the first account's address. A set server address replaces it whole.
+            m_sUri = string.IsNullOrEmpty(sServer) ? string.Format(m_sUri, m_sUserName) : sServer;
         }
         #endregion
 

@@ -134,6 +134,7 @@ namespace FreshBooksDP
                     else if (@"organization" == sLabel)
                     {
                         inv.Cust.CoName = sValue;
+                        inv.Cust.Name = sValue;
                     }
                     else if (@"first_name" == sLabel)
                     {
@@ -171,7 +172,8 @@ namespace FreshBooksDP
                     {
                         if ("draft" == sValue)
                         {
-                            continue;
+                            inv = null;
+                            break;
                         }
                     }
                     else if (@"amount" == sLabel)
@@ -201,15 +203,20 @@ namespace FreshBooksDP
                     }
                     else if (@"lines" == sLabel)
                     {
-                        // The iterator is passed by ref and comes back as the exhausted inner
-                        // iterator. The outer loop therefore ends here, and elements after "lines"
-                        // are not read.
+                        // The iterator is passed by ref and comes back on the last element inside
+                        // "lines", so the outer loop goes on with the elements after "lines".
                         inv.ItemsList = ParseLineItems(ref itInvLines);
                     }
                     else
                     {
                         //  ignore all other elements
                     }                    
+                }
+
+                // A draft is not passed on; continue goes to the MoveToNext condition.
+                if (null == inv)
+                {
+                    continue;
                 }
 
                 if (0 != dDiscount)
@@ -220,6 +227,7 @@ namespace FreshBooksDP
                     li.Rate = dDiscount;
                     li.Amount = dDiscount;
                     li.IsTaxable = false;
+                    inv.ItemsList.Add(li);
                 }
 
                 arrRetVal.Add(inv);
@@ -241,6 +249,7 @@ namespace FreshBooksDP
             XPathNodeIterator itc = iter.Current.SelectDescendants(XPathNodeType.Element, false);
             while (itc.MoveNext())
             {
+                iter.MoveNext(); // keeps the caller's iterator in step with itc
                 LineItem new_li = new LineItem();
                 XPathNodeIterator itc_nested = itc.Current.SelectDescendants(XPathNodeType.Element, false);
                 while (itc_nested.MoveNext())
@@ -334,7 +343,6 @@ namespace FreshBooksDP
                     arrRetVal.Add(new_li);
                 }
             }
-            iter = itc;
             return arrRetVal;
         }
 

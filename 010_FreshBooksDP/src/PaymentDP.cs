@@ -74,7 +74,6 @@ namespace FreshBooksDP
                     continue;
                 }
 
-                Invoice inv = new Invoice();
                 Payment p = new Payment();
 
                 XPathNodeIterator itInvLines = iter.Current.SelectDescendants(XPathNodeType.Element, false);
@@ -106,6 +105,10 @@ namespace FreshBooksDP
                             p.TxnDate = System.DateTime.Today;
                         }
                     }
+                    else if (@"amount" == sLabel)
+                    {
+                        p.TotalAmount = Convert.ToDouble(sValue);
+                    }
                     else if (@"type" == sLabel)
                     {
                         p.PaymentMethodRef.FullName = sValue;
@@ -136,7 +139,7 @@ namespace FreshBooksDP
                     }                    
                 }
 
-                arrRetVal.Add(inv);
+                arrRetVal.Add(p);
             } while (iter.Current.MoveToNext());
             
             return arrRetVal;
