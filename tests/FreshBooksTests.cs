@@ -97,8 +97,8 @@ namespace Tests
         public void WrongTokenGivesNoRecordsAndAnErrorMessage()
         {
             DataProvider.DataProvider dp = Dp(eOperationType.eInvoice, "bad");
-            Assert.Empty(Select(dp));
-            Assert.Contains("Authentication failed", dp.ErrorMsg);
+            Exception e = Assert.ThrowsAny<Exception>(() => Select(dp));
+            Assert.Contains("Authentication failed", e.Message);
         }
     }
 }

@@ -78,8 +78,8 @@ namespace FreshBooksDP
             XPathNavigator nav = doc.CreateNavigator();
             nav.MoveToFirstChild();
             string sStatus = nav.GetAttribute("status", "");
-            // A "fail" status sets ErrorMsg, logs both the request and the error body, and returns
-            // null. Callers treat null as no records.
+            // A "fail" status sets ErrorMsg, logs both the request and the error body, and throws
+            // it, so the sync reports a failed run rather than no records.
             if ("fail" == sStatus)
             {
                 //  error response
@@ -87,7 +87,7 @@ namespace FreshBooksDP
                 ErrorMsg = string.Format("Data request to FreshBooks failed. Please try again. Details: {0}", nav.InnerXml);
                 MsgLog.MsgLog.AddMessage(string.Format("response from api failed. Request: {0}. Response: {1}", sRequest, nav.InnerXml));
              
-                return null;
+                throw new Exception(ErrorMsg);
             }
             
             //  return a simple iterator
