@@ -30,7 +30,7 @@ namespace QuickBooksDP
 			DataExtModRq.OwnerID.SetValue("0");
 
 			// set transaction or list-based extension info
-			if (mf.Type == DataExtField.eExtFieldType.eTransExtType)
+			if (mf.Type == DataExtField.eExtFieldType.eTxn)
 			{
 				DataExtModRq.ORListTxn.TxnDataExt.TxnDataExtType.SetValue(ENTxnDataExtType.tdetItemReceipt);
 				DataExtModRq.ORListTxn.TxnDataExt.TxnID.SetValue(mf.ID);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Interop.QBFC6;
 using AcctObj;
-using Utils;
 
 namespace QuickBooksDP
 {
@@ -23,7 +22,7 @@ namespace QuickBooksDP
             string sListID, sEditSeq;
             if (!GetID(item, out sListID, out sEditSeq))
             {
-                m_sErrorMsg = "Item does not exist in QuickBooks";
+                m_sErrMsg = "Item does not exist in QuickBooks";
                 return false;
             }
 			//Create QB Session
@@ -37,7 +36,7 @@ namespace QuickBooksDP
             // The same description is written to both the purchase side and the sales side.
             invMod.PurchaseDesc.SetValue(item.Description);
             invMod.SalesDesc.SetValue(item.Description);
-            // Exceptions from the SDK call are caught, and their message is placed in m_sErrorMsg
+            // Exceptions from the SDK call are caught, and their message is placed in m_sErrMsg
             // instead of being thrown.
             try
             {
@@ -48,20 +47,20 @@ namespace QuickBooksDP
                 IResponse clientResponse = msgSetResponse.ResponseList.GetAt(0);
                 if (clientResponse.StatusCode != (int)ENStatusCode.scSuccess)
                 {
-                    m_sErrorMsg = string.Format("{0}",
+                    m_sErrMsg = string.Format("{0}",
                         clientResponse.StatusMessage);
-                    m_sErrorMsgVerbose = string.Format("Error info: Detail={0}, Status={1}, Code={2}, Message={3}",
+                    m_sErrMsgVerbose = string.Format("Error info: Detail={0}, Status={1}, Code={2}, Message={3}",
                         clientResponse.Detail,
                         Convert.ToString(clientResponse.StatusCode),
                         clientResponse.StatusSeverity,
                         clientResponse.StatusMessage);
-                    MsgLog.MsgLog.AddMessage(m_sErrorMsgVerbose);
+                    MsgLog.MsgLog.AddMessage(m_sErrMsgVerbose);
                     bSuccess = false;
                 }
             }
             catch (Exception qbEx)
             {
-                m_sErrorMsg = 
+                m_sErrMsg = 
                     String.Format("Exception thrown: message={0}",
                     qbEx.Message);
                 bSuccess = false;

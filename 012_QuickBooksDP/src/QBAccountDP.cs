@@ -54,7 +54,7 @@ namespace QuickBooksDP
 			// without one.
 			switch (acct.m_eType)
 			{
-				case Account.eAccountType.LongTermLiability:
+				case Account.eAccountType.eLongTermLiability:
 					accountAdd.AccountType.SetValue(ENAccountType.atLongTermLiability);
 					break;
 
@@ -421,80 +421,80 @@ namespace QuickBooksDP
 
 		/// <summary>
 		/// Maps SDK account types onto the app's Account.eAccountType. Unlisted values become
-		/// Unknown, so new SDK types never throw.
+		/// eNone, so new SDK types never throw.
 		/// </summary>
 		protected Account.eAccountType GetAccountTypeFromQBEnum(ENAccountType qbType)
 		{
-			Account.eAccountType retValue = Account.eAccountType.Unknown;
+			Account.eAccountType retValue = Account.eAccountType.eNone;
 
 			switch (qbType)
 			{
 				case ENAccountType.atAccountsPayable:
-					retValue = Account.eAccountType.AccountsPayable;
+					retValue = Account.eAccountType.eAccountsPayable;
 					break;
 
 				case ENAccountType.atAccountsReceivable:
-					retValue = Account.eAccountType.AccountsReceivable;
+					retValue = Account.eAccountType.eAccountsReceivable;
 					break;
 				
 				case ENAccountType.atBank:
-					retValue = Account.eAccountType.Bank;
+					retValue = Account.eAccountType.eBank;
 					break;
 
 				case ENAccountType.atCostOfGoodsSold:
-					retValue = Account.eAccountType.CostOfGoodsSold;
+					retValue = Account.eAccountType.eCostOfGoodsSold;
 					break;
 				
 				case ENAccountType.atCreditCard:
-					retValue = Account.eAccountType.CreditCard;
+					retValue = Account.eAccountType.eCreditCard;
 					break;
 
 				case ENAccountType.atEquity:
-					retValue = Account.eAccountType.Equity;
+					retValue = Account.eAccountType.eEquity;
 					break;
 
 				case ENAccountType.atExpense:
-					retValue = Account.eAccountType.Expense;
+					retValue = Account.eAccountType.eExpense;
 					break;
 
 				case ENAccountType.atFixedAsset:
-					retValue = Account.eAccountType.FixedAsset;
+					retValue = Account.eAccountType.eFixedAsset;
 					break;
 
 				case ENAccountType.atIncome:
-					retValue = Account.eAccountType.Income;
+					retValue = Account.eAccountType.eIncome;
 					break;
 
 				case ENAccountType.atLongTermLiability:
-					retValue = Account.eAccountType.LongTermLiability;
+					retValue = Account.eAccountType.eLongTermLiability;
 					break;
 
 				case ENAccountType.atNonPosting:
-					retValue = Account.eAccountType.NonPosting;
+					retValue = Account.eAccountType.eNonPosting;
 					break;
 
 				case ENAccountType.atOtherAsset:
-					retValue = Account.eAccountType.OtherAsset;
+					retValue = Account.eAccountType.eOtherAsset;
 					break;
 				
 				case ENAccountType.atOtherCurrentAsset:
-					retValue = Account.eAccountType.OtherCurrentAsset;
+					retValue = Account.eAccountType.eOtherCurrentAsset;
 					break;
 
 				case ENAccountType.atOtherCurrentLiability:
-					retValue = Account.eAccountType.OtherCurrentLiability;
+					retValue = Account.eAccountType.eOtherCurrentLiability;
 					break;
 
 				case ENAccountType.atOtherExpense:
-					retValue = Account.eAccountType.OtherExpense;
+					retValue = Account.eAccountType.eOtherExpense;
 					break;
 
 				case ENAccountType.atOtherIncome:
-					retValue = Account.eAccountType.OtherIncome;
+					retValue = Account.eAccountType.eOtherIncome;
 					break;
 
 				default:
-					retValue = Account.eAccountType.Unknown;
+					retValue = Account.eAccountType.eNone;
 					break;
 			}
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using AcctObj;
 using Interop.QBFC6;
-using Utils;
 using MsgLog;
 
 namespace QuickBooksDP
@@ -12,8 +11,6 @@ namespace QuickBooksDP
 	/// </summary>
 	public class QBCreditMemoDP : QBTxnDP
 	{
-        protected string m_sLastInsertID = "";
-
         /**-----------------------------------------------------------------------------
 		 * ctor() .
 		 * 
@@ -58,7 +55,7 @@ namespace QuickBooksDP
             IResponse clientResponse = msgSetResponse.ResponseList.GetAt(0);
             if (clientResponse.StatusCode != (int)ENStatusCode.scSuccess)
             {
-                m_sErrorMsg = String.Format("Error info: Detail={0}, Status={1}, Code={2}",
+                m_sErrMsg = String.Format("Error info: Detail={0}, Status={1}, Code={2}",
                     clientResponse.StatusMessage, Convert.ToString(clientResponse.StatusCode),
                     clientResponse.StatusSeverity);
                 return null;
@@ -153,7 +150,7 @@ namespace QuickBooksDP
             IResponse clientResponse = msgSetResponse.ResponseList.GetAt(0);
             if (clientResponse.StatusCode != (int)ENStatusCode.scSuccess)
             {
-                m_sErrorMsg = String.Format("Error info: Detail={0}, Status={1}, Code={2}", 
+                m_sErrMsg = String.Format("Error info: Detail={0}, Status={1}, Code={2}", 
                     clientResponse.StatusMessage,
                     Convert.ToString(clientResponse.StatusCode), 
                     clientResponse.StatusSeverity);
@@ -178,11 +175,11 @@ namespace QuickBooksDP
 
             IMsgSetResponse msgSetResponse = session.m_SessionManager.DoRequests(msgSet);
             IResponse clientResponse = msgSetResponse.ResponseList.GetAt(0);
-            // On success this also writes the response detail into m_sErrorMsg, even though
+            // On success this also writes the response detail into m_sErrMsg, even though
             // nothing failed.
             if (clientResponse.StatusCode == (int)ENStatusCode.scSuccess)
             {
-                m_sErrorMsg = String.Format("Error info: Detail={0}, Status={1}, Code={2}",
+                m_sErrMsg = String.Format("Error info: Detail={0}, Status={1}, Code={2}",
                     clientResponse.Detail,
                     Convert.ToString(clientResponse.StatusCode),
                     clientResponse.StatusSeverity);
@@ -223,8 +220,8 @@ namespace QuickBooksDP
                     string sErrMsg = String.Format("Credit memo {0} for {1} already exists...skipping insertion",
                         quberInv.RefNumber, quberInv.Cust.FullName);
                     MsgLog.MsgLog.AddMessage(sErrMsg);
-                    m_sErrorMsg = sErrMsg;                   
-                    // Returns false without sending anything, and m_sErrorMsg holds the skip
+                    m_sErrMsg = sErrMsg;                   
+                    // Returns false without sending anything, and m_sErrMsg holds the skip
                     // reason.
                     return false;
                 }
@@ -341,11 +338,11 @@ namespace QuickBooksDP
             IResponse clientResponse = msgSetResponse.ResponseList.GetAt(0);
             if (clientResponse.StatusCode != (int)ENStatusCode.scSuccess)
             {
-                m_sErrorMsg = String.Format("An error occured importing credit memo -- Error info: Detail={0}, Status={1}, Code={2}",
+                m_sErrMsg = String.Format("An error occured importing credit memo -- Error info: Detail={0}, Status={1}, Code={2}",
                     clientResponse.StatusMessage,
                     Convert.ToString(clientResponse.StatusCode),
                     clientResponse.StatusSeverity);
-                MsgLog.MsgLog.AddMessage(m_sErrorMsg);
+                MsgLog.MsgLog.AddMessage(m_sErrMsg);
                 bInserted = false;
             }
             if (bInserted)
@@ -390,15 +387,15 @@ namespace QuickBooksDP
             IResponse clientResponse = msgSetResponse.ResponseList.GetAt(0);
             if (clientResponse.StatusCode != (int) ENStatusCode.scSuccess)
             {
-                m_sErrorMsg = string.Format("{0}", 
+                m_sErrMsg = string.Format("{0}", 
                     clientResponse.StatusMessage);
-                m_sErrorMsgVerbose = string.Format("Error info: Detail={0}, Status={1}, Code={2}",
+                m_sErrMsgVerbose = string.Format("Error info: Detail={0}, Status={1}, Code={2}",
                     clientResponse.Detail,
                     Convert.ToString(clientResponse.StatusCode),
                     clientResponse.StatusSeverity);
-                MsgLog.MsgLog.AddMessage(m_sErrorMsgVerbose);
-                // On failure an empty list is returned, and the cause is left in m_sErrorMsg and
-                // m_sErrorMsgVerbose.
+                MsgLog.MsgLog.AddMessage(m_sErrMsgVerbose);
+                // On failure an empty list is returned, and the cause is left in m_sErrMsg and
+                // m_sErrMsgVerbose.
                 return al;
             }
             ICreditMemoRetList CreditMemoRetList = clientResponse.Detail as ICreditMemoRetList;

@@ -210,7 +210,7 @@ namespace QuickBooksDP
         /// Selects all Estimate objects that have been added within or modified within
         /// the given time frame.
         /// </summary>
-        public ArrayList SelectByModTime(DateTime dtStart, DateTime dtEnd)
+        public override ArrayList SelectByModTime(DateTime dtStart, DateTime dtEnd)
 		{
 			ArrayList list = new ArrayList();
 
@@ -524,7 +524,7 @@ namespace QuickBooksDP
         protected Invoice CreateEstimate(Interop.QBFC6.IEstimateRet invRet)
         {
             Invoice inv = new Invoice();
-            inv.OpType = eOperationType.Modify;
+            inv.OpType = eOperationType.eModify;
 
             if (null != invRet.TxnID)
             {

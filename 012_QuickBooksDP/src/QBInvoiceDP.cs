@@ -198,7 +198,7 @@ namespace QuickBooksDP
             return SelectByModTime( dtStart, dtEnd );
         }
 
-        public ArrayList SelectByModTime(DateTime dtStart, DateTime dtEnd)
+        public override ArrayList SelectByModTime(DateTime dtStart, DateTime dtEnd)
         {
             const int QB_SUCCESS_CODE = 2;
 
@@ -550,7 +550,7 @@ namespace QuickBooksDP
                 {
                     CustomFieldDP fieldDP = new CustomFieldDP();
                     field.ID = m_sLastInsertID;
-                    field.Type = DataExtField.eExtFieldType.TXN;
+                    field.Type = DataExtField.eExtFieldType.eTxn;
                     fieldDP.Update(field);
                 }
             }

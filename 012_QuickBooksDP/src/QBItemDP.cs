@@ -75,19 +75,19 @@ namespace QuickBooksDP
             // returning false, so callers must catch.
             switch (eType)
             {
-                case eItemType.NonInventoryPart:
+                case eItemType.eNonInventoryPart:
                     bResult = InsertNonInventoryPart(item);
                     break;
-                case eItemType.OtherCharge:
+                case eItemType.eOtherCharge:
                     bResult = InsertOtherChargeItem(item);
                     break;
-                case eItemType.Service:
+                case eItemType.eService:
                     bResult = InsertServiceItem(item);
                     break;
-                case eItemType.InventoryPart:
+                case eItemType.eInventoryPart:
                     bResult = InsertInventoryItem(item);
                     break;
-                case eItemType.Discount:
+                case eItemType.eDiscount:
                     bResult = InsertDiscountItem(item);
                     break;
                 default:
@@ -611,24 +611,24 @@ namespace QuickBooksDP
             {
                 switch (eType)
                 {
-                    case eItemType.NonInventoryPart:
+                    case eItemType.eNonInventoryPart:
                         // Non-inventory parts are updated here. Every other kind is delegated to
                         // its own data provider class.
                         bRetValue = UpdateNonInventoryItem(obj);
                         break;
-                    case eItemType.OtherCharge:
+                    case eItemType.eOtherCharge:
                         ItemOtherChargeDP ocDP = new ItemOtherChargeDP();
                         bRetValue = ocDP.Update(obj);
                         break;
-                    case eItemType.Service:
+                    case eItemType.eService:
                         ItemServiceDP srDP = new ItemServiceDP();
                         bRetValue = srDP.Update(obj);
                         break;
-                    case eItemType.InventoryPart:
+                    case eItemType.eInventoryPart:
                         ItemInventoryPartDP ipDP = new ItemInventoryPartDP();
                         bRetValue = ipDP.Update(obj);
                         break;
-                    case eItemType.Discount:
+                    case eItemType.eDiscount:
                         ItemDiscountDP dcDP = new ItemDiscountDP();
                         bRetValue = dcDP.Update(obj);
                         break;
@@ -742,7 +742,7 @@ namespace QuickBooksDP
             sEditSeq = "";
             // These defaults are what the out parameters hold when the lookup fails, so callers
             // must check the return value first.
-            eType = eItemType.NonInventoryPart;
+            eType = eItemType.eNonInventoryPart;
 
             QBSessionMgr SessionMgr = QBSessionMgr.Instance();
             IMsgSetRequest msgset = SessionMgr.GetLatestMsgSetRequest();
@@ -795,31 +795,31 @@ namespace QuickBooksDP
                     IItemNonInventoryRet oItemRet = ite.ItemNonInventoryRet;
                     sListID = oItemRet.ListID.GetValue();
                     sEditSeq = oItemRet.EditSequence.GetValue();
-                    eType = eItemType.NonInventoryPart;
+                    eType = eItemType.eNonInventoryPart;
                     break;
                 case ENORItemRet.orirItemOtherChargeRet:
                     IItemOtherChargeRet otherChargeRet = ite.ItemOtherChargeRet;
                     sListID = otherChargeRet.ListID.GetValue();
                     sEditSeq = otherChargeRet.EditSequence.GetValue();
-                    eType = eItemType.OtherCharge;
+                    eType = eItemType.eOtherCharge;
                     break;
                 case ENORItemRet.orirItemServiceRet:
                     IItemServiceRet oItemSret = ite.ItemServiceRet;
                     sListID = oItemSret.ListID.GetValue();
                     sEditSeq = oItemSret.EditSequence.GetValue();
-                    eType = eItemType.Service;
+                    eType = eItemType.eService;
                     break;
                 case ENORItemRet.orirItemInventoryRet:
                     IItemInventoryRet oItemIRet = ite.ItemInventoryRet;
                     sListID = oItemIRet.ListID.GetValue();
                     sEditSeq = oItemIRet.EditSequence.GetValue();
-                    eType = eItemType.InventoryPart;
+                    eType = eItemType.eInventoryPart;
                     break;
                 case ENORItemRet.orirItemDiscountRet:
                     IItemDiscountRet oItemDRet = ite.ItemDiscountRet;
                     sListID = oItemDRet.ListID.GetValue();
                     sEditSeq = oItemDRet.EditSequence.GetValue();
-                    eType = eItemType.Discount;
+                    eType = eItemType.eDiscount;
                     break;
                 // Assembly items are reported with eType Discount, so Update sends them to the
                 // discount provider.
@@ -827,7 +827,7 @@ namespace QuickBooksDP
                     IItemInventoryAssemblyRet oItemAssemblyRet = ite.ItemInventoryAssemblyRet;
                     sListID = oItemAssemblyRet.ListID.GetValue();
                     sEditSeq = oItemAssemblyRet.EditSequence.GetValue();
-                    eType = eItemType.Discount;
+                    eType = eItemType.eDiscount;
                     break;
                 // Item kinds not listed here count as not found.
                 default:
@@ -931,7 +931,7 @@ namespace QuickBooksDP
                 {
                     case ENORItemRet.orirItemInventoryRet:
                         IItemInventoryRet ipret = ite.ItemInventoryRet;
-                        newItem.ItemType = eItemType.InventoryPart;
+                        newItem.ItemType = eItemType.eInventoryPart;
                         newItem.ID = ipret.ListID.GetValue();
                         // Name is set to the full colon path, not the leaf. Passing such an item
                         // back to Insert therefore rebuilds the hierarchy from the path.
@@ -1002,7 +1002,7 @@ namespace QuickBooksDP
                         break;
                     case ENORItemRet.orirItemNonInventoryRet:
                         IItemNonInventoryRet nipret = ite.ItemNonInventoryRet;
-                        newItem.ItemType = eItemType.NonInventoryPart;
+                        newItem.ItemType = eItemType.eNonInventoryPart;
                         newItem.ID = nipret.ListID.GetValue();
                         newItem.Name = nipret.FullName.GetValue();
                         newItem.FullName = nipret.FullName.GetValue();
@@ -1067,7 +1067,7 @@ namespace QuickBooksDP
                         break;
                     case ENORItemRet.orirItemServiceRet:
                         IItemServiceRet orsret = ite.ItemServiceRet;
-                        newItem.ItemType = eItemType.Service;
+                        newItem.ItemType = eItemType.eService;
                         newItem.ID = orsret.ListID.GetValue();
                         newItem.Name = orsret.FullName.GetValue();
                         newItem.FullName = orsret.FullName.GetValue();
@@ -1126,7 +1126,7 @@ namespace QuickBooksDP
 
                     case ENORItemRet.orirItemOtherChargeRet:
                         IItemOtherChargeRet orcret = ite.ItemOtherChargeRet;
-                        newItem.ItemType = eItemType.OtherCharge;
+                        newItem.ItemType = eItemType.eOtherCharge;
                         newItem.ID = orcret.ListID.GetValue();
                         newItem.Name = orcret.FullName.GetValue();
                         newItem.FullName = orcret.FullName.GetValue();
@@ -1189,7 +1189,7 @@ namespace QuickBooksDP
                         IItemInventoryAssemblyRet oiaret = ite.ItemInventoryAssemblyRet;
                         // Assemblies are read here with their own kind, while GetID reports them
                         // differently.
-                        newItem.ItemType = eItemType.InventoryAssembly;
+                        newItem.ItemType = eItemType.eInventoryAssembly;
                         newItem.ID = oiaret.ListID.GetValue();
                         newItem.Name = oiaret.FullName.GetValue();
                         newItem.FullName = oiaret.FullName.GetValue();

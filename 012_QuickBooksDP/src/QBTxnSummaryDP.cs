@@ -83,11 +83,11 @@ namespace QuickBooksDP
             if (!(clientResponse.StatusCode == (int)ENStatusCode.scSuccess ||
                 clientResponse.StatusCode == (int)ENStatusCode.scInfo))
             {
-                m_sErrorMsg = String.Format("Error info: Detail={0}, Status={1}, Code={2}",
+                m_sErrMsg = String.Format("Error info: Detail={0}, Status={1}, Code={2}",
                     clientResponse.StatusMessage,
                     Convert.ToString(clientResponse.StatusCode),
                     clientResponse.StatusSeverity);
-                throw new Exception(m_sErrorMsg);
+                throw new Exception(m_sErrMsg);
             }
 
             ITransactionRetList quberTransactionRetList = clientResponse.Detail as ITransactionRetList;

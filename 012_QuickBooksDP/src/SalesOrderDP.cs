@@ -12,11 +12,6 @@ namespace QuickBooksDP
 	/// </summary>
 	public class SalesOrderDP : QBTxnDP
 	{
-        /// <summary>
-        /// TxnID of the order most recently added by Insert on this instance; empty until the first
-        /// successful add.
-        /// </summary>
-        protected string m_sLastInsertID = "";
 
 		public SalesOrderDP()
 		{
@@ -474,7 +469,7 @@ namespace QuickBooksDP
 		protected AcctObj.Invoice CreateSalesOrder(ISalesOrderRet invRet)
 		{            
             AcctObj.Invoice invoice = new Invoice();
-			invoice.OpType = eOperationType.kImport;
+			invoice.OpType = eOperationType.eImport;
             if (null!=invRet.TxnID)
             {
                 invoice.ID = invRet.TxnID.GetValue();

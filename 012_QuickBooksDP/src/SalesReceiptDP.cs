@@ -12,7 +12,6 @@ namespace QuickBooksDP
 	/// </summary>
 	public class SalesReceiptDP : QBTxnDP
     {
-        protected string m_sLastInsertID = "";
 		public SalesReceiptDP()
 		{
 		}

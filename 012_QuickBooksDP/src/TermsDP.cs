@@ -74,7 +74,7 @@ namespace QuickBooksDP
             {
                 Interop.QBFC6.IStandardTermsRet ret = orTermsList.GetAt(i);
                 AcctObj.Term t = new AcctObj.Term();
-                t.TermType = AcctObj.Term.eTermType.Standard;
+                t.TermType = AcctObj.Term.eTermType.eStandard;
                 if (null != ret.ListID)
                     t.ID = ret.ListID.GetValue();
                 if (null != ret.Name)
@@ -117,7 +117,7 @@ namespace QuickBooksDP
             {
                 Interop.QBFC6.IDateDrivenTermsRet ret = orDdTermsList.GetAt(i);
                 AcctObj.Term t = new AcctObj.Term();
-                t.TermType = AcctObj.Term.eTermType.DateDriven;
+                t.TermType = AcctObj.Term.eTermType.eDateDriven;
                 if (null != ret.ListID)
                     t.ID = ret.ListID.GetValue();
                 if (null != ret.Name)
