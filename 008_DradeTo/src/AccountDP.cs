@@ -5,8 +5,8 @@ using System.Xml.XPath;
 using System.Text;
 using System.IO;
 
+using DataProvider;
 using AcctObj;
-using DataProcessing;
 
 namespace DradeTo
 {

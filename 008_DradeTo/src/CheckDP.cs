@@ -3,7 +3,6 @@ using System.Xml;
 using System.Xml.XPath;
 using System.Collections;
 
-using DataProcessing;
 using AcctObj;
 
 namespace DradeTo

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Xml.XPath;
 using System.Text;
 
+using DataProvider;
 using AcctObj;
 
 namespace DradeTo

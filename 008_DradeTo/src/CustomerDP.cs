@@ -383,7 +383,7 @@ namespace DradeTo
 					XPathNodeIterator extFldsList = descList.Current.SelectDescendants(XPathNodeType.Element,false);
 
 					// Parse ExtFieldList
-					customer.ExtFieldsList = ExtFieldsParser.PopulateExtFieldList(extFldsList,DataExtField.eExtFieldType.CUSTOMER);
+					customer.ExtFieldsList = ExtFieldsParser.PopulateExtFieldList(extFldsList,DataExtField.eExtFieldType.eListData);
 				}
 				else if(key == "BillAddress")
 				{

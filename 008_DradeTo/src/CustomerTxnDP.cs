@@ -5,6 +5,7 @@ using System.IO;
 using System.Xml.XPath;
 using System.Xml.Serialization;
 using System.Text;
+using DataProvider;
 using AcctObj;
 using MsgLog;
 
@@ -499,7 +500,7 @@ namespace DradeTo
                         fieldIter.Current.SelectDescendants(
                             XPathNodeType.Element , false);
                     invoice.CustFieldsList = 
-                        ExtFieldsParser.PopulateExtFieldList(iter1, DataExtField.eExtFieldType.eCustomer);
+                        ExtFieldsParser.PopulateExtFieldList(iter1, DataExtField.eExtFieldType.eTxn);
                 }
                 
                 //TaxRate

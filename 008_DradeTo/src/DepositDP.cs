@@ -4,6 +4,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.XPath;
 using System.IO;
+using DataProvider;
 using AcctObj;
 
 namespace DradeTo

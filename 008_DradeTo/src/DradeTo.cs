@@ -5,6 +5,7 @@ using System.IO;
 using System.Xml.XPath;
 using System.Xml.Serialization;
 using System.Text;
+using DataProvider;
 using AcctObj;
 using MsgLog;
 
@@ -171,6 +172,15 @@ public void WriteLeafElement(XmlTextWriter writer, String name, String value)
 	writer.WriteStartElement(name);
     writer.WriteString(value);
     writer.WriteEndElement();
+}
+
+// writes a reference in the form ParseReference reads: <name><ID/><FullName/></name>
+public void WriteReference(XmlTextWriter writer, String name, AcctObjRef objRef)
+{
+	writer.WriteStartElement(name);
+	WriteLeafElement(writer, "ID", objRef.ID);
+	WriteLeafElement(writer, "FullName", objRef.FullName);
+	writer.WriteEndElement();
 }
 
 

@@ -147,5 +147,10 @@ namespace DradeTo
 		{
 			return new CoInfoDP();
 		}
+
+		public override DataProvider.DataProvider CreateTimeEntryDP()
+		{
+			return new TimeEntryDP();
+		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Xml;
 using System.Xml.XPath;
 using System.IO;
+using DataProvider;
 using AcctObj;
 
 namespace DradeTo
@@ -25,9 +26,9 @@ namespace DradeTo
     public override bool Insert(AcctObj.AcctObj obj)
     {
       System.Collections.ArrayList _this;
-      if(bFirstInset)
+      if(_InsertAllFirstTime)
       {
-        bFirstInset = false;
+        _InsertAllFirstTime = false;
         _this = new System.Collections.ArrayList();
       }
       else

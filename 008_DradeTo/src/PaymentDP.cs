@@ -6,8 +6,8 @@ using System.Collections.Generic;
 using System.Xml.XPath;
 using System.Text;
 
+using DataProvider;
 using AcctObj;
-using DataProcessing;
 
 namespace DradeTo
 {
@@ -337,7 +337,7 @@ namespace DradeTo
                 }
                 else if( "TransactionMode" == sTag && "CardPresent" == sVal )
                 {
-                    info.TxnMode = CreditCardTxnInfo.eTxnMode.cardpresent;
+                    info.TxnMode = CreditCardTxnInfo.eTxnMode.eCardPresent;
                 }
             }
 

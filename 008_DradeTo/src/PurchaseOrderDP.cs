@@ -4,6 +4,7 @@ using System.Collections;
 using System.IO;
 using System.Xml.XPath;
 using System.Xml.Serialization;
+using DataProvider;
 using AcctObj;
 using MsgLog;
 

@@ -3,6 +3,7 @@ using System.Xml;
 using System.Collections;
 using System.Xml.XPath;
 
+using DataProvider;
 using AcctObj;
 
 namespace DradeTo
