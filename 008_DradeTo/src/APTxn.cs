@@ -40,7 +40,6 @@ namespace DradeTo
 			this.WriteLeafElement(writer,"FullName",li.CustomerRef.FullName);
 			writer.WriteEndElement();
         
-			// IsBillable is written but ParseExpenseLineItem does not read it back.
 			writer.WriteElementString("IsBillable",li.IsBillable.ToString());
 
 			writer.WriteStartElement("ClassRef");
@@ -92,9 +91,7 @@ namespace DradeTo
                 switch (key)
                 {
                     case "ItemRef":
-                        // The parsed item reference is discarded, so ID and FullName written for
-                        // ItemRef are not restored.
-                        ParseReference(listItemsIter);
+                        lineitem.ItemRef = ParseReference(listItemsIter);
                         break;
                     case "Description":
                         lineitem.Description = value;
@@ -128,8 +125,8 @@ namespace DradeTo
 			writer.WriteStartElement("ItemLineItem");
 
 			writer.WriteStartElement("ItemRef");
-			writer.WriteElementString("ID", li.ID);
-			writer.WriteElementString("FullName", li.FullName);
+			writer.WriteElementString("ID", li.ItemRef.ID);
+			writer.WriteElementString("FullName", li.ItemRef.FullName);
 			writer.WriteEndElement();
 
 			writer.WriteElementString("Description", li.Description);
@@ -205,6 +202,9 @@ namespace DradeTo
                         break;
                     case "CustomerRef":
                         lineitem.CustomerRef = ParseReference(listItemsIter);
+                        break;
+                    case "IsBillable":
+                        lineitem.IsBillable = Boolean.Parse(value);
                         break;
                     case "ClassRef":
                         lineitem.ClassRef = ParseReference(listItemsIter);

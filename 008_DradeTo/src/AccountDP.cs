@@ -19,7 +19,7 @@ namespace DradeTo
 
         public override ArrayList SelectAll()
         {
-            return base.SelectAll("Accounts/Account");
+            return base.SelectAll("/Accounts/Account");
         }
 
         public override AcctObj.AcctObj ParseData(XPathNodeIterator iter)
@@ -51,6 +51,18 @@ namespace DradeTo
                 else if("FullName" == sTag)
                 {
                     acct.FullName = sVal;
+                }
+                else if("AccountNumber" == sTag)
+                {
+                    acct.AccountNumber = sVal;
+                }
+                else if("BankNumber" == sTag)
+                {
+                    acct.BankNumber = sVal;
+                }
+                else if("Description" == sTag)
+                {
+                    acct.Description = sVal;
                 }
                 else if("ParentRef" == sTag)
                 {

@@ -14,7 +14,7 @@ namespace DradeTo
 	{
 		public override ArrayList SelectAll()
 		{
-			return base.SelectAll("Checks/Check");
+			return base.SelectAll("/Checks/Check");
 		}
 
         public override AcctObj.AcctObj ParseData(XPathNodeIterator iter)

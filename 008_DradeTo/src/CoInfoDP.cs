@@ -34,7 +34,7 @@ namespace DradeTo
 
                 if (sTag == "CoName")
                     info.CoName = sVal;
-                else if (sTag == "LegalName")
+                else if (sTag == "CoLegalName")
                     info.LegalName = sVal;
                 else if ("Address" == sTag)
                 {

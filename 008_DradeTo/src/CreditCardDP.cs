@@ -14,7 +14,7 @@ namespace DradeTo
 	{
 		public override ArrayList SelectAll()
 		{
-			return base.SelectAll("CreditCardEntries/CreditCardEntry");
+			return base.SelectAll("/CreditCardEntries/CreditCardEntry");
 		}
 
         public override AcctObj.AcctObj ParseData(XPathNodeIterator iter)
@@ -22,7 +22,7 @@ namespace DradeTo
             CreditCardEntry cc = new CreditCardEntry();
 
             XPathNodeIterator children =
-                iter.Current.SelectDescendants(XPathNodeType.Element, false);
+                iter.Current.SelectChildren(XPathNodeType.Element);
 
             string sTag = "";
             string sVal = "";
@@ -51,6 +51,10 @@ namespace DradeTo
                 else if ("AccountRef" == sTag)
                 {
                     cc.AcctRef = base.ParseReference(children);
+                }
+                else if ("PayeeEntityRef" == sTag)
+                {
+                    cc.PayeeEntityRef = base.ParseReference(children);
                 }
                 else if ("TxnDate" == sTag)
                 {
@@ -123,6 +127,8 @@ namespace DradeTo
 
                 writer.WriteEndElement();
 
+                base.WriteReference(writer, "PayeeEntityRef", ccEntry.PayeeEntityRef);
+
                 base.WriteLeafElement(writer,
                                       "TxnDate",
                                       ccEntry.TxnDate.ToShortDateString());
@@ -141,6 +147,16 @@ namespace DradeTo
                 {
                     base.InsertExpenseLineItem(writer,
                                                item);
+                }
+
+                writer.WriteEndElement();
+
+                writer.WriteStartElement("ItemLineItems");
+
+                foreach (ItemLineItem item in ccEntry.ItemLineItems)
+                {
+                    base.InsertItemLineItem(writer,
+                                            item);
                 }
 
                 writer.WriteEndElement();

@@ -241,6 +241,13 @@ namespace DradeTo
 				string key   = descList.Current.Name;
 				string value = descList.Current.Value.Trim();
 
+				// Nested elements (ExtFields/ExtField/Name, address parts) are read by their own
+				// branches below, never as the customer's fields.
+				if(!IsOwnField(descList, iter))
+				{
+					continue;
+				}
+
 				// check for each tag
 				if(key == "ID")
 				{
@@ -326,6 +333,10 @@ namespace DradeTo
 				else if(key == "Balance")
 				{
 					customer.Balance = value; 
+				}
+				else if(key == "Notes")
+				{
+					customer.Notes = value; 
 				}
 				else if(key == "IsActive")
 				{

@@ -64,7 +64,7 @@ namespace DradeTo
 			if (_InsertAllFirstTime)
 				_InsertAllFirstTime = false;
 			else 
-				arrList = this.SelectAll();
+				arrList = this.SelectAllWritten();
 
 			arrList.Add(obj);
 			return (this.InsertAll(arrList));
@@ -73,6 +73,31 @@ namespace DradeTo
 		public override bool InsertAll(ArrayList arrList) 
 		{ 
 			return base.InsertAll(arrList); 
+		}
+
+		/// <summary>
+		/// The file keeps ExternalID under ID and ID under AppObjID (for the record, its customer
+		/// and its items), and ParseData reads them the other way round, as a source. Records read
+		/// back to be rewritten take the IDs back the way they were written.
+		/// </summary>
+		protected ArrayList SelectAllWritten()
+		{
+			ArrayList arrList = this.SelectAll();
+			foreach (Invoice invoice in arrList)
+			{
+				SwapIDs(invoice);
+				SwapIDs(invoice.Cust);
+				foreach (LineItem li in invoice.ItemsList)
+					SwapIDs(li.m_item);
+			}
+			return arrList;
+		}
+
+		static void SwapIDs(AcctObj.AcctObj obj)
+		{
+			String sID = obj.ID;
+			obj.ID = obj.ExternalID;
+			obj.ExternalID = sID;
 		}
 		
 		/// <summary>
@@ -136,7 +161,7 @@ namespace DradeTo
 				//ID = Web POS Record ID
 				writer.WriteStartElement("ID");
 				// The ID tag carries ExternalID and AppObjID carries ID. ParseData reads them back
-				// the other way round, so the two values swap positions on a round trip.
+				// the other way round; Insert swaps them back through SelectAllWritten.
 				writer.WriteString(invoice.ExternalID);
 				writer.WriteEndElement();
 
@@ -416,8 +441,8 @@ namespace DradeTo
 			AcctObj.Invoice invoice = new AcctObj.Invoice();
 
 			// Every descendant element is visited, including those nested under Customer and
-			// LineItems. Tags such as ID therefore match again deep inside the record, and the
-			// empty checks keep the first value seen.
+			// LineItems, but only TaxRate and JobName are taken from nested elements; the
+			// record's other fields come from its own children.
 			XPathNodeIterator fieldIter = 
                 iter.Current.SelectDescendants(
                 	XPathNodeType.Element, false);
@@ -427,6 +452,8 @@ namespace DradeTo
             {
                 xmlTag = fieldIter.Current.Name;
                 value = fieldIter.Current.Value.Trim();
+                if ("TaxRate" != xmlTag && "JobName" != xmlTag && !IsOwnField(fieldIter, iter))
+                    continue;
 
                 // Customer
                 if ("Customer" == xmlTag || "customer" == xmlTag) 
@@ -511,7 +538,7 @@ namespace DradeTo
                         if (String.Empty != value) 
                         { 
                             // The rate is taken as a fraction: with a subtotal of 100 and a rate
-                            // of 0.08, SalesTaxAmt becomes 100 + 8 = 108.
+                            // of 0.08, SalesTaxAmt becomes 8.
                             invoice.ItemSalesTax.TaxRate = Convert.ToDouble(value);
                             invoice.ItemSalesTax.FullName = value;
                         }
@@ -534,7 +561,6 @@ namespace DradeTo
                 }
             }
             invoice.SalesTaxAmt =
-                invoice.SubTotal + 
                     invoice.ItemSalesTax.TaxRate * invoice.SubTotal;
             if ("" != sJobName)
                 invoice.Cust.JobName = sJobName;

@@ -241,6 +241,14 @@ public override bool Exists(AcctObj.AcctObj obj)
 }
 
 
+// true when the element at field is a direct child of the record element at record, for
+// parsers that walk all descendants but must take the record's fields from its own children
+protected static bool IsOwnField(XPathNodeIterator field, XPathNodeIterator record)
+{
+	XPathNavigator parent = field.Current.Clone();
+	return parent.MoveToParent() && parent.IsSamePosition(record.Current);
+}
+
 // called on CustRef, TermsRef in invoice and CustRef, PriceLevelRef in Cust
 public AcctObjRef ParseReference(XPathNodeIterator iter)
     {

@@ -192,6 +192,10 @@ namespace DradeTo
                 {
                     emp.LastName    = value;
                 }
+                else if(key == "Suffix")
+                {
+                    emp.Suffix      = value;
+                }
                 else if(key == "Phone")
                 {
                     emp.Phone       = value;
@@ -233,6 +237,10 @@ namespace DradeTo
                 {
                     emp.Address.Addr4 = value;
                 }
+                else if(key == "Addr5")
+                {
+                    emp.Address.Addr5 = value;
+                }
                 else if(key == "City")
                 {
                     emp.Address.City = value;
@@ -245,15 +253,18 @@ namespace DradeTo
                 {
                     emp.Address.Country = value;
                 }
-                else if(key == "Zip")
+                else if(key == "PostalCode")
                 {
                     emp.Address.Zip = value;
                 }
             }
             
-            // FullName is always rebuilt from the name parts, so the "Name" element read above is
-            // discarded; with no middle name it holds two spaces, e.g. "Ann  Lee".
-            emp.FullName = emp.FirstName + " " + emp.MiddleName + " " + emp.LastName;
+            // With no "Name" element FullName is built from the name parts; with no middle name it
+            // holds two spaces, e.g. "Ann  Lee".
+            if(emp.FullName == "")
+            {
+                emp.FullName = emp.FirstName + " " + emp.MiddleName + " " + emp.LastName;
+            }
 
             return emp;
         }

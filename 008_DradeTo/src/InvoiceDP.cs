@@ -39,7 +39,7 @@ namespace DradeTo
             else
             {
                 // Later inserts reload all invoices, append, and rewrite the whole set.
-                arrList = this.SelectAll();
+                arrList = this.SelectAllWritten();
             }   
 
             // Insert the item to the ArrayList

@@ -188,7 +188,7 @@ namespace DradeTo
     public override ArrayList SelectAll()
     {
       // The path must match the element names written by InsertAll.
-      return base.SelectAll( "JournalEntries/JournalEntry" );
+      return base.SelectAll( "/JournalEntries/JournalEntry" );
     }
 
     /// <summary>
@@ -212,7 +212,7 @@ namespace DradeTo
         }
         if( "AppObjID" == elementName )
         {
-          je.AppObjID = nodeValue;
+          je.ExternalID = nodeValue;
           continue;
         }
         if( "TxnDate" == elementName )
@@ -315,10 +315,14 @@ namespace DradeTo
                 string anNodeName  = anIter.Current.Name;                 
                 string anNodeValue = anIter.Current.Value.Trim();         
 
-                // Entity ID is not read back, only FullName, so the entity ID written on insert is
-                // lost on a round trip.
                 if( "AccountType" == anNodeName )
                 {
+                  continue;
+                }
+
+                if( "ID" == anNodeName )
+                {
+                  jel.Entity.ID = anNodeValue;
                   continue;
                 }
 

@@ -72,6 +72,20 @@ namespace DradeTo
                     writer.WriteEndElement();
                 writer.WriteEndElement();
 
+                WriteReference(writer, "PaymentMethodRef", payment.PaymentMethodRef);
+
+                writer.WriteStartElement("TxnList");
+                foreach (Transaction txn in payment.TxnList)
+                {
+                    writer.WriteStartElement("Transaction");
+                    writer.WriteElementString("TxnID", txn.ID);
+                    writer.WriteElementString("TxnAppObjID", txn.ExternalID);
+                    writer.WriteElementString("Amount", txn.m_dAmount.ToString());
+                    writer.WriteElementString("TxnNumber", txn.m_sRefNumber);
+                    writer.WriteEndElement();
+                }
+                writer.WriteEndElement();
+
                 writer.WriteEndElement();
             }
 
@@ -93,7 +107,7 @@ namespace DradeTo
 
         public override ArrayList SelectAll()
         {
-            return SelectAll("Payments/Payment");
+            return SelectAll("/Payments/Payment");
         }
 
         public override AcctObj.AcctObj ParseData(XPathNodeIterator iter)
@@ -103,7 +117,7 @@ namespace DradeTo
             string sTag = "";
             string sVal = "";
 
-            XPathNodeIterator children = iter.Current.SelectDescendants(XPathNodeType.Element, false);
+            XPathNodeIterator children = iter.Current.SelectChildren(XPathNodeType.Element);
 
             while(children.MoveNext())
             {
@@ -225,7 +239,7 @@ namespace DradeTo
         protected List<Transaction> ParseTxnList( XPathNodeIterator iter )
         {
             List<Transaction> txnList = new List<Transaction>();
-            Transaction txn = new Transaction();
+            Transaction txn = null;
 
             XPathNodeIterator txnChildren = iter.Current.SelectDescendants(XPathNodeType.Element, false);
 
@@ -234,7 +248,16 @@ namespace DradeTo
                 string sTag = txnChildren.Current.Name;
                 string sVal = txnChildren.Current.Value.Trim();
 
-                if( "TxnNumber" == sTag )
+                if( "Transaction" == sTag )
+                {
+                    txn = new Transaction();
+                    txnList.Add(txn);
+                }
+                else if( null == txn )
+                {
+                    continue;
+                }
+                else if( "TxnNumber" == sTag )
                 {
                     txn.m_sRefNumber = sVal;
                 }
@@ -256,8 +279,6 @@ namespace DradeTo
                     {}
                 }
             }
-
-            txnList.Add(txn);
 
             return txnList;
         }

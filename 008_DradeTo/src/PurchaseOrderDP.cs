@@ -49,6 +49,10 @@ namespace DradeTo
 				{
 					String sField = iter1.Current.Name;
 					String sValue = iter1.Current.Value.Trim();
+					// Vendor and line item children are read by their own parsers, not as the
+					// order's fields.
+					if (!IsOwnField(iter1, iter))
+						continue;
 					if ("ID" == sField)
 						po.ID = sValue;
 					else if ("PONumber" == sField)
