@@ -345,7 +345,7 @@ public enum ENStatusCode { scInfo = 1, scSuccess = 0 }
 public enum ENTransactionDetailLevelFilter { tdlfAll }
 public enum ENTxnDataExtType { tdetItemReceipt }
 public enum ENTxnDelType { tdtInvoice }
-public enum ENTxnType {  }
+public enum ENTxnType { ARRefundCreditCard, BillPaymentCreditCard, Charge, LiabilityAdjustment, SalesTaxPaymentCheck, Transfer }
 public enum ENTxnTypeFilter { tfARRefundCreditCard, tfAll, tfBillPaymentCreditCard, tfCharge, tfLiabilityAdjustment, tfSalesTaxPaymentCheck, tfTransfer }
 public enum ENUseTimeDataToCreatePaychecks { utcttDoNotUseTimeData, utcttUseTimeData }
 }

@@ -62,11 +62,14 @@ namespace Interop.QBFC6
 
         static string Id(Node r) { return r.Val("ListID") ?? r.Val("TxnID"); }
 
-        static bool IsList(string kind)
+        /// <summary>True when the interface I{name} has the member.</summary>
+        static bool Has(string name, string member)
         {
-            Type t = typeof(Bag).Assembly.GetType("Interop.QBFC6.I" + kind + "Ret");
-            return t != null && t.GetProperty("ListID") != null;
+            Type t = typeof(Bag).Assembly.GetType("Interop.QBFC6.I" + name);
+            return t != null && t.GetProperty(member) != null;
         }
+
+        static bool IsList(string kind) { return Has(kind + "Ret", "ListID"); }
 
         static string NewId() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper() + "-" + DateTime.Now.ToString("yyMMddHH"); }
 
@@ -96,6 +99,8 @@ namespace Interop.QBFC6
             bool add = kind.EndsWith("Add");
             kind = kind.Substring(0, kind.Length - 3);
             Node rec = Ret(rq);
+            foreach (Node n in rec.All().ToList())
+                if (Has(n.Name, "TxnLineID") && (n.Val("TxnLineID") ?? "-1") == "-1") n.Set("TxnLineID", NewId());
             if (add)
             {
                 rec.Name = kind;
@@ -137,11 +142,7 @@ namespace Interop.QBFC6
                     r.Kids.Add(c);
             }
             foreach (Node i in rq.Items)
-            {
-                Node c = Ret(i);
-                if (c.Name.EndsWith("LineRet") && (c.Val("TxnLineID") ?? "-1") == "-1") c.Set("TxnLineID", NewId());
-                r.Items.Add(c);
-            }
+                r.Items.Add(Ret(i));
             return r;
         }
 
@@ -201,7 +202,7 @@ namespace Interop.QBFC6
             }
             else
                 recs = Records(kind).Select(r => r.Clone());
-            List<Node> hits = recs.Where(r => Matches(r, rq)).ToList();
+            List<Node> hits = recs.Where(r => Matches(r, rq)).Select(Fill).ToList();
             if (hits.Count == 0) return Status(1, "A query request did not find a matching object in QuickBooks", null);
             if (rq.Val("IncludeLineItems") != "true")
                 hits.SelectMany(h => h.All()).ToList().ForEach(n => n.Kids.RemoveAll(k => k.Name.Contains("LineRet")));
