@@ -81,10 +81,9 @@ namespace Interop.QBFC6
             if (kind == "CompanyQuery" || kind == "PreferencesQuery" || kind == "HostQuery")
             {
                 string k = kind.Substring(0, kind.Length - 5);
-                Node info = Records(k).FirstOrDefault() ?? new Node(k);
+                Node info = (Records(k).FirstOrDefault() ?? new Node(k)).Clone();
                 if (kind == "HostQuery")
                     info.Set("ProductName", "QuickBooks SDK stand-in Pro").Set("MajorVersion", "6").Set("MinorVersion", "0").Set("Country", "US");
-                info = info.Clone();
                 info.Open = true;
                 return Status(0, "Status OK", Typed(info, "I" + k + "Ret"));
             }
@@ -92,6 +91,15 @@ namespace Interop.QBFC6
             {
                 int n = m_co.Items.RemoveAll(r => r.Val("TxnID") == rq.Val("TxnID"));
                 return n == 0 ? Status(3120, "Object not found", null) : Status(0, "Status OK", null);
+            }
+            if (kind == "DataExtMod")
+            {
+                Node owner = m_co.Items.FirstOrDefault(r => Id(r) != null && rq.All().Any(i => (i.Name == "TxnID" || i.Name == "ListID") && i.Value == Id(r)));
+                if (owner == null) return Status(3120, "Object specified in the request cannot be found.", null);
+                Node exts = owner.Get("DataExtRetList", true);
+                exts.Items.RemoveAll(d => d.Val("DataExtName") == rq.Val("DataExtName"));
+                exts.Items.Add(new Node("DataExtRet").Set("OwnerID", rq.Val("OwnerID")).Set("DataExtName", rq.Val("DataExtName")).Set("DataExtValue", rq.Val("DataExtValue")));
+                return Status(0, "Status OK", null);
             }
             if (kind.EndsWith("Query"))
                 return Query(kind.Substring(0, kind.Length - 5), rq);
@@ -105,6 +113,9 @@ namespace Interop.QBFC6
             {
                 rec.Name = kind;
                 rec.Set(IsList(kind) ? "ListID" : "TxnID", NewId()).Set("TimeCreated", Bag.Str(now));
+                // A sales form added without a number gets the next one.
+                if (rec.Val("RefNumber") == null && rec.Get("CustomerRef", false) != null && Has(kind + "Ret", "RefNumber"))
+                    rec.Set("RefNumber", (Records(kind).Count() + 1).ToString());
                 if (IsList(kind))
                 {
                     string sFull = rec.Val("Name");
