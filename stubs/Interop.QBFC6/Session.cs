@@ -62,11 +62,14 @@ namespace Interop.QBFC6
 
         static string Id(Node r) { return r.Val("ListID") ?? r.Val("TxnID"); }
 
-        static bool IsList(string kind)
+        /// <summary>True when the interface I{name} has the member.</summary>
+        static bool Has(string name, string member)
         {
-            Type t = typeof(Bag).Assembly.GetType("Interop.QBFC6.I" + kind + "Ret");
-            return t != null && t.GetProperty("ListID") != null;
+            Type t = typeof(Bag).Assembly.GetType("Interop.QBFC6.I" + name);
+            return t != null && t.GetProperty(member) != null;
         }
+
+        static bool IsList(string kind) { return Has(kind + "Ret", "ListID"); }
 
         static string NewId() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper() + "-" + DateTime.Now.ToString("yyMMddHH"); }
 
@@ -78,10 +81,9 @@ namespace Interop.QBFC6
             if (kind == "CompanyQuery" || kind == "PreferencesQuery" || kind == "HostQuery")
             {
                 string k = kind.Substring(0, kind.Length - 5);
-                Node info = Records(k).FirstOrDefault() ?? new Node(k);
+                Node info = (Records(k).FirstOrDefault() ?? new Node(k)).Clone();
                 if (kind == "HostQuery")
                     info.Set("ProductName", "QuickBooks SDK stand-in Pro").Set("MajorVersion", "6").Set("MinorVersion", "0").Set("Country", "US");
-                info = info.Clone();
                 info.Open = true;
                 return Status(0, "Status OK", Typed(info, "I" + k + "Ret"));
             }
@@ -90,16 +92,30 @@ namespace Interop.QBFC6
                 int n = m_co.Items.RemoveAll(r => r.Val("TxnID") == rq.Val("TxnID"));
                 return n == 0 ? Status(3120, "Object not found", null) : Status(0, "Status OK", null);
             }
+            if (kind == "DataExtMod")
+            {
+                Node owner = m_co.Items.FirstOrDefault(r => Id(r) != null && rq.All().Any(i => (i.Name == "TxnID" || i.Name == "ListID") && i.Value == Id(r)));
+                if (owner == null) return Status(3120, "Object specified in the request cannot be found.", null);
+                Node exts = owner.Get("DataExtRetList", true);
+                exts.Items.RemoveAll(d => d.Val("DataExtName") == rq.Val("DataExtName"));
+                exts.Items.Add(new Node("DataExtRet").Set("OwnerID", rq.Val("OwnerID")).Set("DataExtName", rq.Val("DataExtName")).Set("DataExtValue", rq.Val("DataExtValue")));
+                return Status(0, "Status OK", null);
+            }
             if (kind.EndsWith("Query"))
                 return Query(kind.Substring(0, kind.Length - 5), rq);
 
             bool add = kind.EndsWith("Add");
             kind = kind.Substring(0, kind.Length - 3);
             Node rec = Ret(rq);
+            foreach (Node n in rec.All().ToList())
+                if (Has(n.Name, "TxnLineID") && (n.Val("TxnLineID") ?? "-1") == "-1") n.Set("TxnLineID", NewId());
             if (add)
             {
                 rec.Name = kind;
                 rec.Set(IsList(kind) ? "ListID" : "TxnID", NewId()).Set("TimeCreated", Bag.Str(now));
+                // A sales form added without a number gets the next one.
+                if (rec.Val("RefNumber") == null && rec.Get("CustomerRef", false) != null && Has(kind + "Ret", "RefNumber"))
+                    rec.Set("RefNumber", (Records(kind).Count() + 1).ToString());
                 if (IsList(kind))
                 {
                     string sFull = rec.Val("Name");
@@ -137,11 +153,7 @@ namespace Interop.QBFC6
                     r.Kids.Add(c);
             }
             foreach (Node i in rq.Items)
-            {
-                Node c = Ret(i);
-                if (c.Name.EndsWith("LineRet") && (c.Val("TxnLineID") ?? "-1") == "-1") c.Set("TxnLineID", NewId());
-                r.Items.Add(c);
-            }
+                r.Items.Add(Ret(i));
             return r;
         }
 
@@ -201,7 +213,7 @@ namespace Interop.QBFC6
             }
             else
                 recs = Records(kind).Select(r => r.Clone());
-            List<Node> hits = recs.Where(r => Matches(r, rq)).ToList();
+            List<Node> hits = recs.Where(r => Matches(r, rq)).Select(Fill).ToList();
             if (hits.Count == 0) return Status(1, "A query request did not find a matching object in QuickBooks", null);
             if (rq.Val("IncludeLineItems") != "true")
                 hits.SelectMany(h => h.All()).ToList().ForEach(n => n.Kids.RemoveAll(k => k.Name.Contains("LineRet")));
