@@ -2,8 +2,14 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Xml;
+using AcctObj;
+using Core;
+using DradeTo;
 using SyncMgr;
 using Xunit;
+
+// Providers share singletons (FileManager, QBSessionMgr), so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
@@ -57,24 +63,143 @@ namespace Tests
             return sFile;
         }
 
-        [Fact]
-        public void CsvCustomersAndInvoicesGoToQuickBooks()
+        /// <summary>An operation file; sExtra holds further elements of the operation.</summary>
+        public static string Op(string sDir, string sName, string sType, string sSrc, string sSrcPath, string sDest, string sDestPath,
+            string sSelect, string sExtra = "")
         {
-            string sDir = CoreTests.NewDir();
+            return Cfg(sDir, sName, string.Format("<Operation><Version>1.1</Version><OperationType>{0}</OperationType>{7}" +
+                "<DataSource><DataProvider>{1}</DataProvider><DataLocation><LocationType>Local</LocationType><DataFilePath>{2}</DataFilePath>" +
+                "<DataFileExt>.xml</DataFileExt><ArchiveFolder>archive</ArchiveFolder></DataLocation><SelectConditions>{6}</SelectConditions></DataSource>" +
+                "<DataDestination><DataProvider>{3}</DataProvider><DataLocation><LocationType>Local</LocationType><DataFilePath>{4}</DataFilePath>" +
+                "<CompanyName>Test Co</CompanyName></DataLocation></DataDestination></Operation>",
+                sType, sSrc, sSrcPath, sDest, sDestPath, sName, sSelect, sExtra));
+        }
+
+        /// <summary>A company with customers Acme and Bolt and invoices 1001 and 1002, imported from CSV.</summary>
+        public static string SeededCompany(string sDir)
+        {
             string sCo = NewCompany(sDir);
             File.WriteAllText(Path.Combine(sDir, "cust.csv"), "Name,Phone\r\nAcme,555-1\r\nBolt,555-2\r\n");
             File.WriteAllText(Path.Combine(sDir, "inv.csv"), "Ref,Cust,Desc,Qty,Rate\r\n1001,Acme,Bolts,2,3.5\r\n1001,Acme,Nuts,1,4\r\n1002,Bolt,Gears,5,10\r\n1002,Bolt,Pins,3,1\r\n");
             string sCust = Cfg(sDir, "customers", string.Format(CoreTests.CustomerCfg, "Customer", Path.Combine(sDir, "cust.csv"), sCo, CoreTests.FieldMap("Name", "Phone")));
             string sInv = Cfg(sDir, "invoices", string.Format(CoreTests.CustomerCfg, "Invoice", Path.Combine(sDir, "inv.csv"), sCo,
                 CoreTests.FieldMap("Reference Number", "Customer:Full Name", "Line Item:Description", "Line Item:Quantity", "Line Item:Rate")));
-
             TestSyncForm form = TestSyncForm.Run(sCo, sCust, sInv);
             Assert.True(form.Succeeded, form.GetProgressMessages());
-            XmlDocument co = Company(sCo);
-            Assert.Equal(2, co.SelectNodes("//Customer").Count);
+            return sCo;
+        }
+
+        [Fact]
+        public void CsvCustomersAndInvoicesGoToQuickBooks()
+        {
+            string sDir = CoreTests.NewDir();
+            XmlDocument co = Company(SeededCompany(sDir));
+                        Assert.Equal(2, co.SelectNodes("//Customer").Count);
             Assert.Equal(2, co.SelectNodes("//Invoice").Count);
             Assert.NotNull(co.SelectSingleNode("//Invoice[RefNumber='1002']/CustomerRef[FullName='Bolt']"));
             Assert.Equal(2, co.SelectNodes("//Invoice[RefNumber='1002']//InvoiceLineRet").Count);
+        }
+    
+        [Fact]
+        public void QuickBooksInvoicesGoToAnXmlExportFile()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = SeededCompany(sDir);
+            string sOut = Path.Combine(sDir, "out");
+            Directory.CreateDirectory(sOut);
+            TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "export", "Invoice", "QuickBooks", sCo, "Valtator XML", sOut, "SELECT ALL"));
+            Assert.True(form.Succeeded, form.GetProgressMessages());
+            string[] files = Directory.GetFiles(sOut, "AF_EXP_export_*.xml");
+            Assert.Single(files);
+            string sXml = File.ReadAllText(files[0]);
+            Assert.Contains("1001", sXml);
+            Assert.Contains("Gears", sXml);
+        }
+
+        [Fact]
+        public void MissingSourceFileEndsAsAFailedRun()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = NewCompany(sDir);
+            TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "missing", "Customer", "Valtator XML", Path.Combine(sDir, "none.xml"), "QuickBooks", sCo, "SELECT ALL"));
+            Assert.False(form.Succeeded);
+            Assert.Contains("The source data does not exist", form.GetProgressMessages());
+        }
+    
+        /// <summary>Writes records to an XML file through the XML provider, as an export does.</summary>
+        public static string WriteXml(string sFile, eOperationType eOp, params AcctObj.AcctObj[] objs)
+        {
+            DradeToFactory factory = new DradeToFactory();
+            factory.DataFile = sFile;
+            factory.Initialize();
+            DataProvider.DataProvider dp = factory.CreateDP(eOp);
+            foreach (AcctObj.AcctObj obj in objs)
+                Assert.True(dp.Insert(obj));
+            return sFile;
+        }
+
+        [Fact]
+        public void PaymentsGoFromXmlToQuickBooks()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = SeededCompany(sDir);
+            Payment[] pays = new Payment[2];
+            for (int n = 0; n < 2; n++)
+            {
+                pays[n] = new Payment();
+                pays[n].ID = "P" + n;
+                pays[n].TotalAmount = 10 + n;
+                pays[n].Customer = new Customer();
+                pays[n].Customer.FullName = n == 0 ? "Acme" : "Bolt";
+                pays[n].Customer.Name = pays[n].Customer.FullName;
+            }
+            string sXml = WriteXml(Path.Combine(sDir, "pay.xml"), eOperationType.ePayment, pays);
+            TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "payments", "Payment", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL"));
+            Assert.True(form.Succeeded, form.GetProgressMessages());
+            XmlDocument co = Company(sCo);
+            Assert.Equal(2, co.SelectNodes("//ReceivePayment").Count);
+            Assert.NotNull(co.SelectSingleNode("//ReceivePayment[CustomerRef/FullName='Bolt'][TotalAmount='11']"));
+        }
+
+        [Fact]
+        public void XmlSourceFolderFilesAreArchivedAfterSuccess()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = NewCompany(sDir);
+            string sIn = Path.Combine(sDir, "in");
+            Directory.CreateDirectory(sIn);
+            foreach (string sName in new[] { "Ann", "Bob" })
+            {
+                Customer c = new Customer();
+                c.ExternalID = "X" + sName;
+                c.Name = c.FullName = sName;
+                WriteXml(Path.Combine(sIn, sName + ".xml"), eOperationType.eCustomer, c);
+            }
+            TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "folder", "Customer", "Valtator XML", sIn, "QuickBooks", sCo, "SELECT ALL"));
+            Assert.True(form.Succeeded, form.GetProgressMessages());
+            Assert.Equal(2, Company(sCo).SelectNodes("//Customer").Count);
+            Assert.Empty(Directory.GetFiles(sIn));
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(sIn, "archive")).Length);
+        }
+
+        [Fact]
+        public void CheckWithUnknownPayeeGoesToQuickBooksInSilentMode()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = NewCompany(sDir);
+            Check chk = new Check();
+            chk.ID = "K1";
+            chk.RefNum = "501";
+            chk.Amount = 25;
+            chk.AcctRef.FullName = "Checking";
+            chk.PayeeEntityRef.FullName = "Nobody";
+            ExpenseLineItem line = new ExpenseLineItem();
+            line.Amount = 25;
+            chk.ExpenseLineItems.Add(line);
+            string sXml = WriteXml(Path.Combine(sDir, "chk.xml"), eOperationType.eCheck, chk);
+            TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "checks", "Check", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL", "<SilentMode>True</SilentMode>"));
+            Assert.True(form.Succeeded, form.GetProgressMessages());
+            Assert.NotNull(Company(sCo).SelectSingleNode("//Check[RefNumber='501']"));
         }
     }
 }

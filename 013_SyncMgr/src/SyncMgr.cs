@@ -473,10 +473,9 @@ namespace SyncMgr
                             // is 12-hour with no AM/PM marker, so runs twelve hours apart in the
                             // same second produce the same name. A file name with no dot makes
                             // LastIndexOf return -1 and Substring throw.
-                            sNewPath = String.Format(@"{0}\{1}\{2}_{3}{4}",
-                            info.DirectoryName, sArchiveFolder,
+                            sNewPath = Path.Combine(info.DirectoryName, sArchiveFolder, String.Format("{0}_{1}{2}",
                             info.Name.Substring(0, info.Name.LastIndexOf(".")),
-                            sDate, info.Extension);
+                            sDate, info.Extension));
                             info = new FileInfo(sNewPath);
                             if (false == info.Directory.Exists)
                             {
