@@ -82,6 +82,9 @@ namespace RaldaLio
                 this.dtSch.Visible = false;
             }
 
+            // The Setup... button opens the login dialog only where the app requires a login.
+            btnSettings.Visible = m_cfgApp.RequiresLogin;
+
             LoadOperationConfigs();
             qbSetupSingle1.QBCompanyName = m_cfgApp.CoName;
             qbSetupSingle1.QBFileName = m_cfgApp.DataFilePath;
