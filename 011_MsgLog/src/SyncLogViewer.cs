@@ -50,9 +50,7 @@ namespace MsgLog
          m_lvEntries.Items.Clear();
          foreach (SyncLogEntry entry in entries)
          {
-            ListViewItem lvi = new ListViewItem(entry.EntryDateTime.ToString("g"));
-            lvi.SubItems.Add(entry.EntryTypeString);
-            lvi.SubItems.Add(entry.Summary);
+            ListViewItem lvi = new ListViewItem(new string[] { entry.EntryDateTime.ToString("g"), entry.EntryTypeString, entry.Summary });
             lvi.Tag = entry;
             m_lvEntries.Items.Add(lvi);
          }
