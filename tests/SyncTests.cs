@@ -93,8 +93,15 @@ namespace Tests
         public void CsvCustomersAndInvoicesGoToQuickBooks()
         {
             string sDir = CoreTests.NewDir();
-            XmlDocument co = Company(SeededCompany(sDir));
-                        Assert.Equal(2, co.SelectNodes("//Customer").Count);
+            string sCo = SeededCompany(sDir);
+            File.WriteAllText(Path.Combine(sDir, "jobs.csv"), "Name,Job\r\nAcme,Roof\r\nCarl,Deck\r\n");
+            TestSyncForm form = TestSyncForm.Run(sCo, Cfg(sDir, "jobs", string.Format(CoreTests.CustomerCfg, "Customer", Path.Combine(sDir, "jobs.csv"), sCo,
+                CoreTests.FieldMap("Name", "Job:Full Name"))));
+            Assert.True(form.Succeeded, form.GetProgressMessages());
+            XmlDocument co = Company(sCo);
+            Assert.Equal(5, co.SelectNodes("//Customer").Count);
+            Assert.NotNull(co.SelectSingleNode("//Customer[FullName='Acme:Roof'][ParentRef/FullName='Acme']"));
+            Assert.NotNull(co.SelectSingleNode("//Customer[FullName='Carl:Deck'][ParentRef/FullName='Carl']"));
             Assert.Equal(2, co.SelectNodes("//Invoice").Count);
             Assert.NotNull(co.SelectSingleNode("//Invoice[RefNumber='1002']/CustomerRef[FullName='Bolt']"));
             Assert.Equal(2, co.SelectNodes("//Invoice[RefNumber='1002']//InvoiceLineRet").Count);

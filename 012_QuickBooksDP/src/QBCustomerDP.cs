@@ -313,6 +313,9 @@ namespace QuickBooksDP
             if (String.Empty != cust.Name)
             {
                 sName = cust.Name;
+                // a job given by Name and job name lies under that Name, as Insert takes it
+                if (String.Empty != cust.JobName && String.Empty == cust.ParentRef.FullName)
+                    cust.ParentRef.FullName = cust.Name;
             }
 
             else if (String.Empty != cust.FullName)
