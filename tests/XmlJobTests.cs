@@ -1,0 +1,82 @@
+using System.IO;
+using System.Xml;
+using AcctObj;
+using Core;
+using Xunit;
+using static Tests.SyncTests;
+
+namespace Tests
+{
+    public class XmlJobTests
+    {
+        /// <summary>Writes each kind's section through the XML provider and joins them in one SyncData file.</summary>
+        static string OneFile(string sFile, params object[] kinds)
+        {
+            string sXml = "";
+            for (int i = 0; i < kinds.Length; i += 2)
+            {
+                XmlDocument doc = new XmlDocument();
+                doc.Load(WriteXml(sFile, (eOperationType)kinds[i], (AcctObj.AcctObj[])kinds[i + 1]));
+                sXml += doc.DocumentElement.OuterXml;
+            }
+            return "<SyncData>" + sXml + "</SyncData>";
+        }
+
+        [Fact]
+        public void CustomersInvoicesPaymentsChecksAndJournalEntriesGoFromOneXmlFileToQuickBooks()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = NewCompany(sDir);
+            File.WriteAllText(sCo, "<QBCompany><Company><CompanyName>Test Co</CompanyName></Company><PaymentMethod><ListID>PM1</ListID><Name>Visa</Name></PaymentMethod></QBCompany>");
+            Customer[] custs = new Customer[2];
+            Invoice[] invs = new Invoice[2];
+            Payment[] pays = new Payment[2];
+            Check[] chks = new Check[2];
+            JournalEntry[] jes = new JournalEntry[2];
+            for (int n = 0; n < 2; n++)
+            {
+                string sName = n == 0 ? "Acme" : "Bolt";
+                custs[n] = new Customer { ExternalID = "C" + n };
+                custs[n].Name = custs[n].FullName = sName;
+                invs[n] = new Invoice { ExternalID = "I" + n, RefNumber = "200" + n };
+                invs[n].Cust.FullName = sName;
+                for (int j = 0; j < 2; j++)
+                    invs[n].ItemsList.Add(new LineItem { Description = "d" + j, Quantity = 1, Rate = 5 });
+                pays[n] = new Payment { ID = "P" + n, TotalAmount = 10 + n };
+                pays[n].Customer.Name = pays[n].Customer.FullName = sName;
+                pays[n].PaymentMethodRef.FullName = "Visa";
+                chks[n] = new Check { ID = "K" + n, RefNum = "50" + n, Amount = 25 };
+                chks[n].AcctRef.FullName = "Checking";
+                chks[n].PayeeEntityRef.FullName = sName;
+                chks[n].ExpenseLineItems.Add(new ExpenseLineItem { Amount = 25 });
+                jes[n] = new JournalEntry { ID = "J" + n, RefNumber = "J" + n };
+                for (int j = 0; j < 2; j++)
+                {
+                    JournalEntryLine line = new JournalEntryLine { Amount = 7 };
+                    line.Account.FullName = j == 0 ? "Sales" : "Checking";
+                    (j == 0 ? jes[n].CreditList : jes[n].DebitList).Add(line);
+                }
+            }
+            string sXml = Path.Combine(sDir, "all.xml"), sAll = OneFile(Path.Combine(sDir, "all.xml"), eOperationType.eCustomer, custs, eOperationType.eInvoice, invs,
+                eOperationType.ePayment, pays, eOperationType.eCheck, chks, eOperationType.eJournalEntry, jes);
+            string[] ops = { "Customer", "Invoice", "Payment", "Check", "Journal Entry" };
+            // The card data is read encrypted; the writer leaves it out.
+            File.WriteAllText(sXml, sAll.Replace("</Payment>", "<CreditCardTxnInfo><CreditCardNumber>" + DESEncryptor.Encrypt("4111111111111111") +
+                "</CreditCardNumber><ExpirationMonth>12</ExpirationMonth><ExpirationYear>2030</ExpirationYear></CreditCardTxnInfo></Payment>"));
+            // A run archives its source file, so the file is put back after each operation.
+            foreach (string sOp in ops)
+            {
+                TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "op", sOp, "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL",
+                    "<SilentMode>True</SilentMode><UseQBerchantSvcs>True</UseQBerchantSvcs>"));
+                Assert.True(form.Succeeded, form.GetProgressMessages());
+                File.Move(Directory.GetFiles(Path.Combine(sDir, "archive"))[0], sXml);
+            }
+            XmlDocument co = Company(sCo);
+            Assert.Equal(2, co.SelectNodes("//Customer[CreditCardInfo/CreditCardNumber]").Count);
+            Assert.Equal(2, co.SelectNodes("//Invoice").Count);
+            Assert.NotNull(co.SelectSingleNode("//ReceivePayment[CustomerRef/FullName='Bolt'][TotalAmount='11'][PaymentMethodRef/ListID='PM1']"));
+            Assert.Equal(2, co.SelectNodes("//Check").Count);
+            Assert.Equal(2, co.SelectNodes("//JournalEntry").Count);
+        }
+    }
+}
