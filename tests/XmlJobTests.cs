@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading;
 using System.Xml;
 using AcctObj;
 using Core;
@@ -77,6 +78,56 @@ namespace Tests
             Assert.NotNull(co.SelectSingleNode("//ReceivePayment[CustomerRef/FullName='Bolt'][TotalAmount='11'][PaymentMethodRef/ListID='PM1']"));
             Assert.Equal(2, co.SelectNodes("//Check").Count);
             Assert.Equal(2, co.SelectNodes("//JournalEntry").Count);
+        }
+
+        /// <summary>Runs an export operation file; returns the one AF_EXP_ file it wrote, set aside so the next run's stands alone.</summary>
+        static string Export(string sCo, string sCfg)
+        {
+            TestSyncForm form = TestSyncForm.Run(sCo, sCfg);
+            Assert.True(form.Succeeded, form.GetProgressMessages());
+            string sFile = Assert.Single(Directory.GetFiles(Path.ChangeExtension(sCfg, null), "AF_EXP_*.xml"));
+            File.Move(sFile, sFile + ".done");
+            return File.ReadAllText(sFile + ".done");
+        }
+
+        static string ExportOp(string sDir, string sCo, string sName, string sType, string sSelect)
+        {
+            return Op(sDir, sName, sType, "QuickBooks", sCo, "Valtator XML", Directory.CreateDirectory(Path.Combine(sDir, sName)).FullName, sSelect);
+        }
+
+        [Fact]
+        public void CustomersInvoicesPaymentsItemsSummariesAndChangesGoFromQuickBooksToXml()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = SeededCompany(sDir);
+            XmlDocument co = Company(sCo);
+            foreach (string s in new[] { "ReceivePayment><TxnID>T1</TxnID><CustomerRef><FullName>Acme</FullName></CustomerRef><TotalAmount>7</TotalAmount><TxnDate>2024-01-02</TxnDate></ReceivePayment",
+                "ReceivePayment><TxnID>T2</TxnID><CustomerRef><FullName>Bolt</FullName></CustomerRef><TotalAmount>9</TotalAmount><TxnDate>2024-01-03</TxnDate></ReceivePayment",
+                "Charge><TxnID>H1</TxnID><CustomerRef><FullName>Acme</FullName></CustomerRef><Amount>5</Amount><TxnDate>2024-01-04</TxnDate></Charge",
+                "Charge><TxnID>H2</TxnID><CustomerRef><FullName>Bolt</FullName></CustomerRef><Amount>6</Amount><TxnDate>2024-01-04</TxnDate></Charge",
+                "ItemService><ListID>S1</ListID><Name>Labor</Name><FullName>Labor</FullName><IsActive>true</IsActive></ItemService",
+                "ItemService><ListID>S2</ListID><Name>Old</Name><FullName>Old</FullName><IsActive>false</IsActive></ItemService" })
+                co.DocumentElement.InnerXml += "<" + s.Insert(s.LastIndexOf("</"), "<TimeModified>2024-01-05T00:00:00</TimeModified>") + ">";
+            co.Save(sCo);
+            // operation type, select conditions, texts the export holds, a text it must not hold
+            string[][] jobs = { new[] { "Customer", "SELECT ALL", "<FullName>Acme", "<FullName>Bolt", "<Name>Cole" },
+                new[] { "Invoice", "SELECT ALL", "<InvoiceNum>1001", "Gears", "@" }, new[] { "Payment", "SELECT ALL", "<TxnID>T1", "<TotalAmount>9", "@" },
+                new[] { "Item", "SELECT ALL", "Labor", "Labor", "Old" }, new[] { "Item", "PRODUCTS_ONLY", "Labor", "Labor", "Old" },
+                new[] { "Transaction Summary", "SELECT ALL", "<ID>H1", "<ID>H2", "T1" } };
+            for (int i = 0; i < jobs.Length; i++)
+            {
+                string sXml = Export(sCo, ExportOp(sDir, sCo, "op" + i, jobs[i][0], jobs[i][1]));
+                Assert.True(sXml.Contains(jobs[i][2]) && sXml.Contains(jobs[i][3]) && !sXml.Contains(jobs[i][4]), sXml);
+            }
+            // With empty select conditions the first run takes all, the next only what changed since (LastRun in the .cfg).
+            string sInc = ExportOp(sDir, sCo, "changes", "Customer", "");
+            Thread.Sleep(1100);
+            Assert.Contains("<FullName>Bolt", Export(sCo, sInc));
+            Thread.Sleep(1100);
+            File.WriteAllText(Path.Combine(sDir, "cust.csv"), "Name,Phone\r\nCole,555-3\r\n");
+            Assert.True(TestSyncForm.Run(sCo, Path.Combine(sDir, "customers.cfg")).Succeeded);
+            string sChanged = Export(sCo, sInc);
+            Assert.True(sChanged.Contains("<FullName>Cole") && !sChanged.Contains("Bolt"), sChanged);
         }
     }
 }

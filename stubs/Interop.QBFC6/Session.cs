@@ -234,7 +234,7 @@ namespace Interop.QBFC6
 
         static IEnumerable<Node> Find(Node n, string name) { return n.All().Where(x => x.Name == name); }
 
-        /// <summary>A record matches every ID, name, and modified- or transaction-date filter set on the query.</summary>
+        /// <summary>A record matches every ID, name, active-status, and modified- or transaction-date filter set on the query.</summary>
         static bool Matches(Node rec, Node rq)
         {
             Node r = rec.Name.StartsWith("OR") ? rec.Kids[0] : rec;
@@ -242,6 +242,7 @@ namespace Interop.QBFC6
             {
                 List<string> vals = f.Items.Select(i => i.Value).ToList();
                 string field = f.Name == "ListIDList" ? "ListID" : f.Name == "FullNameList" ? "FullName" : f.Name == "TxnIDList" ? "TxnID" : f.Name == "RefNumberList" ? "RefNumber" : null;
+                if (f.Name == "ActiveStatus" && f.Value == "asActiveOnly" && "false".Equals(r.Val("IsActive"), StringComparison.OrdinalIgnoreCase)) return false;
                 if (field == null) { }
                 else if (rq.All().Any(p => p.Name == "OREntityFilter" && p.Kids.Contains(f)))
                 {
