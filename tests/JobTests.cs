@@ -1,4 +1,6 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Xml;
 using AcctObj;
 using Core;
@@ -48,6 +50,58 @@ namespace Tests
             Assert.Equal(new[] { "\"1\",\"2\",\"3\"", "\"1001\",\"Acme\",\"Bolts\"", "\"1001\",\"Acme\",\"Nuts\"", "\"1002\",\"Bolt\",\"Gears\"", "\"1002\",\"Bolt\",\"Pins\"" }, inv);
             string[] chk = File.ReadAllLines(Assert.Single(Directory.GetFiles(sOut, "AF_EXP_chkout_*")));
             Assert.Equal(new[] { "\"1\",\"2\",\"3\"", "\"500\",\"Acme\",\"Part0\"", "\"501\",\"Acme\",\"Part1\"" }, chk);
+        }
+
+        /// <summary>Starts the FreshBooks stand-in on a free port with the given data; gives its address.</summary>
+        public static string FreshBooks(string sDir, string sData, out FreshBooksServer.Server server)
+        {
+            string sFile = Path.Combine(sDir, "fb.xml");
+            File.WriteAllText(sFile, "<data><token>tok</token>" + sData + "</data>");
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int iPort = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            server = new FreshBooksServer.Server(iPort, sFile);
+            server.Start();
+            return string.Format("http://127.0.0.1:{0}/api/2.1/xml-in", iPort);
+        }
+
+        static string FbOp(string sDir, string sType, string sCo, string sUri)
+        {
+            string sCfg = SyncTests.Op(sDir, "fb" + sType, sType, "FreshBooks", "", "QuickBooks", sCo, "", "<SilentMode>True</SilentMode>");
+            File.WriteAllText(sCfg, File.ReadAllText(sCfg).Replace("<DataFilePath></DataFilePath>", "<DataFilePath></DataFilePath><LoginInfo><Server>" + sUri + "</Server></LoginInfo>"));
+            return sCfg;
+        }
+
+        [Fact]
+        public void FreshBooksInvoicesEstimatesAndPaymentsGoToQuickBooks()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = SyncTests.SeededCompany(sDir);
+            FreshBooksServer.Server server;
+            string sUri = FreshBooks(sDir, "<invoices>" +
+                "<invoice><invoice_id>1</invoice_id><number>FB1</number><client_id>7</client_id><organization>Acme</organization><status>sent</status><updated>2020-01-02</updated><date>2020-01-02</date><lines><line><name>Mowing</name><unit_cost>10</unit_cost><quantity>2</quantity></line></lines></invoice>" +
+                "<invoice><invoice_id>2</invoice_id><number>FB2</number><client_id>8</client_id><organization>Bolt</organization><status>paid</status><updated>2020-01-03</updated><date>2020-01-03</date><lines><line><name>Raking</name><unit_cost>5</unit_cost><quantity>3</quantity></line></lines></invoice>" +
+                "</invoices><estimates>" +
+                "<estimate><estimate_id>5</estimate_id><number>E1</number><organization>Acme</organization><date>2020-01-04</date><lines><line><name>Mowing</name><unit_cost>10</unit_cost><quantity>1</quantity></line></lines></estimate>" +
+                "<estimate><estimate_id>6</estimate_id><number>E2</number><organization>Bolt</organization><date>2020-01-04</date><lines><line><name>Raking</name><unit_cost>5</unit_cost><quantity>1</quantity></line></lines></estimate>" +
+                "</estimates><payments>" +
+                "<payment><payment_id>8</payment_id><client_id>7</client_id><amount>20.5</amount><type>Check</type><updated>2020-01-05</updated></payment>" +
+                "<payment><payment_id>9</payment_id><client_id>8</client_id><amount>15.25</amount><type>Cash</type><updated>2020-01-06</updated></payment></payments>", out server);
+            try
+            {
+                TestSyncForm form = new TestSyncForm();
+                form.AppConfig.UserName = "acct";
+                form.AppConfig.Password = "tok";
+                TestSyncForm.Run(form, sCo, FbOp(sDir, "Invoice", sCo, sUri), FbOp(sDir, "Estimate", sCo, sUri), FbOp(sDir, "Payment", sCo, sUri));
+                Assert.True(form.Succeeded, form.GetProgressMessages());
+                XmlDocument co = SyncTests.Company(sCo);
+                Assert.NotNull(co.SelectSingleNode("//Invoice[RefNumber='FB2']/CustomerRef[FullName='Bolt']"));
+                Assert.Equal(2, co.SelectNodes("//Estimate").Count);
+                Assert.NotNull(co.SelectSingleNode("//ReceivePayment[TotalAmount='15.25']"));
+                Assert.Equal(2, co.SelectNodes("//ReceivePayment").Count);
+            }
+            finally { server.Stop(); }
         }
     }
 }

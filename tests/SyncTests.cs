@@ -28,7 +28,11 @@ namespace Tests
         /// <summary>The company file is given as Home gives it, from the QuickBooks settings into the app config.</summary>
         public static TestSyncForm Run(string sCompany, params string[] cfgFiles)
         {
-            TestSyncForm form = new TestSyncForm();
+            return Run(new TestSyncForm(), sCompany, cfgFiles);
+        }
+
+        public static TestSyncForm Run(TestSyncForm form, string sCompany, params string[] cfgFiles)
+        {
             form.AppConfig.DataFilePath = sCompany;
             form.AppConfig.CoName = "Test Co";
             form.m_sAppName = "RaldaLio Test";
