@@ -103,5 +103,42 @@ namespace Tests
             }
             finally { server.Stop(); }
         }
+
+        [Fact]
+        public void InsertedIdsAreMappedAndPaymentsAreDataLogged()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = SyncTests.NewCompany(sDir);
+            string sMap = Path.Combine(Path.GetDirectoryName(typeof(DataMgr.IDMapper).Assembly.Location), "Customer.AFMap");
+            File.Delete(sMap);
+            Customer[] custs = new Customer[2];
+            Payment[] pays = new Payment[2];
+            for (int n = 0; n < 2; n++)
+            {
+                custs[n] = new Customer();
+                custs[n].ExternalID = "C" + n;
+                custs[n].Name = custs[n].FullName = "Cust" + n;
+                pays[n] = new Payment();
+                pays[n].ExternalID = "P" + n;
+                pays[n].TotalAmount = 10 + n;
+                pays[n].Customer.Name = pays[n].Customer.FullName = "Cust" + n;
+            }
+            string sCust = SyncTests.Op(sDir, "idmap", "Customer", "Valtator XML", SyncTests.WriteXml(Path.Combine(sDir, "c.xml"), eOperationType.eCustomer, custs),
+                "QuickBooks", sCo, "SELECT ALL", "<UseIDMapping>True</UseIDMapping>");
+            string sLog = Path.Combine(sDir, "log");
+            Directory.CreateDirectory(sLog);
+            string sPay = SyncTests.Op(sDir, "paylog", "Payment", "Valtator XML", SyncTests.WriteXml(Path.Combine(sDir, "p.xml"), eOperationType.ePayment, pays),
+                "QuickBooks", sCo, "SELECT ALL", "<DataLog><IsEnabled>True</IsEnabled><Location>" + sLog + "</Location></DataLog>");
+            TestSyncForm form = TestSyncForm.Run(sCo, sCust, sPay);
+            Assert.True(form.Succeeded, form.GetProgressMessages());
+            XmlDocument co = SyncTests.Company(sCo);
+            string[] map = File.ReadAllLines(sMap);
+            Assert.Equal(new[] { co.SelectSingleNode("//Customer[Name='Cust0']/ListID").InnerText + ",C0",
+                co.SelectSingleNode("//Customer[Name='Cust1']/ListID").InnerText + ",C1" }, map);
+            string[] data = File.ReadAllLines(Assert.Single(Directory.GetFiles(sLog, "*.csv")));
+            Assert.Equal(3, data.Length);
+            Assert.StartsWith("\"\",\"\",\"\",\"11\",", data[2]);
+            Assert.Contains("\"Cust1\"", data[2]);
+        }
     }
 }
