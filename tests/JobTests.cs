@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Xml;
 using AcctObj;
 using Core;
+using MsgLog;
 using Xunit;
 
 namespace Tests
@@ -139,6 +140,59 @@ namespace Tests
             Assert.Equal(3, data.Length);
             Assert.StartsWith("\"\",\"\",\"\",\"11\",", data[2]);
             Assert.Contains("\"Cust1\"", data[2]);
+        }
+
+        /// <summary>Runs the form's operations, expects a failed run reported with sMsg in the progress and the history.</summary>
+        static void Fails(TestSyncForm form, string sCo, string sMsg, params string[] cfgFiles)
+        {
+            System.DateTime dtStart = System.DateTime.Now;
+            TestSyncForm.Run(form, sCo, cfgFiles);
+            Assert.False(form.Succeeded);
+            Assert.True(form.GetProgressMessages().Contains(sMsg), form.GetProgressMessages());
+            Assert.Contains(SyncLogMgr.GetEntries(), e => e.Summary == "Unsuccessful" && e.Details.Contains(sMsg) && e.EntryDateTime >= dtStart);
+        }
+
+        [Fact]
+        public void ErrorsEndAsFailedRunsAndALaterRunSucceeds()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = SyncTests.NewCompany(sDir);
+            Customer c = new Customer();
+            c.ExternalID = "X1";
+            c.Name = c.FullName = "Ann";
+            string sXml = Path.Combine(sDir, "in.xml");
+            TestSyncForm form = new TestSyncForm();
+            Fails(form, sCo, "The source data does not exist", SyncTests.Op(sDir, "cust", "Customer", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL"));
+            SyncTests.WriteXml(sXml, eOperationType.eCustomer, c);
+            Assert.True(TestSyncForm.Run(form, sCo).Succeeded, form.GetProgressMessages());
+
+            form = new TestSyncForm();
+            string sCsv = Path.Combine(sDir, "c.csv");
+            File.WriteAllText(sCsv, "Name\r\nBob\r\nCal\r\n");
+            string sCfg = SyncTests.Cfg(sDir, "csv", string.Format(CoreTests.CustomerCfg, "Customer", sCsv, sCo, ""));
+            Fails(form, sCo, "Invalid synchronization configuration", sCfg);
+            SyncTests.Cfg(sDir, "csv", string.Format(CoreTests.CustomerCfg, "Customer", sCsv, sCo, CoreTests.FieldMap("Name")));
+            Assert.True(TestSyncForm.Run(form, sCo).Succeeded, form.GetProgressMessages());
+
+            // An empty company file alone passes validation; the message comes with a failed validation.
+            form = new TestSyncForm();
+            sCfg = SyncTests.Cfg(sDir, "csv2", string.Format(CoreTests.CustomerCfg, "Customer", sCsv, sCo, ""));
+            Fails(form, "", "No QuickBooks connection is defined.", sCfg);
+            SyncTests.Cfg(sDir, "csv2", string.Format(CoreTests.CustomerCfg, "Customer", sCsv, sCo, CoreTests.FieldMap("Name")));
+            Assert.True(TestSyncForm.Run(form, sCo).Succeeded, form.GetProgressMessages());
+
+            FreshBooksServer.Server server;
+            string sUri = FreshBooks(sDir, "<invoices><invoice><invoice_id>1</invoice_id><number>FB1</number><organization>Ann</organization><status>sent</status><updated>2020-01-02</updated><lines><line><name>Mowing</name><unit_cost>10</unit_cost><quantity>2</quantity></line></lines></invoice></invoices>", out server);
+            try
+            {
+                form = new TestSyncForm();
+                form.AppConfig.Password = "bad";
+                Fails(form, sCo, "Authentication failed", FbOp(sDir, "Invoice", sCo, sUri));
+                form.AppConfig.Password = "tok";
+                Assert.True(TestSyncForm.Run(form, sCo).Succeeded, form.GetProgressMessages());
+            }
+            finally { server.Stop(); }
+            Assert.NotNull(SyncTests.Company(sCo).SelectSingleNode("//Invoice[RefNumber='FB1']"));
         }
     }
 }

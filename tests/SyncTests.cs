@@ -33,6 +33,9 @@ namespace Tests
 
         public static TestSyncForm Run(TestSyncForm form, string sCompany, params string[] cfgFiles)
         {
+            form.Progress.Clear();
+            form.Done.Reset();
+            form.Succeeded = false;
             form.AppConfig.DataFilePath = sCompany;
             form.AppConfig.CoName = "Test Co";
             form.m_sAppName = "RaldaLio Test";

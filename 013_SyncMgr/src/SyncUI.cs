@@ -231,6 +231,7 @@ namespace SyncMgr
 			// Uses everything the host accumulated, including messages from every file in this
 			// run.
 			entry.Details = GetProgressMessages();
+			entry.Summary = bSuccess ? "Successful" : "Unsuccessful";
 			SyncLogMgr.AddMessge(entry);
 
 
