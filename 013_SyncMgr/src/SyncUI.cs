@@ -252,10 +252,6 @@ namespace SyncMgr
 			
 			//save the app config
 			m_cfgApp.Save();
-
-			// Ends the message loop on this worker thread, if one is running; it does not close
-			// the form.
-			Application.ExitThread();
 		}//MasterThread
 
 
@@ -334,8 +330,8 @@ namespace SyncMgr
 					AddProgressMsg("Invalid synchronization configuration:" + Environment.NewLine + sErrorMsg);
 					MsgLog.MsgLog.AddMessage("Invalid Config:" + Environment.NewLine + sErrorMsg);
 					bSuccess = false;
-					// The file is recorded as failed before returning. This early return skips
-					// Application.ExitThread and adds no SyncLogEntry.
+					// The file is recorded as failed before returning. This early return adds no
+					// SyncLogEntry.
 					m_bSuccess = false;
 					return;
 				}//if
@@ -475,8 +471,6 @@ namespace SyncMgr
 					MsgLog.MsgLog.AddMessage("sync failed");
 					m_bSuccess = false;
 				}//else
-
-				Application.ExitThread();
 			}//lock
 			//
 			//		END THREAD
