@@ -23,13 +23,19 @@ namespace Tests
         public void Sync()
         {
             ((Button)Find("btnSync")).PerformClick();
+            Await(() => !m_bIsSyncRunning);
+        }
+
+        /// <summary>Keeps the window's messages flowing until the condition holds.</summary>
+        public void Await(Func<bool> done)
+        {
             DateTime end = DateTime.Now.AddSeconds(60);
-            while (m_bIsSyncRunning && DateTime.Now < end)
+            while (!done() && DateTime.Now < end)
             {
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
-            Assert.False(m_bIsSyncRunning, Progress);
+            Assert.True(done(), Progress);
         }
 
         /// <summary>Answers the Login dialog that Setup... opens.</summary>
@@ -194,6 +200,28 @@ namespace Tests
                     // engine; no provider creates a Custom record kind, so the run stops there.
                     Assert.Contains("Preparing system for custom", home.Progress);
                     Assert.DoesNotContain("no operation selected", home.Progress);
+                }
+            });
+        }
+    
+        [Fact]
+        public void ChoosingAnIntervalStartsASyncSecondsLater()
+        {
+            OnUiThread(() =>
+            {
+                string sDir = CoreTests.NewDir();
+                string sCo = SyncTests.NewCompany(sDir);
+                File.WriteAllText(Path.Combine(sDir, "cust.csv"), "Name\r\nAcme\r\n");
+                string sCust = SyncTests.Cfg(sDir, "customers", string.Format(CoreTests.CustomerCfg, "Customer", Path.Combine(sDir, "cust.csv"), sCo, CoreTests.FieldMap("Name")));
+                using (TestHome home = TestHome.Start(AppConfigFile(sDir, false, false, sCust)))
+                {
+                    ((RaldaLio.QBSetupSingle)home.Find("qbSetupSingle1")).QBFileName = sCo;
+                    DateTime chosen = DateTime.Now;
+                    ((ComboBox)home.Find("cboInterval")).SelectedItem = "Every 10 minutes";
+                    home.Await(() => home.Progress.Contains("SYNC COMPLETE"));
+                    Assert.InRange((DateTime.Now - chosen).TotalSeconds, 3, 30);
+                    home.AppConfig.EnableScheduler = false;
+                    ((ComboBox)home.Find("cboInterval")).SelectedItem = "";
                 }
             });
         }

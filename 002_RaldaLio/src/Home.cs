@@ -361,8 +361,9 @@ namespace RaldaLio
         }
 
         /// <summary>
-        /// Runs on the schedule timer's thread, not the UI thread. The lock keeps two timer ticks
-        /// from entering ProcessSync at the same time.
+        /// Runs on the schedule timer's thread, not the UI thread, so ProcessSync, which works on
+        /// the window's controls, is handed to the UI thread. The lock keeps two timer ticks from
+        /// entering ProcessSync at the same time.
         /// </summary>
         private void _TickTimer_Elapsed(DateTime EventTime)
         {            
@@ -370,7 +371,7 @@ namespace RaldaLio
             // in other thread
             lock (this)
             {
-                ProcessSync();
+                Invoke(new MethodInvoker(ProcessSync));
             }
     
         }
