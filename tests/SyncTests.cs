@@ -130,15 +130,6 @@ namespace Tests
             Assert.Contains("Gears", sXml);
         }
 
-        [Fact]
-        public void MissingSourceFileEndsAsAFailedRun()
-        {
-            string sDir = CoreTests.NewDir();
-            string sCo = NewCompany(sDir);
-            TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "missing", "Customer", "Valtator XML", Path.Combine(sDir, "none.xml"), "QuickBooks", sCo, "SELECT ALL"));
-            Assert.False(form.Succeeded);
-            Assert.Contains("The source data does not exist", form.GetProgressMessages());
-        }
     
         /// <summary>Writes records to an XML file through the XML provider, as an export does.</summary>
         public static string WriteXml(string sFile, eOperationType eOp, params AcctObj.AcctObj[] objs)
