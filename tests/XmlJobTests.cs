@@ -108,16 +108,37 @@ namespace Tests
                 "ItemService><ListID>S1</ListID><Name>Labor</Name><FullName>Labor</FullName><IsActive>true</IsActive></ItemService",
                 "ItemService><ListID>S2</ListID><Name>Old</Name><FullName>Old</FullName><IsActive>false</IsActive></ItemService" })
                 co.DocumentElement.InnerXml += "<" + s.Insert(s.LastIndexOf("</"), "<TimeModified>2024-01-05T00:00:00</TimeModified>") + ">";
+            // Two sales receipts, sales orders, credit card charges and credits, each with two lines that name their item.
+            foreach (string sKind in new[] { "SalesReceipt", "SalesOrder", "CreditCardCharge", "CreditCardCredit" })
+                for (int n = 0; n < 2; n++)
+                {
+                    bool bCard = sKind.StartsWith("CreditCard");
+                    string sLines = "";
+                    for (int j = 0; j < 2; j++)
+                        sLines += string.Format(bCard ? "<ORItemLineRet><ItemLineRet><ItemRef><FullName>{0}</FullName></ItemRef><Desc>{1}</Desc><Quantity>1</Quantity></ItemLineRet></ORItemLineRet>"
+                            : "<OR{2}LineRet><{2}LineRet><ItemRef><FullName>{0}</FullName></ItemRef><Desc>{1}</Desc><Quantity>1</Quantity><ORRate><Rate>4</Rate></ORRate></{2}LineRet></OR{2}LineRet>",
+                            j == 0 ? "Labor" : "Parts", sKind + n + "-" + j, sKind);
+                    co.DocumentElement.InnerXml += string.Format("<{0}><TxnID>{0}{1}</TxnID><RefNumber>{1}</RefNumber><TxnDate>2024-01-04</TxnDate>{2}<{3}>{4}</{3}>" +
+                        "<TimeModified>2024-01-05T00:00:00</TimeModified></{0}>", sKind, n, bCard ? "<AccountRef><FullName>Visa</FullName></AccountRef>" : "<CustomerRef><FullName>Acme</FullName></CustomerRef>",
+                        bCard ? "ORItemLineRetList" : "OR" + sKind + "LineRetList", sLines);
+                }
+            co.SelectSingleNode("//Customer[Name='Acme']").InnerXml += "<AccountNumber>AN-1</AccountNumber>";
             co.Save(sCo);
+            string sAcme = co.SelectSingleNode("//Customer[Name='Acme']/ListID").InnerText;
             // operation type, select conditions, texts the export holds, a text it must not hold
             string[][] jobs = { new[] { "Customer", "SELECT ALL", "<FullName>Acme", "<FullName>Bolt", "<Name>Cole" },
-                new[] { "Invoice", "SELECT ALL", "<InvoiceNum>1001", "Gears", "@" }, new[] { "Payment", "SELECT ALL", "<TxnID>T1", "<TotalAmount>9", "@" },
+                new[] { "Invoice", "SELECT ALL", "<InvoiceNum>1001", "Gears", "<AccountNumber>AN-1", "@" }, new[] { "Payment", "SELECT ALL", "<TxnID>T1", "<TotalAmount>9", "@" },
                 new[] { "Item", "SELECT ALL", "Labor", "Labor", "Old" }, new[] { "Item", "PRODUCTS_ONLY", "Labor", "Labor", "Old" },
-                new[] { "Transaction Summary", "SELECT ALL", "<ID>H1", "<ID>H2", "T1" } };
+                new[] { "Transaction Summary", "SELECT ALL", "<ID>H1", "<ID>H2", "T1" },
+                new[] { "Sales Receipt", "SELECT ALL", "<ExternalID>" + sAcme, "<Name>Labor", "<Name>Parts", "@" },
+                new[] { "Sales Order", "SELECT ALL", "<Name>Labor", "<Name>Parts", "@" },
+                new[] { "Credit Card Entry", "SELECT ALL", "CreditCardCharge0-0", "CreditCardCharge1-1", "CreditCardCredit0-0", "CreditCardCredit1-1", "@" } };
             for (int i = 0; i < jobs.Length; i++)
             {
                 string sXml = Export(sCo, ExportOp(sDir, sCo, "op" + i, jobs[i][0], jobs[i][1]));
-                Assert.True(sXml.Contains(jobs[i][2]) && sXml.Contains(jobs[i][3]) && !sXml.Contains(jobs[i][4]), sXml);
+                for (int j = 2; j < jobs[i].Length - 1; j++)
+                    Assert.True(sXml.Contains(jobs[i][j]), jobs[i][j] + " not in " + sXml);
+                Assert.False(sXml.Contains(jobs[i][jobs[i].Length - 1]), sXml);
             }
             // With empty select conditions the first run takes all, the next only what changed since (LastRun in the .cfg).
             string sInc = ExportOp(sDir, sCo, "changes", "Customer", "");

@@ -321,7 +321,7 @@ namespace DradeTo
 
 				//Account Number
 				writer.WriteStartElement("AccountNumber");
-				writer.WriteString(cust.AltContact);
+				writer.WriteString(cust.AccountNumber);
 				writer.WriteEndElement();
 
 				writer.WriteStartElement("ParentRef");

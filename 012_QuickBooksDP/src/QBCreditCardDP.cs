@@ -72,8 +72,6 @@ namespace QuickBooksDP
 
 
             ICreditCardChargeQuery chargeQuery = requestMsgSet.AppendCreditCardChargeQueryRq();
-            // Line items are requested only for charges. The credit query below does not set
-            // IncludeLineItems, so credits may come back without lines.
             chargeQuery.IncludeLineItems.SetValue(true);
             chargeQuery.ORTxnQuery.TxnFilter.ORDateRangeFilter.ModifiedDateRangeFilter.FromModifiedDate.SetValue(dtStart, false);
             chargeQuery.ORTxnQuery.TxnFilter.ORDateRangeFilter.ModifiedDateRangeFilter.ToModifiedDate.SetValue(dtEnd, false);
@@ -105,6 +103,7 @@ namespace QuickBooksDP
             requestMsgSet = sessMgr.GetLatestMsgSetRequest();
 
             ICreditCardCreditQuery creditQuery = requestMsgSet.AppendCreditCardCreditQueryRq();
+            creditQuery.IncludeLineItems.SetValue(true);
             creditQuery.ORTxnQuery.TxnFilter.ORDateRangeFilter.ModifiedDateRangeFilter.FromModifiedDate.SetValue(dtStart, false);
             creditQuery.ORTxnQuery.TxnFilter.ORDateRangeFilter.ModifiedDateRangeFilter.ToModifiedDate.SetValue(dtEnd, false);
 
@@ -203,8 +202,8 @@ namespace QuickBooksDP
         }
 
         /// <summary>
-        /// Turns a charge into a CreditCardEntry with IsCharge set. Only expense lines are copied:
-        /// the item-line loop reads each entry but adds nothing to ItemLineItems.
+        /// Turns a charge into a CreditCardEntry with IsCharge set. Both expense lines and item
+        /// lines are copied.
         /// </summary>
         protected CreditCardEntry ParseCreditCardCharge(ICreditCardChargeRet chargeRet)
         {
@@ -254,6 +253,7 @@ namespace QuickBooksDP
                 for (int i = 0; i < chargeRet.ORItemLineRetList.Count; i++)
                 {
                     IORItemLineRet itemRet = chargeRet.ORItemLineRetList.GetAt(i);
+                    ccEntry.ItemLineItems.Add(ParseItemLineItem(itemRet.ItemLineRet));
                 }
             }
 

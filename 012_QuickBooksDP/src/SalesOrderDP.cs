@@ -557,7 +557,7 @@ namespace QuickBooksDP
                     {
                         if (null != item.ItemRef.FullName)
                         {
-                            lItem.m_item.Name = item.ItemRef.FullName.GetValue();
+                            lItem.m_item.FullName = item.ItemRef.FullName.GetValue();
                         }
                         if (null != item.ItemRef.ListID)
                         {

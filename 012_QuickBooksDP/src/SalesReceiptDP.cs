@@ -445,6 +445,8 @@ namespace QuickBooksDP
                 inv.TxnDate = srRet.TxnDate.GetValue();
                 if (null != srRet.CustomerRef.FullName)
                     inv.Cust.FullName = srRet.CustomerRef.FullName.GetValue();
+                if (null != srRet.CustomerRef.ListID)
+                    inv.Cust.ID = srRet.CustomerRef.ListID.GetValue();
 
                 Interop.QBFC6.IORSalesReceiptLineRetList itemsList = srRet.ORSalesReceiptLineRetList;
                 //OK before going to the first element of the list we need to check it's not NULL
@@ -461,9 +463,9 @@ namespace QuickBooksDP
                         if (null != srli.ItemRef)
                         {
                             if (null != srli.ItemRef.FullName)
-                                li.FullName = srli.ItemRef.FullName.GetValue();
+                                li.m_item.FullName = srli.ItemRef.FullName.GetValue();
                             if (null != srli.ItemRef.ListID)
-                                li.ID = srli.ItemRef.ListID.GetValue();
+                                li.m_item.ID = srli.ItemRef.ListID.GetValue();
                         }
                         if (null != srli.Desc)
                             li.m_sItemDesc = srli.Desc.GetValue();

@@ -40,7 +40,7 @@ public interface ICompanyRet { IAddress Address { get; } IQBStringType CompanyNa
 public interface ICreditCardChargeQuery { IQBBoolType IncludeLineItems { get; } IORTxnQuery ORTxnQuery { get; } }
 public interface ICreditCardChargeRet { IQBBaseRef AccountRef { get; } IExpenseLineRetList ExpenseLineRetList { get; } IQBStringType Memo { get; } IORItemLineRetList ORItemLineRetList { get; } IQBBaseRef PayeeEntityRef { get; } IQBStringType RefNumber { get; } IQBDateType TxnDate { get; } IQBIdType TxnID { get; } IQBIntType TxnNumber { get; } }
 public interface ICreditCardChargeRetList { int Count { get; } ICreditCardChargeRet GetAt(int a); }
-public interface ICreditCardCreditQuery { IORTxnQuery ORTxnQuery { get; } }
+public interface ICreditCardCreditQuery { IQBBoolType IncludeLineItems { get; } IORTxnQuery ORTxnQuery { get; } }
 public interface ICreditCardCreditRet { IQBBaseRef AccountRef { get; } IExpenseLineRetList ExpenseLineRetList { get; } IQBStringType Memo { get; } IORItemLineRetList ORItemLineRetList { get; } IQBBaseRef PayeeEntityRef { get; } IQBStringType RefNumber { get; } IQBDateType TxnDate { get; } IQBIdType TxnID { get; } IQBIntType TxnNumber { get; } }
 public interface ICreditCardCreditRetList { int Count { get; } ICreditCardCreditRet GetAt(int a); }
 public interface ICreditCardInfo { IQBStringType CreditCardAddress { get; } IQBStringType CreditCardNumber { get; } IQBStringType CreditCardPostalCode { get; } IQBIntType ExpirationMonth { get; } IQBIntType ExpirationYear { get; } IQBStringType NameOnCard { get; } }
