@@ -20,7 +20,7 @@ namespace Tests
         }
 
         [Fact]
-        public void QuickBooksInvoicesAndChecksGoToCsv()
+        public void QuickBooksInvoicesAndChecksWithItemLinesGoToCsv()
         {
             string sDir = CoreTests.NewDir();
             string sCo = SyncTests.SeededCompany(sDir);
@@ -33,24 +33,33 @@ namespace Tests
                 chks[n].AcctRef.FullName = "Checking";
                 chks[n].PayeeEntityRef.FullName = "Acme";
                 ItemLineItem line = new ItemLineItem();
-                line.FullName = "Bolts";
+                line.ItemRef.FullName = "Bolts";
                 line.Description = "Part" + n;
                 line.Quantity = 2;
                 line.Cost = 3;
                 chks[n].ItemLineItems.Add(line);
             }
             string sXml = SyncTests.WriteXml(Path.Combine(sDir, "chk.xml"), eOperationType.eCheck, chks);
-            Assert.True(TestSyncForm.Run(sCo, SyncTests.Op(sDir, "checks", "Check", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL", "<SilentMode>True</SilentMode>")).Succeeded);
+            // Checks from XML and from CSV whose item lines name their item by full name.
+            string sCsv = Path.Combine(sDir, "chk.csv");
+            File.WriteAllText(sCsv, "Ref,Date,Payee,Bank,Item,Qty\r\n7001,2024-02-01,Bolt,Checking,Plywood sheets,3\r\n7001,2024-02-01,Bolt,Checking,Nails box,1\r\n" +
+                "7002,2024-02-02,Bolt,Checking,Plywood sheets,3\r\n7002,2024-02-02,Bolt,Checking,Nails box,1\r\n");
+            Assert.True(TestSyncForm.Run(sCo, SyncTests.Op(sDir, "checks", "Check", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL", "<SilentMode>True</SilentMode>"),
+                SyncTests.Cfg(sDir, "chkin", string.Format(CoreTests.CustomerCfg, "Check", sCsv, sCo,
+                CoreTests.FieldMap("Reference Num", "Txn Date", "Payee:Full Name", "Bank Account:Full Name", "Item:Item:Full Name", "Item:Quantity")))).Succeeded);
+            Assert.NotNull(SyncTests.Company(sCo).SelectSingleNode("//Check[RefNumber='7002']//ItemLineRet[ItemRef/FullName='Nails box'][Quantity='1']"));
             string sOut = Path.Combine(sDir, "out");
             Directory.CreateDirectory(sOut);
             TestSyncForm form = TestSyncForm.Run(sCo,
                 CsvOut(sDir, "invout", "Invoice", sCo, sOut, "Reference Number", "Customer:Full Name", "Line Item:Description"),
-                CsvOut(sDir, "chkout", "Check", sCo, sOut, "Reference Num", "Payee:Full Name", "Item:Description"));
+                CsvOut(sDir, "chkout", "Check", sCo, sOut, "Reference Num", "Payee:Full Name", "Item:Description", "Item:Item:Full Name", "Item:Quantity"));
             Assert.True(form.Succeeded, form.GetProgressMessages());
             string[] inv = File.ReadAllLines(Assert.Single(Directory.GetFiles(sOut, "AF_EXP_invout_*")));
             Assert.Equal(new[] { "\"1\",\"2\",\"3\"", "\"1001\",\"Acme\",\"Bolts\"", "\"1001\",\"Acme\",\"Nuts\"", "\"1002\",\"Bolt\",\"Gears\"", "\"1002\",\"Bolt\",\"Pins\"" }, inv);
             string[] chk = File.ReadAllLines(Assert.Single(Directory.GetFiles(sOut, "AF_EXP_chkout_*")));
-            Assert.Equal(new[] { "\"1\",\"2\",\"3\"", "\"500\",\"Acme\",\"Part0\"", "\"501\",\"Acme\",\"Part1\"" }, chk);
+            Assert.Equal(new[] { "\"1\",\"2\",\"3\",\"4\",\"5\"", "\"500\",\"Acme\",\"Part0\",\"Bolts\",\"2\"", "\"501\",\"Acme\",\"Part1\",\"Bolts\",\"2\"",
+                "\"7001\",\"Bolt\",\"\",\"Plywood sheets\",\"3\"", "\"7001\",\"Bolt\",\"\",\"Nails box\",\"1\"",
+                "\"7002\",\"Bolt\",\"\",\"Plywood sheets\",\"3\"", "\"7002\",\"Bolt\",\"\",\"Nails box\",\"1\"" }, chk);
         }
 
         /// <summary>Starts the FreshBooks stand-in on a free port with the given data; gives its address.</summary>

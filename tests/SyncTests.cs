@@ -1,6 +1,8 @@
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using System.Xml;
 using AcctObj;
 using Core;
@@ -205,6 +207,49 @@ namespace Tests
             TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "checks", "Check", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL", "<SilentMode>True</SilentMode>"));
             Assert.True(form.Succeeded, form.GetProgressMessages());
             Assert.NotNull(Company(sCo).SelectSingleNode("//Check[RefNumber='501']"));
+        }
+
+        [Fact]
+        public void TimeEntriesForANewEmployeeAskForItsNameOnce()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = NewCompany(sDir);
+            File.WriteAllText(sCo, "<QBCompany><Company><CompanyName>Test Co</CompanyName></Company><Customer><Name>Acme</Name></Customer><ItemService><Name>Labor</Name></ItemService></QBCompany>");
+            string sXml = Path.Combine(sDir, "te.xml"), sEntry = "<TimeEntry><ExternalID>T{0}</ExternalID><EntityRef><FullName>Cal Doe</FullName></EntityRef>" +
+                "<CustomerRef><Name>Acme</Name><FullName>Acme</FullName></CustomerRef><ItemServiceRef><FullName>Labor</FullName></ItemServiceRef></TimeEntry>";
+            File.WriteAllText(sXml, "<TimeEntries>" + string.Format(sEntry, 0) + string.Format(sEntry, 1) + "</TimeEntries>");
+            // The user answers each name dialog the run opens: add it as an employee.
+            int nAsked = 0;
+            bool bDone = false;
+            Thread user = new Thread(() =>
+            {
+                Form last = null;
+                while (!bDone)
+                {
+                    Thread.Sleep(50);
+                    Form dlg;
+                    try { dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is DesktopWidgets.FrmNameQuickAdd && f != last && f.Visible); }
+                    catch (System.InvalidOperationException) { continue; }
+                    if (null == dlg)
+                        continue;
+                    last = dlg;
+                    nAsked++;
+                    dlg.Invoke((System.Action)(() =>
+                    {
+                        dlg.Controls.OfType<RadioButton>().First(r => r.Text == "Employee").Checked = true;
+                        dlg.DialogResult = DialogResult.OK;
+                    }));
+                }
+            });
+            user.Start();
+            TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "time", "Time Entry", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL", "<SilentMode>False</SilentMode>"));
+            bDone = true;
+            user.Join();
+            Assert.True(form.Succeeded, form.GetProgressMessages());
+            Assert.Equal(1, nAsked);
+            XmlDocument co = Company(sCo);
+            string sEmp = co.SelectSingleNode("//Employee[Name='Cal Doe']/ListID").InnerText;
+            Assert.Equal(2, co.SelectNodes("//TimeTracking[EntityRef/ListID='" + sEmp + "']").Count);
         }
     }
 }

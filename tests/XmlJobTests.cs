@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Xml;
 using AcctObj;
@@ -28,7 +29,9 @@ namespace Tests
         {
             string sDir = CoreTests.NewDir();
             string sCo = NewCompany(sDir);
-            File.WriteAllText(sCo, "<QBCompany><Company><CompanyName>Test Co</CompanyName></Company><PaymentMethod><ListID>PM1</ListID><Name>Visa</Name></PaymentMethod></QBCompany>");
+            // Acme is in the company by name, written by hand; the file's customers carry IDs of another company.
+            File.WriteAllText(sCo, "<QBCompany><Company><CompanyName>Test Co</CompanyName></Company><PaymentMethod><ListID>PM1</ListID><Name>Visa</Name></PaymentMethod>" +
+                "<Customer><Name>Acme</Name></Customer></QBCompany>");
             Customer[] custs = new Customer[2];
             Invoice[] invs = new Invoice[2];
             Payment[] pays = new Payment[2];
@@ -37,7 +40,7 @@ namespace Tests
             for (int n = 0; n < 2; n++)
             {
                 string sName = n == 0 ? "Acme" : "Bolt";
-                custs[n] = new Customer { ExternalID = "C" + n };
+                custs[n] = new Customer { ID = "Q" + n, ExternalID = "C" + n };
                 custs[n].Name = custs[n].FullName = sName;
                 invs[n] = new Invoice { ExternalID = "I" + n, RefNumber = "200" + n };
                 invs[n].Cust.FullName = sName;
@@ -73,11 +76,64 @@ namespace Tests
                 File.Move(Directory.GetFiles(Path.Combine(sDir, "archive"))[0], sXml);
             }
             XmlDocument co = Company(sCo);
+            Assert.Equal(2, co.SelectNodes("//Customer").Count);
             Assert.Equal(2, co.SelectNodes("//Customer[CreditCardInfo/CreditCardNumber]").Count);
             Assert.Equal(2, co.SelectNodes("//Invoice").Count);
             Assert.NotNull(co.SelectSingleNode("//ReceivePayment[CustomerRef/FullName='Bolt'][TotalAmount='11'][PaymentMethodRef/ListID='PM1']"));
             Assert.Equal(2, co.SelectNodes("//Check").Count);
             Assert.Equal(2, co.SelectNodes("//JournalEntry").Count);
+        }
+
+        [Fact]
+        public void SalesReceiptsCreditMemosBillsDepositsAndEmployeesGoFromXmlToQuickBooks()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = NewCompany(sDir);
+            Invoice[] receipts = new Invoice[2], memos = new Invoice[2];
+            Expense[] bills = new Expense[2];
+            Deposit[] deps = new Deposit[2];
+            Employee[] emps = new Employee[2];
+            for (int n = 0; n < 2; n++)
+            {
+                string sName = n == 0 ? "Acme" : "Bolt";
+                receipts[n] = new Invoice { RefNumber = "R" + n };
+                memos[n] = new Invoice { RefNumber = "M" + n };
+                foreach (Invoice inv in new[] { receipts[n], memos[n] })
+                {
+                    inv.Cust.FullName = sName;
+                    for (int j = 0; j < 2; j++)
+                        inv.ItemsList.Add(new LineItem { Description = "d" + j, Quantity = 1, Rate = 5 });
+                }
+                bills[n] = new Expense { RefNumber = "B" + n };
+                bills[n].VendorRef.FullName = "Supply";
+                bills[n].ExpenseLineItems.Add(new ExpenseLineItem { Amount = 9 });
+                bills[n].ExpenseLineItems[0].AcctRef.FullName = "Repairs";
+                deps[n] = new Deposit { Memo = "dep" + n };
+                deps[n].DepositToAcctRef.FullName = "Checking";
+                for (int j = 0; j < 2; j++)
+                {
+                    deps[n].LineItems.Add(new DepositLineItem { Amount = 10 * n + j + 1 });
+                    deps[n].LineItems[j].AccountRef.FullName = "Sales";
+                }
+                emps[n] = new Employee { FirstName = sName, LastName = "Smith" };
+            }
+            string sXml = Path.Combine(sDir, "all.xml");
+            File.WriteAllText(sXml, OneFile(sXml, eOperationType.eSalesReceipt, receipts, eOperationType.eCreditMemo, memos,
+                eOperationType.eExpense, bills, eOperationType.eDeposit, deps, eOperationType.eEmployee, emps));
+            foreach (string sOp in new[] { "Sales Receipt", "Credit Memo", "Expense", "Deposit", "Employee" })
+            {
+                TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "op", sOp, "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL"));
+                Assert.True(form.Succeeded, form.GetProgressMessages());
+                Assert.DoesNotContain("Could not", form.GetProgressMessages());
+                File.Move(Directory.GetFiles(Path.Combine(sDir, "archive"))[0], sXml);
+            }
+            XmlDocument co = Company(sCo);
+            Assert.Equal(2, co.SelectNodes("//SalesReceipt[CustomerRef/FullName='Bolt']//SalesReceiptLineRet").Count);
+            Assert.Equal(2, co.SelectNodes("//CreditMemo[CustomerRef/FullName='Bolt']//CreditMemoLineRet").Count);
+            Assert.Equal(2, co.SelectNodes("//Bill").Count);
+            // each deposit once, with its own lines
+            Assert.Equal(new[] { "1", "2", "11", "12" }, co.SelectNodes("//Deposit//DepositLineRet/Amount").Cast<XmlNode>().Select(x => x.InnerText));
+            Assert.Equal(new[] { "Acme Smith", "Bolt Smith" }, co.SelectNodes("//Employee/Name").Cast<XmlNode>().Select(x => x.InnerText));
         }
 
         /// <summary>Runs an export operation file; returns the one AF_EXP_ file it wrote, set aside so the next run's stands alone.</summary>
@@ -106,7 +162,9 @@ namespace Tests
                 "Charge><TxnID>H1</TxnID><CustomerRef><FullName>Acme</FullName></CustomerRef><Amount>5</Amount><TxnDate>2024-01-04</TxnDate></Charge",
                 "Charge><TxnID>H2</TxnID><CustomerRef><FullName>Bolt</FullName></CustomerRef><Amount>6</Amount><TxnDate>2024-01-04</TxnDate></Charge",
                 "ItemService><ListID>S1</ListID><Name>Labor</Name><FullName>Labor</FullName><IsActive>true</IsActive></ItemService",
-                "ItemService><ListID>S2</ListID><Name>Old</Name><FullName>Old</FullName><IsActive>false</IsActive></ItemService" })
+                "ItemService><ListID>S2</ListID><Name>Old</Name><FullName>Old</FullName><IsActive>false</IsActive></ItemService",
+                "Deposit><TxnDate>2024-01-04</TxnDate><Memo>DepA</Memo><DepositLineRetList><DepositLineRet><Amount>5</Amount></DepositLineRet></DepositLineRetList></Deposit",
+                "Deposit><TxnDate>2024-01-04</TxnDate><Memo>DepB</Memo><DepositLineRetList><DepositLineRet><Amount>6</Amount></DepositLineRet></DepositLineRetList></Deposit" })
                 co.DocumentElement.InnerXml += "<" + s.Insert(s.LastIndexOf("</"), "<TimeModified>2024-01-05T00:00:00</TimeModified>") + ">";
             // Two sales receipts, sales orders, credit card charges and credits, each with two lines that name their item.
             foreach (string sKind in new[] { "SalesReceipt", "SalesOrder", "CreditCardCharge", "CreditCardCredit" })
@@ -132,6 +190,7 @@ namespace Tests
                 new[] { "Transaction Summary", "SELECT ALL", "<ID>H1", "<ID>H2", "T1" },
                 new[] { "Sales Receipt", "SELECT ALL", "<ExternalID>" + sAcme, "<Name>Labor", "<Name>Parts", "@" },
                 new[] { "Sales Order", "SELECT ALL", "<Name>Labor", "<Name>Parts", "@" },
+                new[] { "Deposit", "SELECT ALL", "<Memo>DepA", "<Memo>DepB", "@" },
                 new[] { "Credit Card Entry", "SELECT ALL", "CreditCardCharge0-0", "CreditCardCharge1-1", "CreditCardCredit0-0", "CreditCardCredit1-1", "@" } };
             for (int i = 0; i < jobs.Length; i++)
             {

@@ -15,10 +15,6 @@ namespace AcctObj
         protected AcctObjRef m_CustomerRef = new AcctObjRef();
         protected bool m_bIsBillable = false;
 
-        protected AcctObjRef m_refItem = new AcctObjRef();
-        protected AcctObjRef m_refClass = new AcctObjRef();
-        protected double m_dQuantity = 0.0;
-
         #region Properties
 
         public string Description
@@ -43,21 +39,15 @@ namespace AcctObj
             set { m_CustomerRef = value; }
         }
 
-        public AcctObjRef ItemRef
+        public Item ItemRef
         {
-            get { return m_refItem; }
-            set { m_refItem = value; }
+            get { return m_item; }
+            set { m_item = value; }
         }
         public AcctObjRef ClassRef
         {
             get { return m_refClass; }
             set { m_refClass = value; }
-        }
-
-        public double Quantity
-        {
-            get { return m_dQuantity; }
-            set { m_dQuantity = value; }
         }
 
         #endregion

@@ -91,7 +91,9 @@ namespace DradeTo
                 switch (key)
                 {
                     case "ItemRef":
-                        lineitem.ItemRef = ParseReference(listItemsIter);
+                        AcctObjRef itemRef = ParseReference(listItemsIter);
+                        lineitem.ItemRef.ID = itemRef.ID;
+                        lineitem.ItemRef.FullName = itemRef.FullName;
                         break;
                     case "Description":
                         lineitem.Description = value;

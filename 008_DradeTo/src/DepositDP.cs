@@ -19,11 +19,65 @@ namespace DradeTo
   internal class DepositDP : DradeTo 
   {
     /// <summary>
-    /// Reading deposits back is not supported here; any call throws.
+    /// Reads back the deposits and line items that InsertAll writes.
     /// </summary>
     public override ArrayList SelectAll()
     {
-      throw new System.Exception("The method or operation is not implemented.");
+      return base.SelectAll( "/Deposits/Deposit" );
+    }
+
+    public override AcctObj.AcctObj ParseData( XPathNodeIterator iter )
+    {
+      Deposit deposit = new Deposit();
+      XPathNodeIterator children = iter.Current.SelectChildren( XPathNodeType.Element );
+      while( children.MoveNext() )
+      {
+        string sTag = children.Current.Name;
+        string sVal = children.Current.Value.Trim();
+        if( "ID" == sTag )
+          deposit.ID = sVal;
+        else if( "AcctObjID" == sTag )
+          deposit.AppObjID = sVal;
+        else if( "AccountRef" == sTag )
+          deposit.DepositToAcctRef = ParseReference( children );
+        else if( "Memo" == sTag )
+          deposit.Memo = sVal;
+        else if( "TxnDate" == sTag && "" != sVal )
+          deposit.TxnDate = Convert.ToDateTime( sVal );
+        else if( "DepositLineItems" == sTag )
+        {
+          XPathNodeIterator lines = children.Current.SelectChildren( XPathNodeType.Element );
+          while( lines.MoveNext() )
+            deposit.LineItems.Add( ParseLineItem( lines ) );
+        }
+      }
+      return deposit;
+    }
+
+    protected DepositLineItem ParseLineItem( XPathNodeIterator iter )
+    {
+      DepositLineItem li = new DepositLineItem();
+      XPathNodeIterator children = iter.Current.SelectChildren( XPathNodeType.Element );
+      while( children.MoveNext() )
+      {
+        string sTag = children.Current.Name;
+        string sVal = children.Current.Value.Trim();
+        if( "ReceivedFromRef" == sTag )
+          li.ReceivedFrom = ParseReference( children );
+        else if( "AccountRef" == sTag )
+          li.AccountRef = ParseReference( children );
+        else if( "Memo" == sTag )
+          li.Memo = sVal;
+        else if( "CheckNum" == sTag )
+          li.CheckNum = sVal;
+        else if( "PaymentMethodRef" == sTag )
+          li.PaymentMethodRef = ParseReference( children );
+        else if( "ClassRef" == sTag )
+          li.ClassRef = ParseReference( children );
+        else if( "Amount" == sTag && "" != sVal )
+          li.Amount = Convert.ToDouble( sVal );
+      }
+      return li;
     }
 
     /// <summary>

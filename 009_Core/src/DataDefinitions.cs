@@ -32,6 +32,7 @@ namespace Core
 		eQBAdd,
 		eModify,
 		eImport,
+		ExportSalesReceipts,
 	}
 	#endregion
 

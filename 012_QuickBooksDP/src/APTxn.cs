@@ -171,13 +171,14 @@ namespace QuickBooksDP
             if ("" != li.Description)
                 itemAdd.Desc.SetValue(li.Description);
 
-            // The item reference is set only when there is a ListID, and then both ListID and
-            // FullName are sent. A line carrying only a FullName goes out with no item.
+            // With a ListID both ListID and FullName are sent; without one, the FullName alone.
             if ("" != li.ItemRef.ID)
             {
                 itemAdd.ItemRef.ListID.SetValue(li.ItemRef.ID);
                 itemAdd.ItemRef.FullName.SetValue(li.ItemRef.FullName);
             }
+            else if (string.Empty != li.ItemRef.FullName)
+                itemAdd.ItemRef.FullName.SetValue(li.ItemRef.FullName);
         }
     }
 }

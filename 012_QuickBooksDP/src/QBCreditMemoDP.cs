@@ -160,6 +160,14 @@ namespace QuickBooksDP
         }
 
         /// <summary>
+        /// Existence is decided by reference number alone.
+        /// </summary>
+        public override bool Exists(AcctObj.AcctObj obj)
+        {
+            return CreditMemoExists((obj as AcctObj.Invoice).RefNumber);
+        }
+
+        /// <summary>
         /// Reports whether a query by reference number succeeds. A successful query means a credit
         /// memo is treated as existing.
         /// </summary>
@@ -240,7 +248,7 @@ namespace QuickBooksDP
             }
             else
             {
-                qbmAdd.CustomerRef.FullName.SetValue(quberInv.Cust.Name);
+                qbmAdd.CustomerRef.FullName.SetValue("" != quberInv.Cust.FullName ? quberInv.Cust.FullName : quberInv.Cust.Name);
             }
             // Set field value for TxnDate
             if (!quberInv.TxnDate.Equals(""))

@@ -660,7 +660,7 @@ namespace QuickBooksDP
         }
 
         /// <summary>
-        /// A non-empty ID takes priority over the full name. With neither, this returns false
+        /// An ID that QuickBooks knows takes priority over the full name. With neither, this returns false
         /// without sending a request. The query reports whether a match was found; the ListID and
         /// EditSequence it returns are what a modify request needs.
         /// </summary>
@@ -675,7 +675,7 @@ namespace QuickBooksDP
             Interop.QBFC6.ICustomerQuery custQuery = msgSetRequest.AppendCustomerQueryRq();
 
             //by ID is easiest, check that first
-            if (String.Empty != cust.ID)
+            if (String.Empty != cust.ID && Exists(cust.ID))
             {
                 custQuery.ORCustomerListQuery.ListIDList.Add(cust.ID);
             }
@@ -718,13 +718,14 @@ namespace QuickBooksDP
 
         /// <summary>
         /// Runs the name setup on the object first, so calling this also changes the caller's Name
-        /// and FullName. A non-empty ID counts as existing without any lookup.
+        /// and FullName. An ID that QuickBooks knows counts as existing; otherwise the customer is
+        /// looked up by its full name.
         /// </summary>
         public bool Exists(AcctObj.Customer cust, bool bCheckVendors)
         {
             SetupCustomerNameFields(ref cust);
 
-            if (String.Empty != cust.ID)
+            if (String.Empty != cust.ID && Exists(cust.ID))
                 return true;
 
             bool bRet = false;

@@ -21,10 +21,19 @@ namespace QuickBooksDP
 
 		#region IDataProvider Members
 		
+		/// <summary>
+		/// A deposit has no number to look it up by, so it is always added.
+		/// </summary>
+		public override bool Exists(AcctObj.AcctObj obj)
+		{
+			return false;
+		}
+
 		public override bool Insert(AcctObj.AcctObj obj)
 		{
 			Deposit mf = obj as Deposit;
 
+			m_requestMsgSet = m_session.GetLatestMsgSetRequest();
 			IDepositAdd DepositAdd = m_requestMsgSet.AppendDepositAddRq();			
 			
 			// The check below reads the FullName that SetRefValue filled in; a blank name throws

@@ -18,6 +18,14 @@ namespace QuickBooksDP
         }
 
         /// <summary>
+        /// Existence is decided by reference number alone.
+        /// </summary>
+        public override bool Exists(AcctObj.AcctObj obj)
+        {
+            return BillExists(obj as AcctObj.Expense);
+        }
+
+        /// <summary>
         /// True when QuickBooks answers a bill query by this reference number with status 0. Any
         /// other status, including errors, counts as "does not exist", so a failed query lets
         /// Insert go ahead.

@@ -216,7 +216,7 @@ namespace QuickBooksDP
                 if (!inv.Cust.JobName.Equals(""))
                     qbQuery.CustomerRef.FullName.SetValue(string.Format("{0}:{1}", inv.Cust.Name, inv.Cust.JobName));
                 else
-                    qbQuery.CustomerRef.FullName.SetValue(inv.Cust.Name);
+                    qbQuery.CustomerRef.FullName.SetValue("" != inv.Cust.FullName ? inv.Cust.FullName : inv.Cust.Name);
             }
 
             if (!inv.TxnDate.Equals(""))

@@ -282,7 +282,7 @@ namespace SyncMgr
 
                 // Sales receipt exports initialize only the source factory here and skip the
                 // destination preparation below.
-                if (eOperationType.eSalesReceipt == m_config.OpType
+                if (eOperationType.ExportSalesReceipts == m_config.OpType
                     && null != m_dpFactorySrc)
                 {
                     m_dpFactorySrc.Initialize(m_config);
@@ -291,7 +291,7 @@ namespace SyncMgr
 
             // Each factory is initialized before the company info lookup and SyncData. If either
             // fails the run ends early and no sync log result is written.
-            if (eOperationType.eSalesReceipt != m_config.OpType)
+            if (eOperationType.ExportSalesReceipts != m_config.OpType)
             {
                 FileManager.Instance().DataFile = 
                     Config.DataDestination.DataLocation.DataFilePath;
@@ -409,7 +409,7 @@ namespace SyncMgr
 				// Sales receipt exports never initialize the factories in the block above, so they
 				// are not destroyed here either. For a delimited destination the writer is closed
 				// before Destroy so the export file is flushed.
-				if( eOperationType.eSalesReceipt != m_config.OpType )
+				if( eOperationType.ExportSalesReceipts != m_config.OpType )
 				{
 					if (m_config.DataDestination.DataProvider ==
 						eDataProvider.eCSV)

@@ -333,7 +333,7 @@ public enum ENActiveStatus { asActiveOnly, asAll }
 public enum ENBillableStatus { bsBillable, bsHasBeenBilled, bsNotBillable }
 public enum ENGeneralSummaryReportType { gsrtProfitAndLossByClass }
 public enum ENListDataExtType { ldetCustomer }
-public enum ENOREntityRet { orCustomer, orOtherName, orVendor }
+public enum ENOREntityRet { orCustomer, orEmployee, orOtherName, orVendor }
 public enum ENORItemRet { orirItemDiscountRet, orirItemInventoryAssemblyRet, orirItemInventoryRet, orirItemNonInventoryRet, orirItemOtherChargeRet, orirItemServiceRet }
 public enum ENObjectType {  }
 public enum ENPaidStatus { psNotPaidOnly }

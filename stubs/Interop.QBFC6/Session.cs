@@ -20,7 +20,29 @@ namespace Interop.QBFC6
             m_co = new Node(doc.DocumentElement.Name);
             foreach (XmlNode x in doc.DocumentElement.ChildNodes)
                 if (x is XmlElement) m_co.Items.Add(Node.FromXml((XmlElement)x));
+            m_co.Items.ForEach(Complete);
             m_sFile = sFile;
+        }
+
+        /// <summary>Gives a record written by hand what QuickBooks returns with every record it stores.</summary>
+        void Complete(Node r)
+        {
+            bool list = IsList(r.Name);
+            if (!list && !Has(r.Name + "Ret", "TxnID") && !Has(r.Name + "Ret", "TxnDate")) return;
+            string now = Bag.Str(DateTime.Now);
+            foreach (string k in new[] { list ? "ListID" : "TxnID", "TimeCreated", "TimeModified", "EditSequence" })
+                if (r.Val(k) == null) r.Set(k, k.EndsWith("ID") ? NewId() : k == "EditSequence" ? "1" : now);
+            if (!list) return;
+            if (r.Name == "Employee" && r.Val("Name") == null) r.Set("Name", Name(r));
+            if (r.Val("IsActive") == null) r.Set("IsActive", "true");
+            if (r.Val("FullName") == null)
+                r.Set("FullName", (r.Get("ParentRef", false) == null ? "" : Ref(r.Get("ParentRef", false), r.Name).Val("FullName") + ":") + r.Val("Name"));
+        }
+
+        /// <summary>An employee's name, built from its first, middle and last names.</summary>
+        static string Name(Node r)
+        {
+            return string.Join(" ", new[] { "FirstName", "MiddleName", "LastName" }.Select(r.Val).Where(v => !string.IsNullOrEmpty(v)));
         }
 
         public void CloseCompanyFile()
@@ -118,6 +140,7 @@ namespace Interop.QBFC6
                     rec.Set("RefNumber", (Records(kind).Count() + 1).ToString());
                 if (IsList(kind))
                 {
+                    if (kind == "Employee") rec.Set("Name", Name(rec));
                     string sFull = rec.Val("Name");
                     if (rec.Get("ParentRef", false) != null) sFull = Ref(rec.Get("ParentRef", false), kind).Val("FullName") + ":" + sFull;
                     if (Records(kind).Any(r => r.Val("FullName") == sFull))
@@ -133,6 +156,7 @@ namespace Interop.QBFC6
                 if (old == null) return Status(3120, "Object \"" + Id(rec) + "\" specified in the request cannot be found.", null);
                 Merge(old, rec);
                 rec = old;
+                if (kind == "Employee") rec.Set("Name", Name(rec));
                 if (IsList(kind) && rec.Val("Name") != null)
                     rec.Set("FullName", (rec.Get("ParentRef", false) == null ? "" : Ref(rec.Get("ParentRef", false), kind).Val("FullName") + ":") + rec.Val("Name"));
             }
