@@ -71,7 +71,7 @@ namespace Tests
             Assert.Equal(2, inv.ItemsList.Count);
             Assert.Equal("Mowing", inv.ItemsList[0].FullName);
             Assert.Equal(4, inv.ItemsList[0].m_dQuantity);
-            Assert.Equal("Discount", inv.ItemsList[1].FullName);
+            Assert.Equal("Discount", inv.ItemsList[1].m_item.FullName);
             Assert.Equal(10, inv.ItemsList[1].Amount);
         }
 

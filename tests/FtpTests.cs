@@ -28,7 +28,7 @@ namespace Tests
         }
 
         [Fact]
-        public void FtpCsvCustomersGoToQuickBooks()
+        public void FtpCsvCustomersGoToQuickBooksOnEachRun()
         {
             string sDir = CoreTests.NewDir();
             string sRoot = Path.Combine(sDir, "ftproot");
@@ -44,10 +44,15 @@ namespace Tests
                     "<Server>ftp://127.0.0.1:{0}/</Server><Username/><Password/></LoginInfo><DataFilePath>cust.csv", nPort));
                 TestSyncForm form = TestSyncForm.Run(sCo, SyncTests.Cfg(sDir, "ftp", sCfg));
                 Assert.True(form.Succeeded, form.GetProgressMessages());
+                // The same operation file runs again, from the server's file as it is now.
+                File.WriteAllText(Path.Combine(sRoot, "cust.csv"), "Name,Phone\r\nCole,555-3\r\n");
+                form = TestSyncForm.Run(sCo, Path.Combine(sDir, "ftp.cfg"));
+                Assert.True(form.Succeeded, form.GetProgressMessages());
             }
             finally { ftpd.Kill(); }
             Assert.True(File.Exists(Path.Combine(sDir, "ftp.csv")));
             Assert.NotNull(SyncTests.Company(sCo).SelectSingleNode("//Customer[Name='Bolt'][Phone='555-2']"));
+            Assert.NotNull(SyncTests.Company(sCo).SelectSingleNode("//Customer[Name='Cole'][Phone='555-3']"));
         }
     }
 }

@@ -90,7 +90,7 @@ namespace Tests
             string sCo = SyncTests.SeededCompany(sDir);
             FreshBooksServer.Server server;
             string sUri = FreshBooks(sDir, "<invoices>" +
-                "<invoice><invoice_id>1</invoice_id><number>FB1</number><client_id>7</client_id><organization>Acme</organization><status>sent</status><updated>2020-01-02</updated><date>2020-01-02</date><lines><line><name>Mowing</name><unit_cost>10</unit_cost><quantity>2</quantity></line></lines></invoice>" +
+                "<invoice><invoice_id>1</invoice_id><number>FB1</number><client_id>7</client_id><organization>Acme</organization><status>sent</status><updated>2020-01-02</updated><date>2020-01-02</date><discount>5</discount><lines><line><name>Mowing</name><unit_cost>10</unit_cost><quantity>2</quantity></line></lines></invoice>" +
                 "<invoice><invoice_id>2</invoice_id><number>FB2</number><client_id>8</client_id><organization>Bolt</organization><status>paid</status><updated>2020-01-03</updated><date>2020-01-03</date><lines><line><name>Raking</name><unit_cost>5</unit_cost><quantity>3</quantity></line></lines></invoice>" +
                 "</invoices><estimates>" +
                 "<estimate><estimate_id>5</estimate_id><number>E1</number><organization>Acme</organization><date>2020-01-04</date><lines><line><name>Mowing</name><unit_cost>10</unit_cost><quantity>1</quantity></line></lines></estimate>" +
@@ -107,6 +107,7 @@ namespace Tests
                 Assert.True(form.Succeeded, form.GetProgressMessages());
                 XmlDocument co = SyncTests.Company(sCo);
                 Assert.NotNull(co.SelectSingleNode("//Invoice[RefNumber='FB2']/CustomerRef[FullName='Bolt']"));
+                Assert.NotNull(co.SelectSingleNode("//Invoice[RefNumber='FB1']//InvoiceLineRet[ItemRef/FullName='Discount']"));
                 Assert.Equal(2, co.SelectNodes("//Estimate").Count);
                 Assert.NotNull(co.SelectSingleNode("//ReceivePayment[TotalAmount='15.25']"));
                 Assert.Equal(2, co.SelectNodes("//ReceivePayment").Count);
@@ -139,8 +140,12 @@ namespace Tests
             Directory.CreateDirectory(sLog);
             string sPay = SyncTests.Op(sDir, "paylog", "Payment", "Valtator XML", SyncTests.WriteXml(Path.Combine(sDir, "p.xml"), eOperationType.ePayment, pays),
                 "QuickBooks", sCo, "SELECT ALL", "<DataLog><IsEnabled>True</IsEnabled><Location>" + sLog + "</Location></DataLog>");
-            TestSyncForm form = TestSyncForm.Run(sCo, sCust, sPay);
+            // A data log that cannot be written does not fail payments that were created.
+            string sPayNoLog = SyncTests.Op(sDir, "paynolog", "Payment", "Valtator XML", SyncTests.WriteXml(Path.Combine(sDir, "p2.xml"), eOperationType.ePayment, pays),
+                "QuickBooks", sCo, "SELECT ALL", "<DataLog><IsEnabled>True</IsEnabled><Location>" + Path.Combine(sDir, "nolog") + "</Location></DataLog>");
+            TestSyncForm form = TestSyncForm.Run(sCo, sCust, sPay, sPayNoLog);
             Assert.True(form.Succeeded, form.GetProgressMessages());
+            Assert.Equal(4, SyncTests.Company(sCo).SelectNodes("//ReceivePayment").Count);
             XmlDocument co = SyncTests.Company(sCo);
             string[] map = File.ReadAllLines(sMap);
             Assert.Equal(new[] { co.SelectSingleNode("//Customer[Name='Cust0']/ListID").InnerText + ",C0",
@@ -171,7 +176,12 @@ namespace Tests
             c.Name = c.FullName = "Ann";
             string sXml = Path.Combine(sDir, "in.xml");
             TestSyncForm form = new TestSyncForm();
-            Fails(form, sCo, "The source data does not exist", SyncTests.Op(sDir, "cust", "Customer", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL"));
+            // The next operation of the same Sync still reaches the company, which the app keeps.
+            File.WriteAllText(Path.Combine(sDir, "d.csv"), "Name\r\nDan\r\n");
+            Fails(form, sCo, "The source data does not exist", SyncTests.Op(sDir, "cust", "Customer", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL"),
+                SyncTests.Cfg(sDir, "dan", string.Format(CoreTests.CustomerCfg, "Customer", Path.Combine(sDir, "d.csv"), sCo, CoreTests.FieldMap("Name"))));
+            Assert.NotNull(SyncTests.Company(sCo).SelectSingleNode("//Customer[Name='Dan']"));
+            Assert.Equal(sCo, form.AppConfig.DataFilePath);
             SyncTests.WriteXml(sXml, eOperationType.eCustomer, c);
             Assert.True(TestSyncForm.Run(form, sCo).Succeeded, form.GetProgressMessages());
 

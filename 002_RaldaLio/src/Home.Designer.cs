@@ -253,6 +253,7 @@ namespace RaldaLio
             this.Text = "Autofy";
             this.Load += new System.EventHandler(this.Home_Load);
             this.Resize += new System.EventHandler(this.Form_Resize);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.Home_FormClosed);
             this.groupBox1.ResumeLayout(false);
             this.groupBox1.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureLogo)).EndInit();

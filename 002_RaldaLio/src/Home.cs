@@ -320,6 +320,12 @@ namespace RaldaLio
             this.Close();
         }
 
+        private void Home_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            // The tray icon goes with the window, so the program can end.
+            notifyIcon.Visible = false;
+        }
+
         private void Form_Resize(object sender, EventArgs e)
         {
             // If the tray icon is shown, the minimised window leaves the taskbar because the tray

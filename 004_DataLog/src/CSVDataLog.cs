@@ -17,8 +17,9 @@ namespace DataLog {
             if(!File.Exists(m_sLogFile)) {
                 bAddHeaders = true;
             }
-            StreamWriter sw = File.AppendText(m_sLogFile);
+            StreamWriter sw = null;
             try {
+                sw = File.AppendText(m_sLogFile);
                 String sLog = String.Empty;
                 // The provider is built once from the first object's type; later objects reuse it.
                 if(m_dp == null) {
@@ -37,7 +38,9 @@ namespace DataLog {
             } catch(Exception ex) {
                 String dummy = ex.Message;
             } finally {
-                sw.Close();
+                if(sw != null) {
+                    sw.Close();
+                }
             }
         }
 

@@ -223,7 +223,7 @@ namespace FreshBooksDP
                 {
                     //  build a discount line item
                     LineItem li = new LineItem();
-                    li.FullName = "Discount";
+                    li.m_item.FullName = "Discount";
                     li.Rate = dDiscount;
                     li.Amount = dDiscount;
                     li.IsTaxable = false;

@@ -157,7 +157,8 @@ namespace SyncMgr
             
             // For an FTP source the file is downloaded first, and its local name replaces
             // DataFilePath before its existence is checked and the source factory
-            // reads from it.
+            // reads from it. The operation file keeps the remote name.
+            string sSourceFile = m_config.DataSource.DataFilePath;
             if(Core.eDataLocationType.FTP == 
                 m_config.DataSource.DataLocation.DataLocationType)
             {
@@ -522,6 +523,7 @@ namespace SyncMgr
             m_SyncLogEntry.Details = m_frmUI.GetProgressMessages();
 
             // update the last sync date
+            m_config.DataSource.DataFilePath = sSourceFile;
             ConfigManager configMgr = new ConfigManager();
             configMgr.UpdateLastSyncDate(m_config, bRet);
             

@@ -445,9 +445,13 @@ namespace SyncMgr
 					// is thrown.
 					m_SyncLogEntries.Add(syncMgr.SyncLogEntry);
 
-					// retrieve information to store in the company history list 
-					m_cfgApp.CoName			= syncMgr.CompanyName;
-					m_cfgApp.DataFilePath	= syncMgr.CompanyFileName;
+					// retrieve information to store in the company history list; an operation
+					// that opened no company keeps the app's
+					if(String.Empty != syncMgr.CompanyFileName)
+					{
+						m_cfgApp.CoName			= syncMgr.CompanyName;
+						m_cfgApp.DataFilePath	= syncMgr.CompanyFileName;
+					}
 
 				}//try 
 
