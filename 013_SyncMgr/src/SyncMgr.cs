@@ -157,7 +157,7 @@ namespace SyncMgr
             
             // For an FTP source the file is downloaded first, and its local name replaces
             // DataFilePath before its existence is checked and the source factory
-            // reads from it. The operation file keeps the remote name.
+            // reads from it.
             string sSourceFile = m_config.DataSource.DataFilePath;
             if(Core.eDataLocationType.FTP == 
                 m_config.DataSource.DataLocation.DataLocationType)
@@ -522,8 +522,10 @@ namespace SyncMgr
             // the run.
             m_SyncLogEntry.Details = m_frmUI.GetProgressMessages();
 
-            // update the last sync date
-            m_config.DataSource.DataFilePath = sSourceFile;
+            // update the last sync date; an FTP source keeps its remote name
+            if(Core.eDataLocationType.FTP ==
+                m_config.DataSource.DataLocation.DataLocationType)
+                m_config.DataSource.DataFilePath = sSourceFile;
             ConfigManager configMgr = new ConfigManager();
             configMgr.UpdateLastSyncDate(m_config, bRet);
             
