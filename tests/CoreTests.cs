@@ -137,6 +137,21 @@ namespace Tests
             Assert.Equal(2, inv.ItemsList.Count);
             Assert.Equal("Pins", inv.ItemsList[1].Description);
             Assert.Equal(3, inv.ItemsList[1].Quantity);
+
+            // A discount line with a negative amount and an unset (-1) rate, and empty flag and total cells.
+            File.WriteAllText(sInv, "Ref,Cust,Desc,Rate,Amount,Paid,Printed,Sub,Total\r\n1003,Acme,Discount,-1,-5,,,,\r\n");
+            inv = (Invoice)Assert.Single(CreateDelimitedDP(new DelimitedDPFactory(), eOperationType.eInvoice, sInv,
+                Map("Reference Number", "Customer:Full Name", "Line Item:Description", "Line Item:Rate", "Line Item:Amount",
+                "Is Paid", "Is Printed", "Subtotal", "Total Amount")).SelectAll());
+            Assert.Equal(-1, inv.ItemsList[0].Rate);
+            Assert.Equal(-5, inv.ItemsList[0].Amount);
+
+            // A purchase order line with blank quantity and rate keeps one unit.
+            string sPO = Path.Combine(sDir, "po.csv");
+            File.WriteAllText(sPO, "Ref,Vendor,Desc,Qty,Rate\r\nP1,Bolt,Screws,,\r\n");
+            PurchaseOrder po = (PurchaseOrder)Assert.Single(CreateDelimitedDP(new DelimitedDPFactory(), eOperationType.ePurchaseOrder, sPO,
+                Map("Reference Number", "Vendor:Full Name", "Line Item:Description", "Line Item:Quantity", "Line Item:Rate")).SelectAll());
+            Assert.Equal(1, po.LineItems[0].Qty);
         }
 
         [Fact]
@@ -162,6 +177,8 @@ namespace Tests
                         inv.ItemsList.Add(li);
                     }
                     dp.Insert(inv);
+                    // Writing leaves the invoice's custom fields as they were.
+                    Assert.Empty(inv.CustFieldsList);
                 }
             }
             Assert.Equal(new[] { "\"Ref\",\"2\",\"3\"", "\"7\",\"Cust7\",\"a7\"", "\"7\",\"Cust7\",\"b7\"",

@@ -62,6 +62,19 @@ namespace Tests
                 "\"7002\",\"Bolt\",\"\",\"Plywood sheets\",\"3\"", "\"7002\",\"Bolt\",\"\",\"Nails box\",\"1\"" }, chk);
         }
 
+        [Fact]
+        public void XmlItemUnderAMissingParentGoesToQuickBooks()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = SyncTests.NewCompany(sDir);
+            Item item = new Item { Name = "Bolt", FullName = "Parts:Bolt", ItemType = eItemType.eInventoryPart, ItemCost = 2, ItemPrice = 3 };
+            string sXml = SyncTests.WriteXml(Path.Combine(sDir, "items.xml"), eOperationType.eItem, item);
+            TestSyncForm form = TestSyncForm.Run(sCo, SyncTests.Op(sDir, "items", "Item", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL", "<SilentMode>True</SilentMode>"));
+            Assert.True(form.Succeeded, form.GetProgressMessages());
+            // The missing parent is made as a copy of the item, with its price and its cost.
+            Assert.NotNull(SyncTests.Company(sCo).SelectSingleNode("//ItemInventory[FullName='Parts'][SalesPrice='3'][PurchaseCost='2']"));
+        }
+
         /// <summary>Starts the FreshBooks stand-in on a free port with the given data; gives its address.</summary>
         public static string FreshBooks(string sDir, string sData, out FreshBooksServer.Server server)
         {

@@ -407,7 +407,8 @@ namespace AcctObj
 
     public Item() {}
     
-    // Copy constructor
+    // Copy constructor. FullName and ID are not copied: the copy is a new record, named by the
+    // caller.
     public Item(Item rhs)
     {
       m_sName = rhs.m_sName;
@@ -415,9 +416,12 @@ namespace AcctObj
       m_dItemPrice = rhs.m_dItemPrice;
       m_sExpAcctRef = rhs.m_sExpAcctRef;
       m_dQuantityOnHand = rhs.m_dQuantityOnHand;
+      m_bIsActive = rhs.m_bIsActive;
+      m_dItemCost = rhs.m_dItemCost;
       m_sClassRef = rhs.m_sClassRef;
       m_bIsTaxable = rhs.m_bIsTaxable;
-      m_SalesTaxCodeRef = rhs.m_SalesTaxCodeRef;
+      m_SalesTaxCodeRef.ID = rhs.m_SalesTaxCodeRef.ID;
+      m_SalesTaxCodeRef.FullName = rhs.m_SalesTaxCodeRef.FullName;
       m_eItemType = rhs.m_eItemType;
       m_sManufacturer = rhs.Manufacturer;
       m_refAssetAcct.FullName = rhs.m_refAssetAcct.FullName;

@@ -139,11 +139,12 @@ namespace AcctObj
             {
                 m_sCustMessage = df.Value.ToString();
             }
-            // Unlike the dates, Boolean.Parse has no try/catch, so any text other than "True" or
-            // "False" (in any case) throws out of this method.
+            // An empty cell keeps the current flag. Unlike the dates, Boolean.Parse has no
+            // try/catch, so any other text than "True" or "False" (in any case) throws out of
+            // this method.
             if (null != (df = GetDataField(dfList, "Is Paid")))
             {
-                m_bIsPaid = Boolean.Parse(df.Value.ToString());
+                if (String.Empty != df.Value.ToString()) m_bIsPaid = Boolean.Parse(df.Value.ToString());
             }
             if (null != (df = GetDataField(dfList, "Memo")))
             {
@@ -151,10 +152,10 @@ namespace AcctObj
             }
             if (null != (df = GetDataField(dfList, "Is Printed")))
             {
-                MarkAsPrinted = Boolean.Parse(df.Value.ToString());
+                if (String.Empty != df.Value.ToString()) MarkAsPrinted = Boolean.Parse(df.Value.ToString());
             }
-            // A bad Sales Tax Amount is ignored and the old amount kept. A bad Subtotal or Total
-            // Amount below throws instead.
+            // A bad Sales Tax Amount is ignored and the old amount kept. An empty Subtotal or Total
+            // Amount below keeps the old amount too, but a bad one throws instead.
             if (null != (df = GetDataField(dfList, "Sales Tax Amount")))
             {
                 try
@@ -167,13 +168,13 @@ namespace AcctObj
             }
             if (null != (df = GetDataField(dfList, "Subtotal")))
             {
-                m_dSubTotal = Double.Parse(df.Value.ToString());
+                if (String.Empty != df.Value.ToString()) m_dSubTotal = Double.Parse(df.Value.ToString());
             }
             // The value read here is never returned: TotalAmount is computed from SubTotal and
             // SalesTaxAmt.
             if (null != (df = GetDataField(dfList, "Total Amount")))
             {
-                m_sTotalAmount = Double.Parse(df.Value.ToString());
+                if (String.Empty != df.Value.ToString()) m_sTotalAmount = Double.Parse(df.Value.ToString());
             }
             if (null != (df = GetDataField(dfList, "Other")))
             {
@@ -215,7 +216,7 @@ namespace AcctObj
             {
                 //Create a temporary ext field object containing all the field information
                 m_listExtFields.Add(new DataExtField());
-                m_listExtFields[0].UpdateFromFields(fieldList);
+                m_listExtFields[m_listExtFields.Count - 1].UpdateFromFields(fieldList);
             }
 
             fieldList = AcctObj.FilterFieldList(dfList, "Item Sales Tax");
@@ -308,8 +309,10 @@ namespace AcctObj
             localFieldMgr.Fields = Cust.ConvertToFields(localFieldMgr);
             mgr.Fields = MergeFieldLists(mgr.Fields, localFieldMgr.Fields, "Customer");
 
-            // Each customer field is copied into the custom field list as a DataExtField that
-            // holds the value as text. A null value becomes an empty string.
+            // Each customer field is copied, after the invoice's own custom fields, into a copy of
+            // the custom field list as a DataExtField that holds the value as text, so the invoice
+            // itself is left unchanged. A null value becomes an empty string.
+            List<DataExtField> extFields = new List<DataExtField>(CustFieldsList);
             foreach(DataField cdf in localFieldMgr.Fields)
             {
                 if(null == cdf)
@@ -337,16 +340,15 @@ namespace AcctObj
                 {
                     def.Value = "";
                 }
-                CustFieldsList.Add(def);
+                extFields.Add(def);
             }
 
-            // Only the first entry of the custom field list is written into the Ext Fields
-            // section.
-            if (null != CustFieldsList && CustFieldsList.Count > 0)
+            // Only the first entry of that copy is written into the Ext Fields section.
+            if (extFields.Count > 0)
             {
                 localFieldMgr = new DataFieldMgr();
                 localFieldMgr.Fields = FilterFieldList(mgr.Fields, "Ext Fields");
-                localFieldMgr.Fields = CustFieldsList[0].ConvertToFields(localFieldMgr);
+                localFieldMgr.Fields = extFields[0].ConvertToFields(localFieldMgr);
                 mgr.Fields = MergeFieldLists(mgr.Fields, localFieldMgr.Fields, "Ext Fields");
             }
 

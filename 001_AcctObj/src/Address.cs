@@ -78,12 +78,12 @@ namespace AcctObj
         }
 
         /// <summary>
-        /// Same block as GetAddressBlock with each newline turned into an HTML line break; the text
-        /// is not HTML-encoded.
+        /// Same block as GetAddressBlock, HTML-encoded, with each newline turned into an HTML line
+        /// break.
         /// </summary>
         public string GetAddressBlockHtml(string sName)
         {
-            return GetAddressBlock(sName).Replace("\n", "<br/>");
+            return System.Net.WebUtility.HtmlEncode(GetAddressBlock(sName)).Replace("\n", "<br/>");
         }
 
         /// <summary>

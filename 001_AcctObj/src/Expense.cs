@@ -117,7 +117,10 @@ namespace AcctObj
       }
       
       // for adding the DataRefs that are part of this class.
-      mgr.Fields = VendorRef.ConvertToFields(mgr);
+      DataFieldMgr subMgr = new DataFieldMgr();
+      subMgr.Fields = FilterFieldList(mgr.Fields, "Vendor");
+      subMgr.Fields = VendorRef.ConvertToFields(subMgr);
+      mgr.Fields = MergeFieldLists(mgr.Fields, subMgr.Fields, "Vendor");
       return mgr.Fields;
     }
   }

@@ -96,12 +96,12 @@ namespace AcctObj
             {
                 if ("" != df.Value.ToString())
                 {
-                    // Rate and Amount accept currency symbols and thousands separators, so
-                    // "$1,250.50" gives 1250.5; no sign style is allowed, so a leading minus
-                    // throws.
+                    // Rate and Amount accept currency symbols, thousands separators and a leading
+                    // sign, so "$1,250.50" gives 1250.5 and "-1" (an unset rate) gives -1.
                     m_dRate = Double.Parse(df.Value.ToString().Trim(), System.Globalization.NumberStyles.AllowDecimalPoint
                                 | System.Globalization.NumberStyles.AllowThousands
-                                | System.Globalization.NumberStyles.AllowCurrencySymbol);
+                                | System.Globalization.NumberStyles.AllowCurrencySymbol
+                                | System.Globalization.NumberStyles.AllowLeadingSign);
 
                 }
             }
@@ -140,7 +140,8 @@ namespace AcctObj
                 {
                     m_dAmount = Double.Parse(df.Value.ToString(), System.Globalization.NumberStyles.AllowDecimalPoint
                                 | System.Globalization.NumberStyles.AllowThousands
-                                | System.Globalization.NumberStyles.AllowCurrencySymbol);
+                                | System.Globalization.NumberStyles.AllowCurrencySymbol
+                                | System.Globalization.NumberStyles.AllowLeadingSign);
                 }
             }
 

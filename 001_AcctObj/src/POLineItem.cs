@@ -57,20 +57,26 @@ namespace AcctObj
         }
 
         /// <summary>
-        /// Number fields use double.Parse without a blank check, so an empty or non-numeric
-        /// Quantity or Rate throws and stops the update.
+        /// An empty Quantity or Rate keeps its default; a non-numeric one throws and stops the
+        /// update.
         /// </summary>
         public override void UpdateFromFields(List<DataField> dfList)
         {
             DataField df = null;
             if (null != (df = GetDataField(dfList, "Quantity")))
             {
-                Qty = double.Parse(df.Value.ToString());
+                if ("" != df.Value.ToString())
+                {
+                    Qty = double.Parse(df.Value.ToString());
+                }
             }
 
             if (null != (df = GetDataField(dfList, "Rate"))) 
             {
-                Rate = double.Parse(df.Value.ToString());
+                if ("" != df.Value.ToString())
+                {
+                    Rate = double.Parse(df.Value.ToString());
+                }
             }
 
             if (null != (df = GetDataField(dfList, "Description"))) 

@@ -100,7 +100,10 @@ namespace AcctObj
             
             if (null != (df = GetDataField(dfList, "Total Amount")))
             {
-                m_dTotalAmt = Convert.ToDouble(df.Value.ToString());
+                if ("" != df.Value.ToString())
+                {
+                    m_dTotalAmt = Convert.ToDouble(df.Value.ToString());
+                }
             }
 
             // A date that does not parse is ignored, keeping the previous value, which defaults to
