@@ -40,7 +40,8 @@ namespace Tests
         {
             string sDir = NewDir();
             string sCfg = Path.Combine(sDir, "customers.cfg");
-            File.WriteAllText(sCfg, string.Format(CustomerCfg, "Customer", "in.csv", "co.qbw", FieldMap("Full Name", "Job:Full Name")));
+            File.WriteAllText(sCfg, string.Format(CustomerCfg, "Customer", "in.csv", "co.qbw", FieldMap("Full Name", "Job:Full Name")).Replace(
+                "</Operation>", "<ExtFields><ExtField><Name>Region</Name><Value>North</Value></ExtField></ExtFields></Operation>"));
             ConfigManager mgr = new ConfigManager();
             Config cfg = mgr.LoadConfigFile(sCfg);
             Assert.Equal(sDir + Path.DirectorySeparatorChar, cfg.DataDirectory);
@@ -58,6 +59,7 @@ namespace Tests
             Assert.Equal("SELECT ALL", cfg.DataSource.SelectConditions);
             Assert.Equal(new[] { "Full Name", "Job:Full Name" }, cfg.FieldsMap.ConvertAll(f => f.ID).ToArray());
             Assert.Equal("2", cfg.FieldsMap[1].Name);
+            Assert.Equal("North", cfg.ExternalFields["Region"]);
         }
 
         [Fact]
@@ -76,6 +78,11 @@ namespace Tests
             oc.ID = 2;
             oc.ConfigFile = sOp;
             app.SyncConfigFiles.Add(oc);
+            // An operation file not (yet) there is listed all the same.
+            oc = new OperationConfig();
+            oc.ID = 3;
+            oc.ConfigFile = Path.Combine(sDir, "later.cfg");
+            app.SyncConfigFiles.Add(oc);
             app.Save(sFile);
 
             string sText = File.ReadAllText(sFile);
@@ -87,9 +94,10 @@ namespace Tests
             Assert.Equal("user", back.UserName);
             Assert.Equal("secret-pass", back.Password);
             Assert.Equal("secret-token", back.Token);
-            Assert.Single(back.SyncConfigFiles);
+            Assert.Equal(2, back.SyncConfigFiles.Count);
             Assert.Equal(2, back.SyncConfigFiles[0].ID);
             Assert.Equal(sOp, back.SyncConfigFiles[0].ConfigFile);
+            Assert.Equal(Path.Combine(sDir, "later.cfg"), back.SyncConfigFiles[1].ConfigFile);
         }
 
         // Wires a delimited provider as SyncMgr.SyncData does for a delimited source or destination.
@@ -137,6 +145,50 @@ namespace Tests
             Assert.Equal(2, inv.ItemsList.Count);
             Assert.Equal("Pins", inv.ItemsList[1].Description);
             Assert.Equal(3, inv.ItemsList[1].Quantity);
+        }
+
+        [Fact]
+        public void DelimitedFileWithLineFeedEndsOrNoDataRows()
+        {
+            string sDir = NewDir();
+            string sCust = Path.Combine(sDir, "cust.csv");
+            File.WriteAllText(sCust, "Name,Phone\nAcme,555-1\nBolt,555-2\n");
+            ArrayList custs = CreateDelimitedDP(new DelimitedDPFactory(), eOperationType.eCustomer, sCust, Map("Full Name", "Phone")).SelectAll();
+            Assert.Equal(2, custs.Count);
+            Assert.Equal("Bolt", ((Customer)custs[1]).FullName);
+            Assert.Equal("555-2", ((Customer)custs[1]).Phone);
+
+            // A file with only its header row, or an empty one, gives no invoices and no journal entries.
+            string sInv = Path.Combine(sDir, "inv.csv");
+            foreach (string sData in new[] { "Ref,Cust,Desc\r\n", "" })
+            {
+                File.WriteAllText(sInv, sData);
+                Assert.Empty(CreateDelimitedDP(new DelimitedDPFactory(), eOperationType.eInvoice, sInv,
+                    Map("Reference Number", "Customer:Full Name", "Line Item:Description")).SelectAll());
+                Assert.Empty(CreateDelimitedDP(new DelimitedDPFactory(), eOperationType.eJournalEntry, sInv, Map("Reference Number")).SelectAll());
+            }
+        }
+
+        [Fact]
+        public void CustomersWrittenToDelimitedFileOrOnlyToOutput()
+        {
+            string sOut = Path.Combine(NewDir(), "out.csv");
+            Customer cust = new Customer();
+            cust.FullName = "Acme";
+            cust.Phone = "555-1";
+            DelimitedDPFactory factory = new DelimitedDPFactory();
+            using (StreamWriter sw = new StreamWriter(sOut))
+            {
+                factory.TextWriter = sw;
+                Assert.True(CreateDelimitedDP(factory, eOperationType.eCustomer, sOut, Map("Full Name", "Phone")).Insert(cust));
+            }
+            Assert.Equal(new[] { "\"1\",\"2\"", "\"Acme\",\"555-1\"" }, File.ReadAllLines(sOut));
+
+            // With SaveToString and no writer the row goes only to Output, header row or not.
+            DelimitedDP dp = CreateDelimitedDP(new DelimitedDPFactory(), eOperationType.eCustomer, sOut, Map("Full Name", "Phone"));
+            dp.SaveToString = true;
+            Assert.True(dp.Insert(cust));
+            Assert.Equal("\"Acme\",\"555-1\"", dp.Output);
         }
 
         [Fact]

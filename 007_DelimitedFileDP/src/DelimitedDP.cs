@@ -129,7 +129,8 @@ namespace DelimitedFileDP
         }
 
         /// <summary>
-        /// With SaveToString set, the row goes only to Output and no writer is needed.
+        /// With SaveToString set, the row goes only to Output and no writer is needed; the header
+        /// row is then left to the caller (GetHeaderRow).
         /// </summary>
         public override bool Insert(AcctObj.AcctObj obj)
         {
@@ -140,7 +141,7 @@ namespace DelimitedFileDP
                 throw new Exception("no text writer initialized");
             }
 
-            if( (!HasWrittenHeaderRow)  && (m_bHasHeaderRow) )
+            if( (!HasWrittenHeaderRow)  && (m_bHasHeaderRow) && (!m_bSaveToString) )
             {
                 m_writer.WriteLine(GetHeaderRow());
                 HasWrittenHeaderRow = true;
@@ -192,12 +193,12 @@ namespace DelimitedFileDP
             //read it all into a string
 			String sData = m_TextReader.ReadToEnd();
 			
-            //split by \r            
-			string[] sLines=DataFieldMgr.SplitString(sData, "\r");
+            //split by line ends: CR LF, LF alone or CR alone
+			string[] sLines=DataFieldMgr.SplitString(sData.Replace("\r\n", "\r").Replace('\n', '\r'), "\r");
             //drop the trailing empty line, if any
             int iRows=sLines.Length;
-            // A file ending in "\r" splits into a final empty string, which would otherwise become
-            // an all-blank data row.
+            // A file ending in a line end splits into a final empty string, which would otherwise
+            // become an all-blank data row.
             if ("" == sLines[sLines.Length-1])
             {
                 iRows--;
@@ -208,17 +209,16 @@ namespace DelimitedFileDP
 			int iRow;
             for( iRow=0; iRow<arrStr.Length; iRow++ )
             {
-                // Trim removes the "\n" left at the start of each line after splitting a "\r\n"
-                // file on "\r" alone.
+                // Trim removes the spaces around each line.
                 sLines[iRow]=sLines[iRow].Trim();
                 arrStr[iRow]=DataFieldMgr.SplitString( sLines[iRow], DataFieldMgr.eSplitType.eColumn);
             }
 
             // create an array of DFL, one per data row
             int iOffset=(HasHeaderRow)?1:0;       //skip header row if any
-            // A file holding only a header row gives an empty array, and subclasses then return an
-            // empty list.
-            arrDFList=new List<DataField>[arrStr.Length - (iOffset)];
+            // A file holding only a header row, or nothing, gives an empty array, and subclasses then
+            // return an empty list.
+            arrDFList=new List<DataField>[Math.Max(0, arrStr.Length - (iOffset))];
 							
             for (int i = iOffset; i < arrStr.Length; i++)
 			{					
@@ -430,9 +430,8 @@ namespace DelimitedFileDP
                 compObj.UpdateFromFields(arrDFList[iRow]);
             }
 
-            // The last invoice is added only if it has line items; with no data rows compObj is
-            // null and this throws.
-            if (compObj.ItemsList.Count > 0)
+            // The last invoice is added only if it has line items; with no data rows there is none.
+            if (null != compObj && compObj.ItemsList.Count > 0)
             {
                 arrInv.Add(compObj);
             }
@@ -832,9 +831,8 @@ namespace DelimitedFileDP
                 compObj.UpdateFromFields(arrDFList[iRow]);
             }
 
-            // Kept only if it has a credit or debit line; with no data rows compObj is null and
-            // this throws.
-            if (compObj.CreditList.Count > 0 || compObj.DebitList.Count > 0)
+            // Kept only if it has a credit or debit line; with no data rows there is none.
+            if (null != compObj && (compObj.CreditList.Count > 0 || compObj.DebitList.Count > 0))
             {
                 arrJE.Add(compObj);
             }

@@ -87,7 +87,9 @@ namespace DelimitedFileDP
 
         public override DataProvider.DataProvider CreateCustomerDP()
         {
-            return new CustomerDP();
+            CustomerDP dp = new CustomerDP();
+            dp.TextWriter = m_TextWriter;
+            return dp;
         }
 
         public override DataProvider.DataProvider CreateItemDP()

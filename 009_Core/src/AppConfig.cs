@@ -563,7 +563,7 @@ namespace Core
 							{
 								break;
 							}
-							if( false == System.IO.File.Exists( oc.ConfigFile ) )
+							if( false == System.IO.File.Exists( oc.ConfigFile ) && System.IO.File.Exists( System.IO.Path.GetFileName( oc.ConfigFile ) ) )
 							{
 								//Try copying it to that location.
 								System.IO.File.Copy( System.IO.Path.GetFileName( oc.ConfigFile ), oc.ConfigFile );

@@ -338,9 +338,8 @@ namespace Core
             string sLastFile = sFileBase.Substring( iLastFileIndex + 1 );
             sFileName = System.IO.Path.Combine( sDir, "AF_EXP_" + sLastFile + "_" + DateTime.Now.Year );
             sFileName += GetTwoDigitIntegerString( DateTime.Now.Month ) + GetTwoDigitIntegerString( DateTime.Now.Day );
-            // Hour, minute and second are not padded, so 1:11:05 and 11:01:05 both give "1115".
             // DateTime.Now is read on each use, so the parts can come from different moments.
-            sFileName += "_" + DateTime.Now.Hour + DateTime.Now.Minute + DateTime.Now.Second;
+            sFileName += "_" + DateTime.Now.ToString( "HHmmss" );
 
 				    if( eDataProvider.eCSV == DataDestination.DataProvider ) //csv file
 				    {

@@ -333,9 +333,9 @@ namespace Core
 		}
 
 		/// <summary>
-		/// Returns up to numLines rows, each split into columns. Lines are split on "\r", and a
-		/// trailing empty piece from a final line break is not counted. For example, "a,b\rc,d\r"
-		/// with numLines 5 gives 2 rows.
+		/// Returns up to numLines rows, each split into columns. Lines are split on "\r\n", "\n" or
+		/// "\r", and a trailing empty piece from a final line break is not counted. For example,
+		/// "a,b\rc,d\r" with numLines 5 gives 2 rows.
 		/// </summary>
 		public string[][] GetFirstCSVLines(int numLines, DataSourceDest dsd, string sDataDirectory)
 		{
@@ -344,7 +344,7 @@ namespace Core
 			TextReader tr = this.CreateTextReader(dsd, sDataDirectory);
 			string sFileData = tr.ReadToEnd();
 
-			string[] sLines = DataFieldMgr.SplitString(sFileData, "\r");
+			string[] sLines = DataFieldMgr.SplitString(sFileData.Replace("\r\n", "\r").Replace('\n', '\r'), "\r");
 			int max = sLines.Length;
 			if ("" == sLines[sLines.Length-1])
 				max -= 1;
@@ -352,7 +352,7 @@ namespace Core
 			string[][] firstLinesValues = new string[linesToRead][];
 			for(int i=0; i<firstLinesValues.Length; i++)
 			{
-      	// Trimming removes the "\n" left over from "\r\n" endings before the columns are split.
+      	// Trimming removes the spaces around each line before the columns are split.
       	sLines[i] = sLines[i].Trim();
 				firstLinesValues[i] = DataFieldMgr.SplitString(sLines[i], DataFieldMgr.eSplitType.eColumn);
 			}
@@ -570,6 +570,20 @@ namespace Core
 				elFieldsMap.AppendChild(elDataField);
 			}
 			elOperation.AppendChild(elFieldsMap);
+
+			XmlElement elExtFields = xmlDoc.CreateElement("ExtFields");
+			foreach (KeyValuePair<string, string> extField in cfg.ExternalFields)
+			{
+				XmlElement elExtField = xmlDoc.CreateElement("ExtField");
+				XmlElement elName = xmlDoc.CreateElement("Name");
+				XmlElement elValue = xmlDoc.CreateElement("Value");
+				elName.InnerText = extField.Key;
+				elValue.InnerText = extField.Value;
+				elExtField.AppendChild(elName);
+				elExtField.AppendChild(elValue);
+				elExtFields.AppendChild(elExtField);
+			}
+			elOperation.AppendChild(elExtFields);
 
 			xmlDoc.InsertAfter(elOperation, null/*later child node reference*/);
 			// FileMode.Create truncates any existing file. FileShare.ReadWrite lets other readers
