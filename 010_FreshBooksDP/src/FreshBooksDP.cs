@@ -73,8 +73,11 @@ namespace FreshBooksDP
             }
 
             //  2. process the request made
-            HttpWebResponse resp = request.GetResponse() as HttpWebResponse;
-            XPathDocument doc = new XPathDocument(resp.GetResponseStream());
+            XPathDocument doc;
+            using (HttpWebResponse resp = request.GetResponse() as HttpWebResponse)
+            {
+                doc = new XPathDocument(resp.GetResponseStream());
+            }
             XPathNavigator nav = doc.CreateNavigator();
             nav.MoveToFirstChild();
             string sStatus = nav.GetAttribute("status", "");
