@@ -48,6 +48,10 @@ namespace Tests
                 File.WriteAllText(Path.Combine(sRoot, "cust.csv"), "Name,Phone\r\nCole,555-3\r\n");
                 form = TestSyncForm.Run(sCo, Path.Combine(sDir, "ftp.cfg"));
                 Assert.True(form.Succeeded, form.GetProgressMessages());
+                // A download that cannot be saved is a failure.
+                DataMgr.FTPMgr ftp = new DataMgr.FTPMgr();
+                ftp.URL = string.Format("ftp://127.0.0.1:{0}/", nPort);
+                Assert.Equal(DataMgr.FTPMgr.RetCode.eFailure, ftp.GetTextFile("cust.csv", Path.Combine(sDir, "none", "ftp.csv")));
             }
             finally { ftpd.Kill(); }
             Assert.True(File.Exists(Path.Combine(sDir, "ftp.csv")));

@@ -177,6 +177,7 @@ namespace DataMgr
             } 
             catch (Exception ex) 
             {
+                ret = RetCode.eFailure;
                 MsgLog.MsgLog.AddMessage(String.Format("exception getting file via FTP; Details: {0}",ex.Message));
             }
             finally

@@ -20,7 +20,8 @@ namespace DataMgr
             }
             catch
             {
-
+                fStream.Close();
+                throw;
             }
 
             fStream.Close();
