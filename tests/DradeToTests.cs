@@ -77,8 +77,9 @@ namespace Tests
                         new[] { inv.ItemsList[1].m_item.ID, inv.ItemsList[1].m_item.ExternalID, inv.ItemsList[1].m_item.FullName });
                     Assert.Equal(2, inv.ItemsList[1].m_dQuantity);
                     Assert.Equal(20, inv.ItemsList[1].m_dRate);
-                    Assert.Equal(30, inv.SubTotal, 6);
-                    Assert.Equal(3, inv.SalesTaxAmt, 6);
+                    // Each line's amount is quantity times rate: 1 x 10 + 2 x 20.
+                    Assert.Equal(50, inv.SubTotal, 6);
+                    Assert.Equal(5, inv.SalesTaxAmt, 6);
                 }
             }
         }
@@ -147,6 +148,64 @@ namespace Tests
                 Assert.Equal(new object[] { 1, 1, 8.0, "l1", "E1" },
                     new object[] { je.CreditList.Count, je.DebitList.Count, debit.Amount, debit.Memo, debit.Entity.ID });
             }
+        }
+
+        [Fact]
+        public void CompanyInfoEmployeesCardEntriesAndPurchaseOrdersKeepTheirFields()
+        {
+            Assert.Equal("Demo LLC", ((CoInfo)WriteThenRead(eOperationType.eCoInfo, new CoInfo { CoName = "Demo", LegalName = "Demo LLC" })[0]).LegalName);
+            ArrayList emps = WriteThenRead(eOperationType.eEmployee, new Employee { FirstName = "Ann", Suffix = "Jr" }, new Employee { FirstName = "Bob", Suffix = "Sr" });
+            Assert.Equal(new[] { "Jr", "Sr" }, emps.Cast<Employee>().Select(e => e.Suffix));
+            CreditCardEntry cc = new CreditCardEntry { Memo = "cc" };
+            cc.ItemLineItems.Add(new ItemLineItem { Quantity = 2, Cost = 3 });
+            cc.ItemLineItems[0].ItemRef.ID = "I1";
+            cc = (CreditCardEntry)WriteThenRead(eOperationType.eCreditCardEntry, cc)[0];
+            Assert.Equal("I1", cc.ItemLineItems[0].ItemRef.ID);
+            // The vendor and the line's customer carry IDs of their own, after the order's.
+            string sFile = NewFile();
+            File.WriteAllText(sFile, "<PurchaseOrders><PurchaseOrder><ID>PO1</ID><PONumber>7</PONumber><Vendor><ID>V1</ID><Name>Supply</Name></Vendor>"
+                + "<LineItems><LineItem><Customer><ID>C1</ID><Name>Ann</Name></Customer><Quantity>2</Quantity></LineItem></LineItems></PurchaseOrder></PurchaseOrders>");
+            PurchaseOrder po = (PurchaseOrder)new DradeToFactory { DataFile = sFile }.CreateDP(eOperationType.ePurchaseOrder).SelectAll()[0];
+            Assert.Equal(new[] { "PO1", "7", "V1", "C1" }, new[] { po.ID, po.RefNumber, po.Vendor.ID, po.LineItems[0].Customer.ID });
+        }
+
+        [Fact]
+        public void ASecondRunIntoTheSameFileHoldsOnlyItsOwnRecords()
+        {
+            // As a second Sync in one session: a new factory and DP write the same file again.
+            foreach (object[] job in new[] {
+                new object[] { eOperationType.eCustomer, new Customer { Name = "Ann", FullName = "Ann" }, new Customer { Name = "Bob", FullName = "Bob" } },
+                new object[] { eOperationType.eEmployee, new Employee { FirstName = "Ann" }, new Employee { FirstName = "Bob" } },
+                new object[] { eOperationType.eInvoice, NewInvoice(1), NewInvoice(2) } })
+            {
+                string sFile = NewFile();
+                for (int run = 0; run < 2; run++)
+                {
+                    DataProvider.DataProvider dp = new DradeToFactory { DataFile = sFile }.CreateDP((eOperationType)job[0]);
+                    for (int i = 1; i < job.Length; i++)
+                        Assert.True(dp.Insert((AcctObj.AcctObj)job[i]));
+                    Assert.Equal(2, dp.SelectAll().Count);
+                }
+            }
+        }
+
+        [Fact]
+        public void DepositsAndChecksSavedAsStringAreKeptInXml()
+        {
+            // Saving as a string: each Insert's XML is kept in Xml, which the next Insert and SelectAll read; no file is written.
+            string sFile = NewFile();
+            DradeToFactory f = new DradeToFactory { DataFile = sFile };
+            DradeTo.DradeTo deps = (DradeTo.DradeTo)f.CreateDP(eOperationType.eDeposit), chks = (DradeTo.DradeTo)f.CreateDP(eOperationType.eCheck);
+            deps.SaveAsString = chks.SaveAsString = true;
+            for (int n = 0; n < 2; n++)
+            {
+                Assert.True(deps.Insert(new Deposit { Memo = "dep" + n }));
+                Assert.True(chks.Insert(new Check { Memo = "chk" + n }));
+            }
+            Assert.Equal(new[] { "dep0", "dep1" }, deps.SelectAll().Cast<Deposit>().Select(d => d.Memo));
+            Assert.Equal(new[] { "chk0", "chk1" }, chks.SelectAll().Cast<Check>().Select(c => c.Memo));
+            Assert.Contains("<Memo>dep1</Memo>", deps.Xml);
+            Assert.False(File.Exists(sFile));
         }
 
         [Fact]

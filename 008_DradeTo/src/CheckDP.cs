@@ -190,6 +190,11 @@ namespace DradeTo
             writer.WriteEndDocument();
             writer.Close();
 
+            if (null != m_swXml)
+            {
+                m_sXml = m_swXml.ToString();
+            }
+
             return ret;
         }
 	}

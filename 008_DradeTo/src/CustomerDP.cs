@@ -15,10 +15,10 @@ namespace DradeTo
 	{
 		
 		/// <summary>
-		/// Shared by every CustomerDP instance: only the first Insert in the process starts from an
-		/// empty list, so that insert overwrites whatever customers the data file held.
+		/// Per instance, as in the base Insert: the first Insert of each run starts from an empty
+		/// list, so that insert overwrites whatever customers the data file held.
 		/// </summary>
-		protected static bool firstInsert = true;		
+		protected bool firstInsert = true;		
 
 		public CustomerDP() : base()
 		{

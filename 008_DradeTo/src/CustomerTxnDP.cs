@@ -553,8 +553,8 @@ namespace DradeTo
                     invoice.ItemsList = ParseLineItems(fieldIter);
                     double dSubTotal = 0.0f;
                     for (int i = 0; i < invoice.ItemsList.Count; i++) {
-                        // The subtotal sums each line's Amount, which the line parser sets from
-                        // SalesPrice alone, so quantity plays no part.
+                        // The subtotal sums each line's Amount, which the line parser sets to
+                        // quantity times rate.
                         dSubTotal += invoice.ItemsList[i].Amount;
                     }
                     invoice.SubTotal = dSubTotal;
@@ -754,9 +754,10 @@ namespace DradeTo
                                 try 
                                 {
                                     item.m_item.ItemPrice = Convert.ToDouble(value);
-                                    // Amount is set to the unit price, so it is only filled when
-                                    // SalesPrice is present.
-                                    item.Amount = item.m_item.ItemPrice;
+                                    // Amount is quantity times rate, the item's price standing in
+                                    // for an unset rate (-1); it is only filled when SalesPrice is
+                                    // present.
+                                    item.Amount = item.m_dQuantity * (-1d == item.m_dRate ? item.m_item.ItemPrice : item.m_dRate);
                                 }
                                 catch(Exception ex) 
                                 {

@@ -14,7 +14,7 @@ namespace DradeTo
  
   /// <summary>
   /// Serializes deposits and their line items to XML, written either to the data file or, when
-  /// saving as a string, to an in-memory UTF-8 writer.
+  /// saving as a string, to an in-memory UTF-8 writer whose text is kept in Xml.
   /// </summary>
   internal class DepositDP : DradeTo 
   {
@@ -211,6 +211,10 @@ namespace DradeTo
       // which only ends the document when it began one.
       writer.WriteEndDocument();
       writer.Close();   
+      if( sw != null )
+      {
+        m_sXml = sw.ToString();
+      }
       return bRetVal;
     }
   }

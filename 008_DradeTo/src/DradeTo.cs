@@ -146,6 +146,10 @@ public ArrayList SelectAll(String sSelect)
 				throw new Exception("The method or operation is not implemented.");
 			}
 	
+// the in-memory writer of the last CreateXmlTextWriter when saving as a string, else null;
+// callers keep its text in m_sXml after closing the XmlTextWriter
+protected StringWriter m_swXml;
+
 public XmlTextWriter CreateXmlTextWriter()
 {
     StringWriter sw = null;
@@ -164,6 +168,7 @@ public XmlTextWriter CreateXmlTextWriter()
 		writer = new XmlTextWriter(FileManager.Instance().DataFile, System.Text.Encoding.UTF8);
 		writer.Formatting = Formatting.Indented;
 	}
+	m_swXml = sw;
     return writer;
 }
 

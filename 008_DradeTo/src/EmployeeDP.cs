@@ -14,10 +14,10 @@ namespace DradeTo
     public class EmployeeDP : DradeTo
     {   
         /// <summary>
-        /// Shared across instances: only the first Insert in the process writes a fresh list,
+        /// Per instance, as in the base Insert: the first Insert of each run writes a fresh list,
         /// replacing the employees already in the file.
         /// </summary>
-        protected static bool m_bFirstInsert = true;
+        protected bool m_bFirstInsert = true;
 
         public EmployeeDP()
         {

@@ -9,10 +9,10 @@ namespace DradeTo
     public class InvoiceDP : CustomerTxnDP
     {
         /// <summary>
-        /// Shared across instances: only the first Insert in the process starts from an empty list
-        /// and replaces the invoices in the file.
+        /// Per instance, as in the base Insert: the first Insert of each run starts from an empty
+        /// list and replaces the invoices in the file.
         /// </summary>
-        protected static bool m_bFirstInsert = true;
+        protected bool m_bFirstInsert = true;
 
         public InvoiceDP()
         {

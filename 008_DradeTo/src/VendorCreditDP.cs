@@ -77,6 +77,8 @@ namespace DradeTo
 			if (m_bInsertXmlStartEndDocTags)
 				writer.WriteEndDocument();
 			writer.Close();
+			if (null != m_swXml)
+				m_sXml = m_swXml.ToString();
 			return true;
 		}
 	}
