@@ -87,5 +87,51 @@ namespace Tests
             Exception ex = Assert.Throws<Exception>(() => Open(sFile + ".missing"));
             Assert.Contains("co.xml.missing", ex.Message);
         }
+
+        [Fact]
+        public void InsertsKeepAccountTypesItemParentsAndAppliedInvoices()
+        {
+            DPFactoryQB f = Open(NewCompanyFile());
+            DataProvider.DataProvider acctDP = f.CreateDP(eOperationType.eAccount), itemDP = f.CreateDP(eOperationType.eItem);
+            Assert.True(acctDP.Insert(new Account { m_sName = "Savings", m_eType = Account.eAccountType.eBank }));
+            Assert.Equal(Account.eAccountType.eBank, ((Account)acctDP.SelectAll()[0]).m_eType);
+            // the inventory part's ancestors are made one level at a time
+            Assert.True(itemDP.Insert(new Item { FullName = "Parts:Bolts:Hex", ItemType = eItemType.eInventoryPart }));
+            Assert.True(itemDP.Exists(new Item { FullName = "Parts" }));
+            DataProvider.DataProvider invDP = f.CreateDP(eOperationType.eInvoice), payDP = f.CreateDP(eOperationType.ePayment);
+            Invoice inv = new Invoice { RefNumber = "1001" };
+            inv.Cust.FullName = "Acme";
+            Assert.True(invDP.Insert(inv));
+            Payment pay = new Payment { TotalAmount = 10 };
+            pay.Customer.FullName = "Acme";
+            pay.TxnList.Add(new Transaction("1001", invDP.LastInsertID, 10));
+            Assert.True(payDP.Insert(pay));
+            Assert.Equal(invDP.LastInsertID, ((Payment)payDP.SelectAll()[0]).TxnList[0].ID);
+            f.Destroy();
+        }
+
+        [Fact]
+        public void LookupsFindTheRecordsTheyAreGiven()
+        {
+            string sFile = NewCompanyFile();
+            File.WriteAllText(sFile, "<QBCompany><Company><CompanyName>Test Co</CompanyName></Company>" +
+                "<Customer><Name>Acme</Name></Customer><Check><TxnID>K1</TxnID><TxnDate>2024-01-02</TxnDate></Check>" +
+                "<Estimate><TxnID>E1</TxnID><RefNumber>7</RefNumber><TxnDate>2024-01-02</TxnDate></Estimate><SalesReceipt><TxnID>R1</TxnID><RefNumber>8</RefNumber><TxnDate>2024-01-02</TxnDate></SalesReceipt>" +
+                "<CreditCardCredit><RefNumber>C1</RefNumber><TxnDate>2024-01-02</TxnDate></CreditCardCredit>" +
+                "<SalesRep><Initial>JS</Initial><SalesRepEntityRef><FullName>John Smith</FullName></SalesRepEntityRef></SalesRep><StandardTerms><Name>Net 30</Name></StandardTerms></QBCompany>");
+            DPFactoryQB f = Open(sFile);
+            string sID, sEditSeq;
+            Assert.True(((QuickBooksDP.QuickBooksDP)f.CreateDP(eOperationType.eCheck)).GetID(new Check { ID = "K1" }, out sID, out sEditSeq));
+            Assert.True(((QuickBooksDP.QuickBooksDP)f.CreateDP(eOperationType.eEstimate)).GetID(new Invoice { RefNumber = "7" }, out sID, out sEditSeq) && sID == "E1");
+            Assert.True(((QuickBooksDP.QuickBooksDP)f.CreateDP(eOperationType.eSalesReceipt)).GetID(new Invoice { RefNumber = "8" }, out sID, out sEditSeq) && sID == "R1");
+            // credits are read when no charge changed
+            Assert.Single(f.CreateDP(eOperationType.eCreditCardEntry).SelectAll());
+            Assert.True(((QBVendorDP)f.CreateDP(eOperationType.eVendor)).Exists(new Vendor { Name = "Acme" }, true));
+            Assert.Equal("JS", ((AcctObjRef)new SalesRepDP().SelectAll()[0]).FullName);
+            TermsDP termsDP = new TermsDP();
+            termsDP.SelectAll();
+            Assert.Single(termsDP.SelectAll());
+            f.Destroy();
+        }
     }
 }

@@ -183,8 +183,11 @@ namespace QuickBooksDP
             if (bIncludeCoName)
                 sCompanyInfo = companyInfo.CompanyName.GetValue() + "\r\n";
 
-            // Address, City, State and PostalCode are read without null checks here, unlike
-            // GetCompanyInfo.
+            // As in GetCompanyInfo, the address and each of its lines are optional; a missing
+            // City, State or PostalCode is left blank.
+            if (null == companyInfo.Address)
+                return sCompanyInfo;
+
             if (null != companyInfo.Address.Addr1)
                 sCompanyInfo = sCompanyInfo + companyInfo.Address.Addr1.GetValue() + "\r\n";
 
@@ -192,9 +195,9 @@ namespace QuickBooksDP
                 sCompanyInfo = sCompanyInfo + companyInfo.Address.Addr2.GetValue() + "\r\n";
 
             sCompanyInfo = sCompanyInfo + String.Format("{0}, {1}  {2}",
-                                        companyInfo.Address.City.GetValue(),
-                                        companyInfo.Address.State.GetValue(),
-                                        companyInfo.Address.PostalCode.GetValue());
+                                        null == companyInfo.Address.City ? "" : companyInfo.Address.City.GetValue(),
+                                        null == companyInfo.Address.State ? "" : companyInfo.Address.State.GetValue(),
+                                        null == companyInfo.Address.PostalCode ? "" : companyInfo.Address.PostalCode.GetValue());
 
             return sCompanyInfo;
         }

@@ -50,14 +50,19 @@ namespace QuickBooksDP
 				accountAdd.ParentRef.FullName.SetValue(acct.m_ParentRef.FullName);
 			}
 
-			// Only LongTermLiability sets AccountType. For every other type the request goes out
-			// without one.
+			// AccountType is required: LongTermLiability is set directly, every other type through
+			// the SDK type that GetAccountTypeFromQBEnum maps onto it.
 			switch (acct.m_eType)
 			{
 				case Account.eAccountType.eLongTermLiability:
 					accountAdd.AccountType.SetValue(ENAccountType.atLongTermLiability);
 					break;
 
+				default:
+					foreach (ENAccountType qbType in Enum.GetValues(typeof(ENAccountType)))
+						if (GetAccountTypeFromQBEnum(qbType) == acct.m_eType)
+							accountAdd.AccountType.SetValue(qbType);
+					break;
 			}
 
 			IMsgSetResponse responseMsgSet = sessMgr.m_SessionManager.DoRequests(requestMsgSet);

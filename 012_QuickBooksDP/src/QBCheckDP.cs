@@ -67,8 +67,8 @@ namespace QuickBooksDP
         }
 
         /// <summary>
-        /// The TxnID searched for comes from a new Check, not from obj. Success takes the first
-        /// returned check's ID and edit sequence.
+        /// The TxnID searched for is obj's ID. Success takes the first returned check's ID and edit
+        /// sequence.
         /// </summary>
         public override bool GetID(AcctObj.AcctObj obj, out string sListID, out string sEditSeq)
         {
@@ -76,7 +76,7 @@ namespace QuickBooksDP
             sListID = "";
             sEditSeq = "";
             
-            Check ck = new Check();
+            Check ck = obj as Check;
             QBSessionMgr session = QBSessionMgr.Instance();
             IMsgSetRequest requestMsgSet = session.GetLatestMsgSetRequest();
             

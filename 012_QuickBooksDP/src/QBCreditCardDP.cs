@@ -80,7 +80,8 @@ namespace QuickBooksDP
             IResponse response = responseMsgSet.ResponseList.GetAt(0);
 
             int nStatusCode = response.StatusCode;
-            if (0 != nStatusCode)
+            // Status 1 means no charges matched; the credits are still read.
+            if (0 != nStatusCode && 1 != nStatusCode)
             {
                 this.ErrorMsg = string.Format("{0}", response.StatusMessage);
                 // ErrorMsg gets the short status message for the user. ErrorMsgVerbose holds the
@@ -92,7 +93,7 @@ namespace QuickBooksDP
 
             ICreditCardChargeRetList chargeRetList;
             chargeRetList = response.Detail as ICreditCardChargeRetList;
-            for (int i = 0; i < chargeRetList.Count; i++)
+            for (int i = 0; null != chargeRetList && i < chargeRetList.Count; i++)
             {
                 ICreditCardChargeRet chargeRet;
                 chargeRet = chargeRetList.GetAt(i);

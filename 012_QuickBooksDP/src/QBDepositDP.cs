@@ -49,17 +49,20 @@ namespace QuickBooksDP
 			DepositAdd.TxnDate.SetValue(mf.TxnDate);		
 			DepositAdd.Memo.SetValue(mf.Memo);
 
-			// Every line field is set unconditionally, so empty memo, check number, payment method
-			// or class values are still sent as-is.
+			// Memo and check number are set unconditionally, so empty values are still sent as-is;
+			// a received-from, payment method or class reference is sent only when it is named.
 			for (int i=0; i<mf.LineItems.Count; i++)
 			{
 				IDepositLineAdd obj2	= DepositAdd.DepositLineAddList.Append();
-				obj2.ORDepositLineAdd.DepositInfo.EntityRef.FullName.SetValue(mf.LineItems[i].ReceivedFrom.FullName);
+				if ("" != mf.LineItems[i].ReceivedFrom.FullName)
+					obj2.ORDepositLineAdd.DepositInfo.EntityRef.FullName.SetValue(mf.LineItems[i].ReceivedFrom.FullName);
 				obj2.ORDepositLineAdd.DepositInfo.AccountRef.FullName.SetValue(mf.LineItems[i].AccountRef.FullName);
 				obj2.ORDepositLineAdd.DepositInfo.Memo.SetValue(mf.LineItems[i].Memo);
 				obj2.ORDepositLineAdd.DepositInfo.CheckNumber.SetValue(mf.LineItems[i].CheckNum);
-				obj2.ORDepositLineAdd.DepositInfo.PaymentMethodRef.FullName.SetValue(mf.LineItems[i].PaymentMethodRef.FullName);
-				obj2.ORDepositLineAdd.DepositInfo.ClassRef.FullName.SetValue(mf.LineItems[i].ClassRef.FullName);
+				if ("" != mf.LineItems[i].PaymentMethodRef.FullName)
+					obj2.ORDepositLineAdd.DepositInfo.PaymentMethodRef.FullName.SetValue(mf.LineItems[i].PaymentMethodRef.FullName);
+				if ("" != mf.LineItems[i].ClassRef.FullName)
+					obj2.ORDepositLineAdd.DepositInfo.ClassRef.FullName.SetValue(mf.LineItems[i].ClassRef.FullName);
 				obj2.ORDepositLineAdd.DepositInfo.Amount.SetValue(mf.LineItems[i].Amount);
 			}
 

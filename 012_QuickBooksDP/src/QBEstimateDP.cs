@@ -422,8 +422,7 @@ namespace QuickBooksDP
 		}
 
 		/// <summary>
-		/// Queries invoices, not estimates, using the reference number of a new empty Invoice
-		/// rather than the one passed in.
+		/// Queries estimates by the reference number of the estimate passed in.
 		/// </summary>
 		public override bool GetID(AcctObj.AcctObj obj, out string sListID, out string sEditSeq)
 		{
@@ -431,18 +430,18 @@ namespace QuickBooksDP
 			sListID = "";
 			sEditSeq = "";
 
-			Invoice inv = new Invoice();
+			Invoice inv = obj as Invoice;
 
 			// get list and edit seq of entry that matches this transaction's ref num
 			QBSessionMgr mgr = QBSessionMgr.Instance();
 			Interop.QBFC6.IMsgSetRequest msgRequest = mgr.GetLatestMsgSetRequest();
 
-            Interop.QBFC6.IInvoiceQuery qbInvoice = msgRequest.AppendInvoiceQueryRq();
+            Interop.QBFC6.IEstimateQuery qbInvoice = msgRequest.AppendEstimateQueryRq();
 
 			qbInvoice.IncludeLineItems.SetValue(true);
 			qbInvoice.IncludeLinkedTxns.SetValue(true);
 
-			qbInvoice.ORInvoiceQuery.RefNumberList.Add(inv.RefNumber);
+			qbInvoice.ORTxnQuery.RefNumberList.Add(inv.RefNumber);
 
 			Interop.QBFC6.IMsgSetResponse ret = mgr.m_SessionManager.DoRequests(msgRequest);
 			Interop.QBFC6.IResponse qResponse = ret.ResponseList.GetAt(0);
@@ -457,7 +456,7 @@ namespace QuickBooksDP
 				return false;
 			}
 
-			Interop.QBFC6.IInvoiceRetList qList = qResponse.Detail as Interop.QBFC6.IInvoiceRetList;
+			Interop.QBFC6.IEstimateRetList qList = qResponse.Detail as Interop.QBFC6.IEstimateRetList;
 			if(null == qList)
 			{
 				// invoice does not exist

@@ -542,9 +542,9 @@ namespace QuickBooksDP
                 this.m_sLastInsertedRefNumer = invRet.RefNumber.GetValue();
             }
 
-            // Custom fields are written after the add because each one is keyed to the transaction
-            // ID that the add returns.
-            if( 0 < inv.CustFieldsList.Count )
+            // Custom fields are written after a successful add because each one is keyed to the
+            // transaction ID that the add returns.
+            if( bSuccess && 0 < inv.CustFieldsList.Count )
             {
                 foreach( DataExtField field in inv.CustFieldsList )
                 {

@@ -301,10 +301,12 @@ namespace QuickBooksDP
             if (-1 != iPos)
             {
                 parentItem = new Item(item);
-                // The parent is named by the FullName prefix. For FullName "Parts:Bolts:Hex" the
-                // parent inserted first is "Parts:Bolts".
+                // The parent is named by the FullName prefix, and takes it as its own FullName so
+                // that its ancestors are inserted before it: for FullName "Parts:Bolts:Hex",
+                // "Parts" is inserted first, then "Parts:Bolts".
                 sParent = item.FullName.Substring(0, item.FullName.LastIndexOf(':'));
                 parentItem.Name = sParent;
+                parentItem.FullName = sParent;
                 // The parent's description is cleared, so it does not copy the child's description
                 // text.
                 parentItem.Description = "";

@@ -215,9 +215,8 @@ namespace QuickBooksDP
 						IAppliedToTxnAdd appliedToTxn = payAdd.ORApplyPayment.AppliedToTxnAddList.Append();
 						Transaction txn = pay.TxnList[j];
 						appliedToTxn.PaymentAmount.SetValue(txn.m_dAmount);
-						// The applied-to TxnID is taken from each transaction's ref number, not
-						// from its ID.
-						appliedToTxn.TxnID.SetValue(txn.m_sRefNumber);
+						// The applied-to TxnID is taken from each transaction's ID, as in Update.
+						appliedToTxn.TxnID.SetValue(txn.ID);
 					}
 				}
 				IMsgSetResponse responseSet = sessionMgr.m_SessionManager.DoRequests(requestSet);
@@ -384,8 +383,7 @@ namespace QuickBooksDP
 			payModRq.TxnID.SetValue(sListID);
 			payModRq.EditSequence.SetValue(sEditSeq);
 
-            // Each applied transaction is referenced by its ID here, unlike Insert, which sends
-            // the ref number.
+            // Each applied transaction is referenced by its ID here, as in Insert.
             for (int i = 0; i < pay.TxnList.Count; i++)
             {
                 Transaction txn = pay.TxnList[i];

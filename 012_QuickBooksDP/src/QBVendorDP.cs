@@ -240,11 +240,12 @@ namespace QuickBooksDP
 			// check the customer list for the vendor.
 			else if ( bCheckCustomers )
 			{
-				// The customer lookup copies FullName only. A vendor with only Name set is
-				// searched with that empty FullName.
+				// The customer lookup copies FullName and Name, so a vendor with only Name set is
+				// searched by that name.
 				QBCustomerDP dpCust = new QBCustomerDP();
 				AcctObj.Customer cust = new AcctObj.Customer();
 				cust.FullName = vend.FullName;
+				cust.Name = vend.Name;
 
 				// The second argument is false here, so this customer lookup passes false in turn.
 				if ( dpCust.Exists( cust, false ))

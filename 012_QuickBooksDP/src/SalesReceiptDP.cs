@@ -486,22 +486,20 @@ namespace QuickBooksDP
         }
 
         /// <summary>
-        /// Queries invoices, not sales receipts. The reference number comes from a new Invoice
-        /// rather than obj.
+        /// Queries sales receipts by the reference number of the receipt passed in.
         /// </summary>
         public override bool GetID(AcctObj.AcctObj obj, out string sListID, out string sEditSeq)
         {
             bool bRet = true;
             sListID = "";
             sEditSeq = "";
-            Invoice invRet = new Invoice();
+            Invoice invRet = obj as Invoice;
             QBSessionMgr qbSessionMgr = QBSessionMgr.Instance();
             Interop.QBFC6.IMsgSetRequest reqSet = qbSessionMgr.GetLatestMsgSetRequest();
 
-            Interop.QBFC6.IInvoiceQuery qbQuery = reqSet.AppendInvoiceQueryRq();
+            Interop.QBFC6.ISalesReceiptQuery qbQuery = reqSet.AppendSalesReceiptQueryRq();
             qbQuery.IncludeLineItems.SetValue(true);
-            qbQuery.IncludeLinkedTxns.SetValue(true);
-            qbQuery.ORInvoiceQuery.RefNumberList.Add(invRet.RefNumber);
+            qbQuery.ORTxnQuery.RefNumberList.Add(invRet.RefNumber);
 
             // Send the request and retrieve response.
             Interop.QBFC6.IMsgSetResponse resSet = qbSessionMgr.m_SessionManager.DoRequests(reqSet);
@@ -513,7 +511,7 @@ namespace QuickBooksDP
                 ErrorMsg = string.Format("Error info: Detail={0}, Status={1}, Code={2}", response.StatusMessage, System.Convert.ToString(response.StatusCode), response.StatusSeverity);
                 return false;
             }
-            Interop.QBFC6.IInvoiceRetList invoiceRet = response.Detail as Interop.QBFC6.IInvoiceRetList;
+            Interop.QBFC6.ISalesReceiptRetList invoiceRet = response.Detail as Interop.QBFC6.ISalesReceiptRetList;
             if (invoiceRet == null)
                 return false;
             sListID = invoiceRet.GetAt(0).TxnID.GetValue();

@@ -60,19 +60,18 @@ namespace QuickBooksDP
 				return arrObjs;
 			}
 		
-			// The retrieved ListID is the sales rep's own, but the name comes from the linked
-			// entity, so ID and FullName refer to different records.
+			// The ListID and the initials that name the rep in references are both the rep's own.
 			ISalesRepRetList salesRepRet = response.Detail as ISalesRepRetList;
 			for (int i=0; i<salesRepRet.Count; i++)
 			{
 				ISalesRepRet salesRep = salesRepRet.GetAt(i);
 				AcctObjRef objRef = new AcctObjRef();
-				// Missing ListID or entity name leaves that field at its AcctObjRef default, and
-				// the rep is still added.
+				// Missing ListID or initials leave that field at its AcctObjRef default, and the
+				// rep is still added.
 				if (salesRep.ListID != null)
 					objRef.ID = salesRep.ListID.GetValue();
-				if (salesRep.SalesRepEntityRef != null && salesRep.SalesRepEntityRef.FullName != null)
-					objRef.FullName = salesRep.SalesRepEntityRef.FullName.GetValue();
+				if (salesRep.Initial != null)
+					objRef.FullName = salesRep.Initial.GetValue();
 
 				arrObjs.Add(objRef);
 			}

@@ -32,12 +32,12 @@ namespace QuickBooksDP
         }
 
         /// <summary>
-        /// Standard terms are added first, then date-driven ones, all into m_arrList. Because that
-        /// list is a field and never cleared, calling this twice on the same instance returns each
-        /// term twice.
+        /// Standard terms are added first, then date-driven ones, all into a new m_arrList, so
+        /// each call returns each term once.
         /// </summary>
         public ArrayList SelectAll(Boolean bActiveOnly)
         {
+            m_arrList = new ArrayList();
             // A failure here only sets the error messages and returns, so the date-driven query
             // still runs and may overwrite them.
             SelectAllStd(bActiveOnly);
@@ -144,8 +144,8 @@ namespace QuickBooksDP
         }
 
         /// <summary>
-        /// Shared by both queries and built up across calls; callers get this same list object
-        /// back.
+        /// Shared by both queries and made anew by each SelectAll call; callers get this same list
+        /// object back.
         /// </summary>
         protected ArrayList m_arrList = new ArrayList();
     }

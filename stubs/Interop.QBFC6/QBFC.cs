@@ -292,7 +292,7 @@ public interface ISalesReceiptQuery { IQBBoolType IncludeLineItems { get; } IORT
 public interface ISalesReceiptRet { IQBBaseRef CustomerRef { get; } IQBStringType EditSequence { get; } IORSalesReceiptLineRetList ORSalesReceiptLineRetList { get; } IQBStringType RefNumber { get; } IQBDateType TxnDate { get; } IQBIdType TxnID { get; } }
 public interface ISalesReceiptRetList { int Count { get; } ISalesReceiptRet GetAt(int a); }
 public interface ISalesRepQuery { IORListQuery ORListQuery { get; } }
-public interface ISalesRepRet { IQBIdType ListID { get; } IQBBaseRef SalesRepEntityRef { get; } }
+public interface ISalesRepRet { IQBStringType Initial { get; } IQBIdType ListID { get; } IQBBaseRef SalesRepEntityRef { get; } }
 public interface ISalesRepRetList { int Count { get; } ISalesRepRet GetAt(int a); }
 public interface ISalesTaxCodeAdd { IQBBoolType IsTaxable { get; } IQBStringType Name { get; } }
 public interface ISalesTaxCodeQuery {  }
