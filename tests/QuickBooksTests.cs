@@ -87,5 +87,65 @@ namespace Tests
             Exception ex = Assert.Throws<Exception>(() => Open(sFile + ".missing"));
             Assert.Contains("co.xml.missing", ex.Message);
         }
+
+        [Fact]
+        public void GroupLinesAreSkippedAndVoidsKeepTheMemo()
+        {
+            string sFile = NewCompanyFile();
+            // Each sales form and order has one plain line and one group line.
+            string sCo = "<Customer><Name>Acme</Name></Customer><ItemService><Name>Labor</Name></ItemService>";
+            foreach (string k in new[] { "SalesOrder", "SalesReceipt", "CreditMemo", "Estimate", "Invoice", "PurchaseOrder" })
+                sCo += string.Format("<{0}><RefNumber>7</RefNumber><TxnDate>2024-01-04</TxnDate><CustomerRef><FullName>Acme</FullName></CustomerRef><Memo>Ship Friday</Memo><OR{0}LineRetList>" +
+                    "<OR{0}LineRet><{0}LineRet><TxnLineID>L1</TxnLineID><ItemRef><FullName>Labor</FullName></ItemRef><Quantity>2</Quantity><ORRate><Rate>5</Rate></ORRate><Rate>5</Rate></{0}LineRet></OR{0}LineRet>" +
+                    "<OR{0}LineRet><{0}LineGroupRet><TxnLineID>L2</TxnLineID><ItemGroupRef><FullName>Kit</FullName></ItemGroupRef></{0}LineGroupRet></OR{0}LineRet></OR{0}LineRetList></{0}>", k);
+            foreach (string k in new[] { "CreditCardCharge", "CreditCardCredit" })
+                sCo += string.Format("<{0}><RefNumber>8</RefNumber><ORItemLineRetList><ORItemLineRet><ItemLineRet><ItemRef><FullName>Labor</FullName></ItemRef></ItemLineRet></ORItemLineRet>" +
+                    "<ORItemLineRet><ItemGroupLineRet><ItemGroupRef><FullName>Kit</FullName></ItemGroupRef></ItemGroupLineRet></ORItemLineRet></ORItemLineRetList></{0}>", k);
+            File.WriteAllText(sFile, File.ReadAllText(sFile).Replace("</QBCompany>", sCo + "</QBCompany>"));
+            DPFactoryQB f = Open(sFile);
+            foreach (eOperationType t in new[] { eOperationType.eSalesOrder, eOperationType.eSalesReceipt, eOperationType.eCreditMemo, eOperationType.eInvoice })
+                Assert.Single(((Invoice)Assert.Single(f.CreateDP(t).SelectAll())).ItemsList);
+            QuickBooksDP.QuickBooksDP estDP = (QuickBooksDP.QuickBooksDP)f.CreateDP(eOperationType.eEstimate);
+            Assert.Single(((Invoice)Assert.Single(estDP.SelectByModTime(DateTime.Now.AddDays(-1), DateTime.Now))).ItemsList);
+            Assert.Single(((PurchaseOrder)Assert.Single(f.CreateDP(eOperationType.ePurchaseOrder).SelectAll())).LineItems);
+            foreach (CreditCardEntry cc in f.CreateDP(eOperationType.eCreditCardEntry).SelectAll())
+                Assert.Single(cc.ItemLineItems);
+            // A void keeps the memo after its prefix.
+            foreach (eOperationType t in new[] { eOperationType.eSalesOrder, eOperationType.eSalesReceipt, eOperationType.eEstimate, eOperationType.eInvoice })
+            {
+                QBTxnDP dp = (QBTxnDP)f.CreateDP(t);
+                Assert.True(dp.VoidTransaction("7"), t.ToString());
+                Assert.Equal("VOID: Ship Friday", ((Invoice)dp.Select("7-void")).Memo);
+            }
+            f.Destroy();
+        }
+
+        [Fact]
+        public void PaymentsNamedByIdOrJobAreFoundAndAssembliesKeepTheirKind()
+        {
+            string sFile = NewCompanyFile();
+            File.WriteAllText(sFile, File.ReadAllText(sFile).Replace("</QBCompany>", "<Customer><ListID>C1</ListID><Name>Acme</Name></Customer>" +
+                "<Customer><Name>Roof</Name><ParentRef><FullName>Acme</FullName></ParentRef></Customer><ItemInventoryAssembly><Name>Kit</Name></ItemInventoryAssembly></QBCompany>"));
+            DPFactoryQB f = Open(sFile);
+            DataProvider.DataProvider payDP = f.CreateDP(eOperationType.ePayment);
+            Payment byId = new Payment { TotalAmount = 25, TxnDate = new DateTime(2024, 1, 5) };
+            byId.m_sRefNumber = "501";
+            byId.Cust.ID = "C1";
+            Payment byJob = new Payment { TotalAmount = 30, TxnDate = new DateTime(2024, 1, 5) };
+            byJob.m_sRefNumber = "502";
+            byJob.Cust.Name = "Acme";
+            byJob.Cust.JobName = "Roof";
+            foreach (Payment pay in new[] { byId, byJob })
+            {
+                Assert.True(payDP.Insert(pay), payDP.ErrorMsg);
+                Assert.False(payDP.Insert(pay));
+                Assert.Contains("already exists", payDP.ErrorMsg);
+            }
+            string sID, sSeq;
+            eItemType eType;
+            Assert.True(((QBItemDP)f.CreateDP(eOperationType.eItem)).GetID(new Item { FullName = "Kit" }, out sID, out sSeq, out eType));
+            Assert.Equal(eItemType.eInventoryAssembly, eType);
+            f.Destroy();
+        }
     }
 }

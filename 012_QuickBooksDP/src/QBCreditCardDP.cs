@@ -191,8 +191,9 @@ namespace QuickBooksDP
                 for (int i = 0; i < creditRet.ORItemLineRetList.Count; i++)
                 {
                     IORItemLineRet itemRet = creditRet.ORItemLineRetList.GetAt(i);
-                    // Only ItemLineRet is parsed. An entry whose ItemLineRet is null is handed on
-                    // as null.
+                    // Only ItemLineRet is parsed. A group line has none and is skipped.
+                    if (null == itemRet.ItemLineRet)
+                        continue;
                     ItemLineItem itemLine = ParseItemLineItem(itemRet.ItemLineRet);
                     ccEntry.ItemLineItems.Add(itemLine);
                 }
@@ -253,6 +254,9 @@ namespace QuickBooksDP
                 for (int i = 0; i < chargeRet.ORItemLineRetList.Count; i++)
                 {
                     IORItemLineRet itemRet = chargeRet.ORItemLineRetList.GetAt(i);
+                    // A group line has no ItemLineRet and is skipped.
+                    if (null == itemRet.ItemLineRet)
+                        continue;
                     ccEntry.ItemLineItems.Add(ParseItemLineItem(itemRet.ItemLineRet));
                 }
             }

@@ -79,6 +79,11 @@ namespace QuickBooksDP
             for (int idx = 0; idx < CreditMemoRet.ORCreditMemoLineRetList.Count; idx++)
             {
                 ICreditMemoLineRet lineItem = CreditMemoRet.ORCreditMemoLineRetList.GetAt(idx).CreditMemoLineRet;
+                // A group line has no CreditMemoLineRet and is left out of the void.
+                if (lineItem == null)
+                {
+                    continue;
+                }
                 QBLineItemDetail quberItem = new QBLineItemDetail();
                 quberItem.m_sItemID = lineItem.TxnLineID.GetValue();
 
@@ -218,10 +223,13 @@ namespace QuickBooksDP
             if (quberInv.RefNumber != "" &&
                 CreditMemoExists(quberInv.RefNumber) == true)
             {
-                // The void result is not checked, so insertion goes ahead even if voiding failed.
+                // A failed void stops the insert, with the void's error message.
                 if (m_bVoidOnUpdate == true)
                 {
-                    VoidTransaction(quberInv.RefNumber);
+                    if (VoidTransaction(quberInv.RefNumber) == false)
+                    {
+                        return false;
+                    }
                 }
                 else
                 {                  
@@ -510,6 +518,11 @@ namespace QuickBooksDP
                 for (int idx = 0; idx < CreditMemoLineRetList.Count; ++idx)
                 {
                     ICreditMemoLineRet CreditMemoLineRet = CreditMemoLineRetList.GetAt(idx).CreditMemoLineRet;
+                    // A group line has no CreditMemoLineRet and is skipped.
+                    if (CreditMemoLineRet == null)
+                    {
+                        continue;
+                    }
                     aoItem = new AcctObj.LineItem();
                     if (CreditMemoLineRet.ItemRef != null)
                     {

@@ -65,6 +65,11 @@ namespace QuickBooksDP
 			for(int i = 0; i < qInvRet.OREstimateLineRetList.Count; ++i)
 			{
 				Interop.QBFC6.IEstimateLineRet qLineItem = qInvRet.OREstimateLineRetList.GetAt(i).EstimateLineRet;
+				// A group line has no EstimateLineRet and is left out of the void.
+				if(null == qLineItem)
+				{
+					continue;
+				}
 				QBLineItemDetail item = new QBLineItemDetail();
 
 				item.m_sItemID = qLineItem.TxnLineID.GetValue();
@@ -573,6 +578,10 @@ namespace QuickBooksDP
             {
                 inv.CustMessage = invRet.CustomerMsgRef.FullName.GetValue();
             }
+            if (null != invRet.Memo)
+            {
+                inv.Memo = invRet.Memo.GetValue();
+            }
 
             Interop.QBFC6.IOREstimateLineRetList estimateLineRetList = invRet.OREstimateLineRetList;
             if (null != estimateLineRetList)
@@ -580,6 +589,11 @@ namespace QuickBooksDP
                 for (int i = 0; i < estimateLineRetList.Count; ++i)
                 {
                     Interop.QBFC6.IEstimateLineRet qEstimateLineRet = estimateLineRetList.GetAt(i).EstimateLineRet;
+                    // A group line has no EstimateLineRet and is skipped.
+                    if (null == qEstimateLineRet)
+                    {
+                        continue;
+                    }
                     LineItem item = new LineItem();
 
                     if (null != qEstimateLineRet.ItemRef && null != qEstimateLineRet.ItemRef.FullName)

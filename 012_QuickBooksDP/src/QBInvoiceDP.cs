@@ -105,6 +105,9 @@ namespace QuickBooksDP
             for (int i = 0; i < invRet.ORInvoiceLineRetList.Count; i++)
             {
                 IInvoiceLineRet lineRet = invRet.ORInvoiceLineRetList.GetAt(i).InvoiceLineRet;
+                // A group line has no InvoiceLineRet and is left out of the void.
+                if (null == lineRet)
+                    continue;
                 QBLineItemDetail lineDetail = new QBLineItemDetail();
                 lineDetail.m_sItemID   = lineRet.TxnLineID.GetValue();
                 // Quantity and rate are optional on a line. When either is absent, the detail
@@ -275,7 +278,12 @@ namespace QuickBooksDP
             {
                 if (m_bVoidOnUpdate)
                 {
-                    VoidTransaction(inv.RefNumber);
+                    // A failed void stops the insert, with the void's ErrorMsg.
+                    if (!VoidTransaction(inv.RefNumber))
+                    {
+                        m_sLastInsertID = string.Empty;
+                        return false;
+                    }
                 }
                 else
                 {
@@ -714,6 +722,10 @@ namespace QuickBooksDP
             {
                 inv.Other = invRet.Other.GetValue();
             }
+            if (null != invRet.Memo)
+            {
+                inv.Memo = invRet.Memo.GetValue();
+            }
             if (null != invRet.TermsRef)
             {
                 inv.Terms.ID = invRet.TermsRef.ListID.GetValue();
@@ -734,6 +746,9 @@ namespace QuickBooksDP
                 for (int i = 0; i < invLineList.Count; i++)
                 {
                     IInvoiceLineRet invLineRet = invLineList.GetAt(i).InvoiceLineRet;
+                    // A group line has no InvoiceLineRet and is skipped.
+                    if (null == invLineRet)
+                        continue;
                     LineItem lineItem = new LineItem();
                     if (null != invLineRet.ItemRef)
                     {

@@ -821,13 +821,11 @@ namespace QuickBooksDP
                     sEditSeq = oItemDRet.EditSequence.GetValue();
                     eType = eItemType.eDiscount;
                     break;
-                // Assembly items are reported with eType Discount, so Update sends them to the
-                // discount provider.
                 case ENORItemRet.orirItemInventoryAssemblyRet:
                     IItemInventoryAssemblyRet oItemAssemblyRet = ite.ItemInventoryAssemblyRet;
                     sListID = oItemAssemblyRet.ListID.GetValue();
                     sEditSeq = oItemAssemblyRet.EditSequence.GetValue();
-                    eType = eItemType.eDiscount;
+                    eType = eItemType.eInventoryAssembly;
                     break;
                 // Item kinds not listed here count as not found.
                 default:

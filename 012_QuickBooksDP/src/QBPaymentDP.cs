@@ -79,7 +79,7 @@ namespace QuickBooksDP
 			return this.Exists((Payment)obj);
 		}
 		/// <summary>
-		/// A payment counts as existing when a payment with the same ref number, customer full name
+		/// A payment counts as existing when a payment with the same ref number, customer
 		/// and transaction date is found; any non-zero status, including "nothing found", is read
 		/// as "does not exist".
 		/// </summary>
@@ -98,9 +98,12 @@ namespace QuickBooksDP
 			IReceivePaymentQuery payQ = requestSet.AppendReceivePaymentQueryRq();
 			payQ.ORTxnQuery.TxnFilter.ORDateRangeFilter.TxnDateRangeFilter.ORTxnDateRangeFilter.TxnDateFilter.FromTxnDate.SetValue(pay.m_dtTxnDate);
 			payQ.ORTxnQuery.TxnFilter.ORDateRangeFilter.TxnDateRangeFilter.ORTxnDateRangeFilter.TxnDateFilter.ToTxnDate.SetValue(pay.m_dtTxnDate);
-			// The match uses the customer's full name only, so a payment that names its customer
-			// just by ID or by name and job is looked up under an empty full name.
-			payQ.ORTxnQuery.TxnFilter.EntityFilter.OREntityFilter.FullNameList.Add(pay.m_cust.FullName);
+			// The customer is matched the way Insert names it: by ID, else full name, name:job or name.
+			if (String.Empty != pay.m_cust.ID)
+				payQ.ORTxnQuery.TxnFilter.EntityFilter.OREntityFilter.ListIDList.Add(pay.m_cust.ID);
+			else
+				payQ.ORTxnQuery.TxnFilter.EntityFilter.OREntityFilter.FullNameList.Add("" != pay.Cust.FullName ? pay.Cust.FullName
+					: "" == pay.Cust.JobName ? pay.Cust.Name : "" == pay.Cust.Name ? pay.Cust.JobName : String.Format("{0}:{1}", pay.Cust.Name, pay.Cust.JobName));
 			payQ.ORTxnQuery.RefNumberList.Add(pay.m_sRefNumber);
 
 			IMsgSetResponse responseSet = sessionMgr.m_SessionManager.DoRequests(requestSet);

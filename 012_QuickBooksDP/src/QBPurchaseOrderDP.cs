@@ -167,7 +167,7 @@ namespace QuickBooksDP
 
 			IPurchaseOrderMod poMod = requestMsgSet.AppendPurchaseOrderModRq();
 
-            // get Line item ID from qb just to make sure its got a good one
+            // the one line to modify
             IORPurchaseOrderLineMod purchaseOrderLineMod = poMod.ORPurchaseOrderLineModList.Append();
 
             string sLineItemID = "";
@@ -179,8 +179,10 @@ namespace QuickBooksDP
                 return false;
             }
 
-            purchaseOrderLineMod.PurchaseOrderLineMod.TxnLineID.SetValue(sLineItemID);
-            purchaseOrderLineMod.PurchaseOrderLineMod.TxnLineID.SetValue(sEditSeq);
+            // GetID gives the order's TxnID and EditSequence; the line is named by its own ID.
+            poMod.TxnID.SetValue(sLineItemID);
+            poMod.EditSequence.SetValue(sEditSeq);
+            purchaseOrderLineMod.PurchaseOrderLineMod.TxnLineID.SetValue(item.ID);
 
             if (!item.Customer.FullName.Equals(""))
                 purchaseOrderLineMod.PurchaseOrderLineMod.CustomerRef.FullName.SetValue(item.Customer.FullName);
@@ -318,6 +320,9 @@ namespace QuickBooksDP
 			{
 				// Each entry is read as a PurchaseOrderLineRet.
 				IPurchaseOrderLineRet itemRet = poRet.ORPurchaseOrderLineRetList.GetAt(i).PurchaseOrderLineRet;
+				// A group line has no PurchaseOrderLineRet and is skipped.
+				if ( null == itemRet )
+					continue;
 
 				POLineItem item = new POLineItem();
 

@@ -109,6 +109,9 @@ namespace QuickBooksDP
             for (int i = 0; i < invRet.ORSalesOrderLineRetList.Count; i++)
             {
                 ISalesOrderLineRet item = invRet.ORSalesOrderLineRetList.GetAt(i).SalesOrderLineRet;
+                // A group line has no SalesOrderLineRet and is left out of the void.
+                if (null == item)
+                    continue;
                 QBLineItemDetail detail = new QBLineItemDetail();
                 detail.m_sItemID = item.TxnLineID.GetValue();
                 if(null != item.Quantity)
@@ -117,7 +120,7 @@ namespace QuickBooksDP
                     detail.m_dRate = item.ORRate.Rate.GetValue();
 
                 // The list keeps the order the lines came back in. VoidTransaction walks it by
-                // index to build one mod line per existing line.
+                // index to build one mod line per plain line.
                 qbTxnID.m_listItems.Add(detail); //order of items list == item detail id list
             }
 
@@ -254,10 +257,13 @@ namespace QuickBooksDP
             if((invoice.RefNumber != "") && SalesOrderExists(invoice.RefNumber))
             {
                 // With m_bVoidOnUpdate set, the existing order is voided and renamed, then the add
-                // below goes ahead under the same reference number. Without it, the insert stops
-                // with an error message.
+                // below goes ahead under the same reference number; a failed void stops the insert
+                // with the void's ErrorMsg. Without it, the insert stops with an error message.
                 if (m_bVoidOnUpdate)
-                    VoidTransaction(invoice.RefNumber);
+                {
+                    if (!VoidTransaction(invoice.RefNumber))
+                        return false;
+                }
                 else
                 {
                     sErrMsg = string.Format("Sales order {0} for {1} already exists...skipping insertion", 
@@ -540,6 +546,11 @@ namespace QuickBooksDP
             {
                 invoice.Other = invRet.Other.GetValue();
             }
+
+            if (null != invRet.Memo)
+            {
+                invoice.Memo = invRet.Memo.GetValue();
+            }
              
 
             // A null line list leaves ItemsList empty.
@@ -549,6 +560,9 @@ namespace QuickBooksDP
 				for (int i=0;i < retList.Count;i++)
 				{
 					ISalesOrderLineRet item = invRet.ORSalesOrderLineRetList.GetAt(i).SalesOrderLineRet;
+                    // A group line has no SalesOrderLineRet and is skipped.
+                    if (null == item)
+                        continue;
 
                     LineItem lItem = new LineItem();
                     

@@ -98,6 +98,9 @@ namespace QuickBooksDP
             for (int i = 0; i < salesReceiptRet.ORSalesReceiptLineRetList.Count; i++)
             {
                 Interop.QBFC6.ISalesReceiptLineRet salesReceiptLineRet = salesReceiptRet.ORSalesReceiptLineRetList.GetAt(i).SalesReceiptLineRet;
+                // A group line has no SalesReceiptLineRet and is left out of the void.
+                if (null == salesReceiptLineRet)
+                    continue;
                 QBLineItemDetail lineItem = new QBLineItemDetail();
                 lineItem.m_sItemID = salesReceiptLineRet.TxnLineID.GetValue();
                 // Quantity and rate are optional on a returned line; when absent they keep the
@@ -175,8 +178,8 @@ namespace QuickBooksDP
 
         /// <summary>
         /// Adds a sales receipt built from an Invoice. When the reference number is already in use,
-        /// it either voids the old receipt first (m_bVoidOnUpdate) or logs the duplicate and
-        /// returns false. On success the new TxnID and RefNumber are stored.
+        /// it either voids the old receipt first (m_bVoidOnUpdate; a failed void returns false) or
+        /// logs the duplicate and returns false. On success the new TxnID and RefNumber are stored.
         /// </summary>
         public override bool Insert(AcctObj.AcctObj obj)
         {
@@ -194,7 +197,10 @@ namespace QuickBooksDP
             if ("" != inv.RefNumber && ReceiptExists(inv.RefNumber))
             {
                 if (m_bVoidOnUpdate)
-                    VoidTransaction(inv.RefNumber);
+                {
+                    if (!VoidTransaction(inv.RefNumber))
+                        return false;
+                }
                 else
                 {
                     sErrMsg = string.Format("Invoice {0} for {1} already exists...skipping insertion",
@@ -447,6 +453,8 @@ namespace QuickBooksDP
                     inv.Cust.FullName = srRet.CustomerRef.FullName.GetValue();
                 if (null != srRet.CustomerRef.ListID)
                     inv.Cust.ID = srRet.CustomerRef.ListID.GetValue();
+                if (null != srRet.Memo)
+                    inv.Memo = srRet.Memo.GetValue();
 
                 Interop.QBFC6.IORSalesReceiptLineRetList itemsList = srRet.ORSalesReceiptLineRetList;
                 //OK before going to the first element of the list we need to check it's not NULL
@@ -457,6 +465,9 @@ namespace QuickBooksDP
                     for (int i = 0; i < itemsList.Count; i++)
                     {
                         Interop.QBFC6.ISalesReceiptLineRet srli = itemsList.GetAt(i).SalesReceiptLineRet;
+                        // A group line has no SalesReceiptLineRet and is skipped.
+                        if (null == srli)
+                            continue;
                         LineItem li = new LineItem();
 
                         //Only get the Item Name if it's there...probably a better way to handle this....
@@ -471,7 +482,7 @@ namespace QuickBooksDP
                             li.m_sItemDesc = srli.Desc.GetValue();
                         // Quantity and rate are copied only when both are present; otherwise they
                         // keep the LineItem defaults.
-                        if (null != srli.Quantity && null != srli.ORRate.Rate)
+                        if (null != srli.Quantity && null != srli.ORRate && null != srli.ORRate.Rate)
                         {
                             li.m_dQuantity = srli.Quantity.GetValue();
                             li.m_dRate = srli.ORRate.Rate.GetValue();

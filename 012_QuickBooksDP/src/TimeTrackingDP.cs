@@ -31,16 +31,19 @@ namespace QuickBooksDP
         }
 
         /// <summary>
-        /// Always returns true even if single inserts fail; only the ErrorMsg of the last failure
-        /// is kept.
+        /// Tries every entry and returns false if any insert failed; only the ErrorMsg of the last
+        /// failure is kept.
         /// </summary>
         public override bool InsertAll(ArrayList arrList)
         {
+            bool bRet = true;
             foreach (AcctObj.AcctObj entry in arrList) {
-                Insert(entry);
+                if (!Insert(entry)) {
+                    bRet = false;
+                }
             }
 
-            return true;
+            return bRet;
         }
 
         public override bool Insert(AcctObj.AcctObj obj)
