@@ -200,6 +200,14 @@ namespace Tests
             SyncTests.Cfg(sDir, "csv2", string.Format(CoreTests.CustomerCfg, "Customer", sCsv, sCo, CoreTests.FieldMap("Name")));
             Assert.True(TestSyncForm.Run(form, sCo).Succeeded, form.GetProgressMessages());
 
+            // A company file that cannot be opened, in a folder whose name has braces.
+            Fails(new TestSyncForm(), Path.Combine(sDir, "{Books}", "company.qbw"), "could not open the company file", sCfg);
+            // A company that QuickBooks cannot initialize leaves the CSV export file closed.
+            string sNameless = Path.Combine(sDir, "nameless.qbw"), sOut = Directory.CreateDirectory(Path.Combine(sDir, "out")).FullName;
+            File.WriteAllText(sNameless, "<QBCompany />");
+            Fails(new TestSyncForm(), sNameless, "Unable to initialize QuickBooks correctly", CsvOut(sDir, "nameless", "Invoice", sNameless, sOut, "Reference Number"));
+            using (new FileStream(Assert.Single(Directory.GetFiles(sOut)), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+
             FreshBooksServer.Server server;
             string sUri = FreshBooks(sDir, "<invoices><invoice><invoice_id>1</invoice_id><number>FB1</number><organization>Ann</organization><status>sent</status><updated>2020-01-02</updated><lines><line><name>Mowing</name><unit_cost>10</unit_cost><quantity>2</quantity></line></lines></invoice></invoices>", out server);
             try

@@ -187,6 +187,15 @@ namespace Tests
             Assert.Equal(2, Company(sCo).SelectNodes("//Customer").Count);
             Assert.Empty(Directory.GetFiles(sIn));
             Assert.Equal(2, Directory.GetFiles(Path.Combine(sIn, "archive")).Length);
+            // A single source file whose name has no extension.
+            Customer cal = new Customer();
+            cal.ExternalID = "XCal";
+            cal.Name = cal.FullName = "Cal";
+            string sSingle = WriteXml(Path.Combine(sDir, "single"), eOperationType.eCustomer, cal);
+            form = TestSyncForm.Run(sCo, Op(sDir, "single", "Customer", "Valtator XML", sSingle, "QuickBooks", sCo, "SELECT ALL"));
+            Assert.True(form.Succeeded, form.GetProgressMessages());
+            Assert.False(File.Exists(sSingle));
+            Assert.Single(Directory.GetFiles(Path.Combine(sDir, "archive"), "single_*"));
         }
 
         [Fact]
@@ -250,6 +259,61 @@ namespace Tests
             XmlDocument co = Company(sCo);
             string sEmp = co.SelectSingleNode("//Employee[Name='Cal Doe']/ListID").InnerText;
             Assert.Equal(2, co.SelectNodes("//TimeTracking[EntityRef/ListID='" + sEmp + "']").Count);
+        }
+
+        [Fact]
+        public void TimeEntriesWithMissingItemsAreSkippedWhenCancelledAndMappedWhenCreated()
+        {
+            string sDir = CoreTests.NewDir();
+            string sCo = NewCompany(sDir);
+            File.WriteAllText(sCo, "<QBCompany><Company><CompanyName>Test Co</CompanyName></Company><Customer><Name>Acme</Name></Customer>" +
+                "<Employee><FirstName>Cal</FirstName><LastName>Doe</LastName></Employee></QBCompany>");
+            string sMap = Path.Combine(Path.GetDirectoryName(typeof(DataMgr.IDMapper).Assembly.Location), "Item.AFMap");
+            File.Delete(sMap);
+            string sXml = Path.Combine(sDir, "te.xml"), sEntries = "";
+            foreach (string sItem in new[] { "Mowing", "Raking", "Weeding" })
+                sEntries += "<TimeEntry><ExternalID>T" + sItem + "</ExternalID><EntityRef><FullName>Cal Doe</FullName></EntityRef><CustomerRef><Name>Acme</Name><FullName>Acme</FullName></CustomerRef>" +
+                    "<ItemServiceRef><ExternalID>X" + sItem + "</ExternalID><FullName>" + sItem + "</FullName></ItemServiceRef></TimeEntry>";
+            File.WriteAllText(sXml, "<TimeEntries>" + sEntries + "</TimeEntries>");
+            // The user cancels the first missing item, then creates the second with its settings kept for all items.
+            int nAsked = 0;
+            bool bDone = false;
+            Thread user = new Thread(() =>
+            {
+                Form last = null;
+                while (!bDone)
+                {
+                    Thread.Sleep(50);
+                    Form dlg;
+                    try { dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is DesktopWidgets.ItemDetailsDlg && f != last && f.Visible); }
+                    catch (System.InvalidOperationException) { continue; }
+                    if (null == dlg)
+                        continue;
+                    last = dlg;
+                    bool bCancel = 0 == nAsked++;
+                    dlg.Invoke((System.Action)(() =>
+                    {
+                        if (bCancel)
+                            dlg.DialogResult = DialogResult.Cancel;
+                        else
+                        {
+                            dlg.Controls.OfType<CheckBox>().First().Checked = true;
+                            dlg.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                        }
+                    }));
+                }
+            });
+            user.Start();
+            TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "time", "Time Entry", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL",
+                "<SilentMode>False</SilentMode><UseIDMapping>True</UseIDMapping>"));
+            bDone = true;
+            user.Join();
+            Assert.False(form.Succeeded, form.GetProgressMessages());
+            Assert.Equal(2, nAsked);
+            XmlDocument co = Company(sCo);
+            Assert.Equal(new[] { "Raking", "Weeding" }, co.SelectNodes("//TimeTracking/ItemServiceRef/FullName").Cast<XmlNode>().Select(n => n.InnerText));
+            Assert.Equal(new[] { co.SelectSingleNode("//*[Name='Raking']/ListID").InnerText + ",XRaking",
+                co.SelectSingleNode("//*[Name='Weeding']/ListID").InnerText + ",XWeeding" }, File.ReadAllLines(sMap));
         }
     }
 }

@@ -291,7 +291,8 @@ namespace SyncMgr
             }
 
             // Each factory is initialized before the company info lookup and SyncData. If either
-            // fails the run ends early and no sync log result is written.
+            // fails both factories are destroyed, closing a delimited file's reader and writer,
+            // and the run ends early with no sync log result written.
             if (eOperationType.ExportSalesReceipts != m_config.OpType)
             {
                 FileManager.Instance().DataFile = 
@@ -319,6 +320,8 @@ namespace SyncMgr
                         String.Format("Unable to initialize {0} correctly." +
                         " Please try again.", EnumStr.eDataProviderToString(
                         m_config.DataDestination.DataProvider)));
+                    m_dpFactoryDest.Destroy();
+                    m_dpFactorySrc.Destroy();
                     return false;
                 }
                 MsgLog.MsgLog.AddMessage(String.Format(
@@ -331,6 +334,8 @@ namespace SyncMgr
                         String.Format("Unable to initialize {0} correctly." +
                         " Please try again.", EnumStr.eDataProviderToString(
                         m_config.DataSource.DataProvider)));
+                    m_dpFactoryDest.Destroy();
+                    m_dpFactorySrc.Destroy();
                     return false;
                 }
                 MsgLog.MsgLog.AddMessage(String.Format(
@@ -472,10 +477,10 @@ namespace SyncMgr
                             // the extension, e.g. "C:\in\orders.xml" with archive folder "done"
                             // becomes "C:\in\done\orders_20240105031522.xml". The hour format "hh"
                             // is 12-hour with no AM/PM marker, so runs twelve hours apart in the
-                            // same second produce the same name. A file name with no dot makes
-                            // LastIndexOf return -1 and Substring throw.
+                            // same second produce the same name. A file name with no dot keeps
+                            // its whole name before the timestamp.
                             sNewPath = Path.Combine(info.DirectoryName, sArchiveFolder, String.Format("{0}_{1}{2}",
-                            info.Name.Substring(0, info.Name.LastIndexOf(".")),
+                            Path.GetFileNameWithoutExtension(info.Name),
                             sDate, info.Extension));
                             info = new FileInfo(sNewPath);
                             if (false == info.Directory.Exists)
@@ -594,9 +599,12 @@ namespace SyncMgr
 					AcctObj.AcctObj obj  = retrievedObjs[i] as AcctObj.AcctObj;
 
 					// Validate takes the object by ref and may replace it. Records that fail
-					// validation are skipped and not counted as errors here.
+					// validation are skipped and counted as errors, so they are tried again.
 					if (false == dataValidator.Validate(ref obj))
 					{
+						Error err = new Error();
+						err.Details = string.Empty;
+						ErrorList.Add( err );
 						continue; // skip to the next
 					}
 
@@ -624,8 +632,8 @@ namespace SyncMgr
                                 "Updating {0} information", m_sSyncType.ToLower()));
                         }
 
-						// A failed update is reported but not added to ErrorList, so the run can
-						// still end as successful.
+						// A failed update is reported and added to ErrorList, so the run ends as
+						// unsuccessful and LastRun stays put.
 						if( false == m_dpDest.Update( obj ) )
 						{
 							m_frmUI.AddProgressMsg(
@@ -633,6 +641,9 @@ namespace SyncMgr
 								" for {0}. {1}. Details: {2}",
 								m_sSyncType.ToLower(), obj.FullName,
 								m_dpDest.ErrorMsg ) );
+							Error err = new Error();
+							err.Details = string.Empty; // already added this
+							ErrorList.Add( err );
 						}
 					}
 					else
@@ -963,6 +974,10 @@ namespace SyncMgr
                             {
                                 m_frmUI.AddProgressMsg(
                                     String.Format("Could not update the information for payment {0}. Details: {1}", obj.FullName, m_dpDest.ErrorMsg));
+                                Error err = new Error();
+                                err.Details = string.Empty; // already added this
+                                ErrorList.Add(err);
+                                bRet = false;
                             }
                         }
                         else

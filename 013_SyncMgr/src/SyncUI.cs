@@ -459,7 +459,7 @@ namespace SyncMgr
 				{
 					// The exception text is appended directly after the sentence, with no
 					// separator.
-					this.AddProgressMsg(string.Format("An error occured while performing the synchronization. Please try again." + ex.Message));
+					this.AddProgressMsg(string.Format("An error occured while performing the synchronization. Please try again.{0}", ex.Message));
 					MsgLog.MsgLog.AddMessage(string.Format("exception happened in sync thread -- {0}", ex.Message));
 					bSuccess = false;
 					m_bSuccess = false;

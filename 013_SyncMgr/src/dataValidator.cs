@@ -54,8 +54,8 @@ namespace SyncMgr
 		/// <returns>true if successful</returns>
 		public bool Validate(ref AcctObj.AcctObj obj)
 		{
-			// Only checks and project time entries are validated. For time entries, only the
-			// entity check affects the result; the customer and item results are ignored.
+			// Only checks and project time entries are validated. For time entries, the entity,
+			// customer and item checks all affect the result.
 			bool bSuccess = true;
 			switch(obj.Type)
 			{
@@ -86,12 +86,12 @@ namespace SyncMgr
 
 						//check the customer info to make sure it will pass
 						AcctObj.Customer c = te.Customer;
-						ValidateCustomer(ref c);
+						bSuccess &= ValidateCustomer(ref c);
 						te.Customer = c;
 
 						//check the item info to ensure the item exists in the destination
 						AcctObj.Item item = te.Service;
-						ValidateItem(ref item);
+						bSuccess &= ValidateItem(ref item);
 						te.Service = item;
 					}
 					break;
@@ -289,7 +289,7 @@ namespace SyncMgr
 					if(!m_bUsingExistingItem)
 					{
 						// Copies the saved type and account names before inserting. The new item's
-						// ID is not read back on this path.
+						// ID is read back and mapped as on the dialog path.
 						item.ItemType = m_itemSaved.ItemType;
 						item.ExpAcctRef = m_itemSaved.ExpAcctRef;
 						item.IncomeAccount.FullName = m_itemSaved.IncomeAccount.FullName;
@@ -304,6 +304,15 @@ namespace SyncMgr
 							m_frmUI.AddProgressMsg(string.Format("Could not create the item '{0}'. Details: {1}",item.FullName, dp.ErrorMsg));
 							rc = false;
 						}//if
+						else
+						{
+							item.ID = dp.LastInsertID;
+							if(m_config.UseIDMapping && String.Empty != item.ExternalID)
+							{
+								IDMapper idMapper = new IDMapper(EnumStr.eOperationTypeToString(eOperationType.eItem));
+								idMapper.AddItem(new DataMgr.IDMap(item.ID, item.ExternalID));
+							}//if
+						}//else
 					}//if
 					else // we used an existing item
 					{
@@ -380,11 +389,15 @@ namespace SyncMgr
 							cust.FullName = obj.FullName;
 
 							DataProvider.DataProvider dpCust = fac.CreateCustomerDP();
-							// If the insert fails, obj.ID is left unchanged and the method still
-							// returns true. The same holds for the vendor and employee inserts.
+							// If the insert fails, obj.ID is left unchanged and the method returns
+							// false. The same holds for the vendor and employee inserts.
 							if(dpCust.Insert(cust))
 							{
 								obj.ID = dpCust.LastInsertID;
+							}
+							else
+							{
+								bSuccess = false;
 							}
 						}//if 
 						else if(frmName.AddAsVendor)
@@ -397,6 +410,10 @@ namespace SyncMgr
 							if(dpVend.Insert(v))
 							{
 								obj.ID = dpVend.LastInsertID;
+							}
+							else
+							{
+								bSuccess = false;
 							}
 
 						}//if
@@ -423,6 +440,10 @@ namespace SyncMgr
 							if(dpEmp.Insert(emp))
 							{
 								obj.ID = dpEmp.LastInsertID;
+							}
+							else
+							{
+								bSuccess = false;
 							}
 						}//else
 						else
