@@ -200,6 +200,8 @@ namespace Tests
             SyncTests.Cfg(sDir, "csv2", string.Format(CoreTests.CustomerCfg, "Customer", sCsv, sCo, CoreTests.FieldMap("Name")));
             Assert.True(TestSyncForm.Run(form, sCo).Succeeded, form.GetProgressMessages());
 
+            // An operation file that is not well-formed XML.
+            Fails(new TestSyncForm(), sCo, "Invalid synchronization configuration", SyncTests.Cfg(sDir, "amp", File.ReadAllText(sCfg).Replace(sCsv, "R&D.csv")));
             // A company file that cannot be opened, in a folder whose name has braces.
             Fails(new TestSyncForm(), Path.Combine(sDir, "{Books}", "company.qbw"), "could not open the company file", sCfg);
             // A company that QuickBooks cannot initialize leaves the CSV export file closed.

@@ -274,7 +274,20 @@ namespace SyncMgr
 
 				//Load in the config:
 				ConfigManager   cfgMgr = new ConfigManager(); 
-				Config			cfg    = cfgMgr.LoadConfigFile(sConfigFile);
+				Config			cfg    = null;
+				// An operation file that cannot be read fails this file, like an invalid one,
+				// instead of ending the thread.
+				try
+				{
+					cfg = cfgMgr.LoadConfigFile(sConfigFile);
+				}
+				catch(Exception ex)
+				{
+					AddProgressMsg("Invalid synchronization configuration:" + Environment.NewLine + ex.Message);
+					MsgLog.MsgLog.AddMessage("Invalid Config:" + Environment.NewLine + ex.Message);
+					m_bSuccess = false;
+					return;
+				}//catch
 				
 				//Apply the per-user options 
 				if (!m_cfgApp.SyncInfoSavedInConfigs)
