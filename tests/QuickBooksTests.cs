@@ -144,7 +144,7 @@ namespace Tests
                 sCo += string.Format("<{0}><RefNumber>7</RefNumber><TxnDate>2024-01-04</TxnDate><CustomerRef><FullName>Acme</FullName></CustomerRef><Memo>Ship Friday</Memo><OR{0}LineRetList>" +
                     "<OR{0}LineRet><{0}LineRet><TxnLineID>L1</TxnLineID><ItemRef><FullName>Labor</FullName></ItemRef><Quantity>2</Quantity><ORRate><Rate>5</Rate></ORRate><Rate>5</Rate></{0}LineRet></OR{0}LineRet>" +
                     "<OR{0}LineRet><{0}LineGroupRet><TxnLineID>L2</TxnLineID><ItemGroupRef><FullName>Kit</FullName></ItemGroupRef></{0}LineGroupRet></OR{0}LineRet></OR{0}LineRetList></{0}>", k);
-            foreach (string k in new[] { "CreditCardCharge", "CreditCardCredit" })
+            foreach (string k in new[] { "CreditCardCharge", "CreditCardCredit", "Check", "Bill", "VendorCredit" })
                 sCo += string.Format("<{0}><RefNumber>8</RefNumber><ORItemLineRetList><ORItemLineRet><ItemLineRet><ItemRef><FullName>Labor</FullName></ItemRef></ItemLineRet></ORItemLineRet>" +
                     "<ORItemLineRet><ItemGroupLineRet><ItemGroupRef><FullName>Kit</FullName></ItemGroupRef></ItemGroupLineRet></ORItemLineRet></ORItemLineRetList></{0}>", k);
             File.WriteAllText(sFile, File.ReadAllText(sFile).Replace("</QBCompany>", sCo + "</QBCompany>"));
@@ -156,6 +156,9 @@ namespace Tests
             Assert.Single(((PurchaseOrder)Assert.Single(f.CreateDP(eOperationType.ePurchaseOrder).SelectAll())).LineItems);
             foreach (CreditCardEntry cc in f.CreateDP(eOperationType.eCreditCardEntry).SelectAll())
                 Assert.Single(cc.ItemLineItems);
+            Assert.Single(((Check)Assert.Single(((QuickBooksDP.QuickBooksDP)f.CreateDP(eOperationType.eCheck)).SelectByModTime(DateTime.Now.AddDays(-1), DateTime.Now, false))).ItemLineItems);
+            Assert.Single(((Expense)Assert.Single(f.CreateDP(eOperationType.eExpense).SelectAll())).ItemLineItems);
+            Assert.Single(((VendorCredit)Assert.Single(f.CreateDP(eOperationType.eVendorCredit).SelectAll())).ItemLineItems);
             // A void keeps the memo after its prefix.
             foreach (eOperationType t in new[] { eOperationType.eSalesOrder, eOperationType.eSalesReceipt, eOperationType.eEstimate, eOperationType.eInvoice })
             {

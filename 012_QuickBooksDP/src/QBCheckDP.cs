@@ -276,6 +276,9 @@ namespace QuickBooksDP
                 for (int i=0; i < checkRet.ORItemLineRetList.Count; i++) 
                 {
                     IORItemLineRet itemRet = checkRet.ORItemLineRetList.GetAt(i);
+                    // A group line has no ItemLineRet and is skipped.
+                    if (null == itemRet.ItemLineRet)
+                        continue;
                     chk.ItemLineItems.Add(this.ParseItemLineItem(itemRet.ItemLineRet));
                 }
             }

@@ -275,8 +275,10 @@ namespace QuickBooksDP
                 {
                     Interop.QBFC6.IORItemLineRet itemRet = billRet.ORItemLineRetList.GetAt(i);
 
-                    // Only the ItemLineRet branch of each OR entry is parsed; an entry of the
-                    // other kind passes its null ItemLineRet to ParseItemLineItem.
+                    // Only the ItemLineRet branch of each OR entry is parsed; a group line has
+                    // none and is skipped.
+                    if (null == itemRet.ItemLineRet)
+                        continue;
                     ItemLineItem ili = ParseItemLineItem(itemRet.ItemLineRet);
 
                     exp.ItemLineItems.Add(ili);

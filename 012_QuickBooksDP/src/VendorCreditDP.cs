@@ -113,8 +113,10 @@ namespace QuickBooksDP
                     for (int k = 0; k < qbVendorCreditRet.ORItemLineRetList.Count; k++) 
                     {
                         IORItemLineRet orItemLineRet = qbVendorCreditRet.ORItemLineRetList.GetAt(k);
-                        // Each OR entry is read as ItemLineRet. Entries of the other kind are not
-                        // handled separately.
+                        // Each OR entry is read as ItemLineRet; a group line has none and is
+                        // skipped.
+                        if (orItemLineRet.ItemLineRet == null)
+                            continue;
                         vendorCredit.ItemLineItems.Add(ParseItemLineItem(orItemLineRet.ItemLineRet));
                     }
                 }
