@@ -130,6 +130,18 @@ namespace Tests
             string sXml = File.ReadAllText(files[0]);
             Assert.Contains("1001", sXml);
             Assert.Contains("Gears", sXml);
+            // The export's invoices go on to a CSV file, and CSV customers to an XML file, the CSV file kept.
+            string sMap = "<DataFieldsMap>" + CoreTests.FieldMap("Reference Number", "Line Item:Description") + "</DataFieldsMap>", sCsvOut = Path.Combine(sDir, "csvout");
+            Directory.CreateDirectory(sCsvOut);
+            form = TestSyncForm.Run(sCo, Op(sDir, "tocsv", "Invoice", "Valtator XML", files[0], "CSV", sCsvOut, "SELECT ALL", sMap));
+            Assert.True(form.Succeeded, form.GetProgressMessages());
+            Assert.Equal(new[] { "\"1001\",\"Bolts\"", "\"1001\",\"Nuts\"", "\"1002\",\"Gears\"", "\"1002\",\"Pins\"" }, File.ReadAllLines(Assert.Single(Directory.GetFiles(sCsvOut))));
+            File.WriteAllText(Path.Combine(sDir, "cole.csv"), "Cole,555-3\r\n");
+            form = TestSyncForm.Run(sCo, Op(sDir, "toxml", "Customer", "CSV", Path.Combine(sDir, "cole.csv"), "Valtator XML", sOut, "SELECT ALL",
+                "<DataFieldsMap>" + CoreTests.FieldMap("Name", "Phone") + "</DataFieldsMap>"));
+            Assert.True(form.Succeeded, form.GetProgressMessages());
+            Assert.Equal("Cole,555-3\r\n", File.ReadAllText(Path.Combine(sDir, "cole.csv")));
+            Assert.Contains("<Name>Cole</Name>", File.ReadAllText(Assert.Single(Directory.GetFiles(sOut, "AF_EXP_toxml_*.xml"))));
         }
 
     

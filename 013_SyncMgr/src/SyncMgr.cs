@@ -552,7 +552,7 @@ namespace SyncMgr
             if (eDataProvider.eCSV == m_config.DataSource.DataProvider)
             {
                 // The shared FileManager points at one file at a time, so it is set to the source
-                // file and then to the destination file before selection.
+                // file before selection and to the destination file after it.
                 FileManager.Instance().DataFile = 
 					m_config.DataSource.DataLocation.DataFilePath;
                 ((DelimitedDP)m_dpSrc).HasHeaderRow =
@@ -562,8 +562,6 @@ namespace SyncMgr
             }
             if(eDataProvider.eCSV == m_config.DataDestination.DataProvider)
             {
-				FileManager.Instance().DataFile = 
-					m_config.DataDestination.DataLocation.DataFilePath;
                 ((DelimitedDP)m_dpDest).HasHeaderRow =
                     m_config.DataDestination.DataLocation.HeaderRow;
                 ((DelimitedDP)m_dpDest).FieldMgr.Fields =
@@ -571,6 +569,15 @@ namespace SyncMgr
             }
 
             ArrayList retrievedObjs = SelectDataFromSrc();
+
+            // With the records read, FileManager points at the destination; an XML destination
+            // writes to the file it names.
+            if(eDataProvider.eCSV == m_config.DataDestination.DataProvider)
+				FileManager.Instance().DataFile = 
+					m_config.DataDestination.DataLocation.DataFilePath;
+            else if(eDataProvider.eDRARITECXml == m_config.DataDestination.DataProvider)
+                FileManager.Instance().DataFile =
+                    ((DradeToFactory)m_dpFactoryDest).DataFile;
 
 			m_iTotalRecords = retrievedObjs.Count;
 
