@@ -230,6 +230,28 @@ namespace Tests
             Assert.NotNull(Company(sCo).SelectSingleNode("//Check[RefNumber='501']"));
         }
 
+        /// <summary>The user: answers each new dialog of type T that the run shows, on the dialog's thread, until done.</summary>
+        static Thread AnswerDialogs<T>(System.Func<bool> done, System.Action<Form> answer) where T : Form
+        {
+            Thread user = new Thread(() =>
+            {
+                Form last = null;
+                while (!done())
+                {
+                    Thread.Sleep(50);
+                    Form dlg;
+                    try { dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is T && f != last && f.Visible); }
+                    catch (System.InvalidOperationException) { continue; }
+                    if (null == dlg)
+                        continue;
+                    last = dlg;
+                    dlg.Invoke((System.Action)(() => answer(dlg)));
+                }
+            });
+            user.Start();
+            return user;
+        }
+
         [Fact]
         public void TimeEntriesForANewEmployeeAskForItsNameOnce()
         {
@@ -242,27 +264,12 @@ namespace Tests
             // The user answers each name dialog the run opens: add it as an employee.
             int nAsked = 0;
             bool bDone = false;
-            Thread user = new Thread(() =>
+            Thread user = AnswerDialogs<DesktopWidgets.FrmNameQuickAdd>(() => bDone, dlg =>
             {
-                Form last = null;
-                while (!bDone)
-                {
-                    Thread.Sleep(50);
-                    Form dlg;
-                    try { dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is DesktopWidgets.FrmNameQuickAdd && f != last && f.Visible); }
-                    catch (System.InvalidOperationException) { continue; }
-                    if (null == dlg)
-                        continue;
-                    last = dlg;
-                    nAsked++;
-                    dlg.Invoke((System.Action)(() =>
-                    {
-                        dlg.Controls.OfType<RadioButton>().First(r => r.Text == "Employee").Checked = true;
-                        dlg.DialogResult = DialogResult.OK;
-                    }));
-                }
+                nAsked++;
+                dlg.Controls.OfType<RadioButton>().First(r => r.Text == "Employee").Checked = true;
+                dlg.DialogResult = DialogResult.OK;
             });
-            user.Start();
             TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "time", "Time Entry", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL", "<SilentMode>False</SilentMode>"));
             bDone = true;
             user.Join();
@@ -290,32 +297,16 @@ namespace Tests
             // The user cancels the first missing item, then creates the second with its settings kept for all items.
             int nAsked = 0;
             bool bDone = false;
-            Thread user = new Thread(() =>
+            Thread user = AnswerDialogs<DesktopWidgets.ItemDetailsDlg>(() => bDone, dlg =>
             {
-                Form last = null;
-                while (!bDone)
+                if (0 == nAsked++)
+                    dlg.DialogResult = DialogResult.Cancel;
+                else
                 {
-                    Thread.Sleep(50);
-                    Form dlg;
-                    try { dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is DesktopWidgets.ItemDetailsDlg && f != last && f.Visible); }
-                    catch (System.InvalidOperationException) { continue; }
-                    if (null == dlg)
-                        continue;
-                    last = dlg;
-                    bool bCancel = 0 == nAsked++;
-                    dlg.Invoke((System.Action)(() =>
-                    {
-                        if (bCancel)
-                            dlg.DialogResult = DialogResult.Cancel;
-                        else
-                        {
-                            dlg.Controls.OfType<CheckBox>().First().Checked = true;
-                            dlg.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
-                        }
-                    }));
+                    dlg.Controls.OfType<CheckBox>().First().Checked = true;
+                    dlg.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
                 }
             });
-            user.Start();
             TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "time", "Time Entry", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL",
                 "<SilentMode>False</SilentMode><UseIDMapping>True</UseIDMapping>"));
             bDone = true;
