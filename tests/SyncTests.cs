@@ -211,7 +211,7 @@ namespace Tests
         }
 
         [Fact]
-        public void CheckWithUnknownPayeeGoesToQuickBooksInSilentMode()
+        public void CheckWithUnknownPayeeGoesToQuickBooksInSilentModeAndIsSkippedWhenCancelled()
         {
             string sDir = CoreTests.NewDir();
             string sCo = NewCompany(sDir);
@@ -228,6 +228,18 @@ namespace Tests
             TestSyncForm form = TestSyncForm.Run(sCo, Op(sDir, "checks", "Check", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL", "<SilentMode>True</SilentMode>"));
             Assert.True(form.Succeeded, form.GetProgressMessages());
             Assert.NotNull(Company(sCo).SelectSingleNode("//Check[RefNumber='501']"));
+            // Out of silent mode, the user cancels the payee's name dialog: the check is not sent.
+            chk.RefNum = "502";
+            sXml = WriteXml(Path.Combine(sDir, "chk2.xml"), eOperationType.eCheck, chk);
+            int nAsked = 0;
+            bool bDone = false;
+            Thread user = AnswerDialogs<DesktopWidgets.FrmNameQuickAdd>(() => bDone, dlg => { nAsked++; dlg.DialogResult = DialogResult.Cancel; });
+            form = TestSyncForm.Run(sCo, Op(sDir, "checks2", "Check", "Valtator XML", sXml, "QuickBooks", sCo, "SELECT ALL", "<SilentMode>False</SilentMode>"));
+            bDone = true;
+            user.Join();
+            Assert.False(form.Succeeded, form.GetProgressMessages());
+            Assert.Equal(1, nAsked);
+            Assert.Null(Company(sCo).SelectSingleNode("//Check[RefNumber='502']"));
         }
 
         /// <summary>The user: answers each new dialog of type T that the run shows, on the dialog's thread, until done.</summary>

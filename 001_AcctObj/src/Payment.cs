@@ -100,9 +100,11 @@ namespace AcctObj
             
             if (null != (df = GetDataField(dfList, "Total Amount")))
             {
-                if ("" != df.Value.ToString())
+                // An empty or non-numeric total keeps the previous value.
+                double dTotalAmt;
+                if (Double.TryParse(df.Value.ToString(), out dTotalAmt))
                 {
-                    m_dTotalAmt = Convert.ToDouble(df.Value.ToString());
+                    m_dTotalAmt = dTotalAmt;
                 }
             }
 

@@ -54,8 +54,8 @@ namespace SyncMgr
 		/// <returns>true if successful</returns>
 		public bool Validate(ref AcctObj.AcctObj obj)
 		{
-			// Only checks and project time entries are validated. For time entries, the entity,
-			// customer and item checks all affect the result.
+			// Only checks and project time entries are validated. For a check, the payee check is
+			// the result; for time entries, the entity, customer and item checks all affect it.
 			bool bSuccess = true;
 			switch(obj.Type)
 			{
@@ -66,9 +66,8 @@ namespace SyncMgr
 					{
 						AcctObj.Check chk = obj as AcctObj.Check;
 						AcctObj.AcctObjRef eRef = chk.PayeeEntityRef;
-						// A check payee may be created as an employee, customer or vendor. The
-						// result of this check is ignored.
-						ValidateEntity(ref eRef, true, true, true);
+						// A check payee may be created as an employee, customer or vendor.
+						bSuccess = ValidateEntity(ref eRef, true, true, true);
 						chk.PayeeEntityRef = eRef;
 					}
 					break;
