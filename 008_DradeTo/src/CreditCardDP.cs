@@ -167,12 +167,7 @@ namespace DradeTo
             writer.WriteEndElement();
 
             writer.WriteEndDocument();
-            writer.Close();
-
-            if (null != m_swXml)
-            {
-                m_sXml = m_swXml.ToString();
-            }
+            CloseXmlTextWriter(writer);
 
             return ret;
         }

@@ -147,7 +147,7 @@ public ArrayList SelectAll(String sSelect)
 			}
 	
 // the in-memory writer of the last CreateXmlTextWriter when saving as a string, else null;
-// callers keep its text in m_sXml after closing the XmlTextWriter
+// CloseXmlTextWriter keeps its text in m_sXml
 protected StringWriter m_swXml;
 
 public XmlTextWriter CreateXmlTextWriter()
@@ -170,6 +170,14 @@ public XmlTextWriter CreateXmlTextWriter()
 	}
 	m_swXml = sw;
     return writer;
+}
+
+// closes a writer from CreateXmlTextWriter, keeping its text in m_sXml when saving as a string
+public void CloseXmlTextWriter(XmlTextWriter writer)
+{
+	writer.Close();
+	if (null != m_swXml)
+		m_sXml = m_swXml.ToString();
 }
 
 public void WriteLeafElement(XmlTextWriter writer, String name, String value)

@@ -76,9 +76,7 @@ namespace DradeTo
 			writer.WriteEndElement();
 			if (m_bInsertXmlStartEndDocTags)
 				writer.WriteEndDocument();
-			writer.Close();
-			if (null != m_swXml)
-				m_sXml = m_swXml.ToString();
+			CloseXmlTextWriter(writer);
 			return true;
 		}
 	}
