@@ -1,4 +1,4 @@
-// Stand-in for the scheduling library that Home (002_RaldaLio) uses: only the members Home calls,
+// Stand-in for the scheduling library that Home (RaldaLio) uses: only the members Home calls,
 // written from those calls. Jobs fire on a timer thread; a job that throws raises Error.
 using System;
 using System.Collections.Generic;
