@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The jobs of issue 8, each run through SyncForm as the program runs it.</summary>
+    /// <summary>Jobs between QuickBooks, CSV, XML and FreshBooks, each run through SyncForm as the program runs it.</summary>
     public class JobTests
     {
         static string CsvOut(string sDir, string sName, string sType, string sCo, string sOut, params string[] ids)
