@@ -12,13 +12,11 @@ namespace CustomSyncProcessor
 		/// </summary>
 		public override bool Insert(AcctObj.AcctObj obj)
 		{
-			bool bRet = true;
-			return bRet;
+			return true;
 		}
 		public override bool UpdateSyncStatus(AcctObj.AcctObj obj)
 		{
-			bool bRet = true;
-			return bRet;
+			return true;
 		}
 	}
 }

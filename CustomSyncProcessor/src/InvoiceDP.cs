@@ -13,8 +13,7 @@ namespace CustomSyncProcessor
 		/// </summary>
 		public override bool Insert(AcctObj.AcctObj obj)
 		{
-			bool bRet = true;
-			return bRet;
+			return true;
 		}
 
 		/// <summary>
@@ -22,13 +21,11 @@ namespace CustomSyncProcessor
 		/// </summary>
 		public override ArrayList SelectAll()
 		{
-			ArrayList arrObj = new ArrayList();
-			return arrObj;
+			return new ArrayList();
 		}
 		public override bool UpdateSyncStatus(AcctObj.AcctObj obj)
 		{
-			bool bRet = true;
-			return bRet;
+			return true;
 		}
 	}
 }

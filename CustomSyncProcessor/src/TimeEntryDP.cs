@@ -13,21 +13,18 @@ namespace CustomSyncProcessor
 		/// </summary>
 		public override ArrayList SelectAll()
 		{
-			ArrayList arrObj = new ArrayList();
-			return arrObj;
+			return new ArrayList();
 		}
 		public override bool UpdateSyncStatus(AcctObj.AcctObj obj)
 		{
-			bool bRet = true;
-			return bRet;
+			return true;
 		}
 		/// <summary>
 		/// Reports success without doing any work, whatever list it receives.
 		/// </summary>
 		public override bool PostProcess(ArrayList arrListObj)
 		{
-			bool bRet = true;
-			return bRet;
+			return true;
 		}
 	}
 }
