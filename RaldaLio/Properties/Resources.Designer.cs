@@ -1,5 +1,3 @@
-// The strongly typed access to Resources.resx, written by hand in the form the resource designer
-// generates.
 namespace RaldaLio.Properties
 {
    internal class Resources
