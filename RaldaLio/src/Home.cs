@@ -44,9 +44,7 @@ namespace RaldaLio
             // These paths are relative, so they resolve against the current working directory.
             if (File.Exists("Logo.png"))
             {
-                Image imgLogo;
-                imgLogo = Image.FromFile("Logo.png");
-                pictureLogo.Image = imgLogo;
+                pictureLogo.Image = Image.FromFile("Logo.png");
             }
 
             if (File.Exists("AppIcon.ico"))
