@@ -359,7 +359,7 @@ namespace SyncMgr
                         "QB Dest details: Ver={0}.{1}; Edition: {2}; Country: {3}",
                         prodDetails.MajorVer, prodDetails.MinorVer,
                         prodDetails.ProductName, prodDetails.Country));
-                    m_sCoName = ((CompanyInfoDP)dpCoInfo).GetCompanyName();
+                    m_sCoName = dpCoInfo.GetCompanyName();
                     m_sCoFileName = dpCoInfo.GetCoDataFileName();
                     // The company file name reported by the running QuickBooks session replaces
                     // the configured path on whichever side is QuickBooks, with the source checked
