@@ -1071,15 +1071,13 @@ namespace SyncMgr
             if ("PRODUCTS_ONLY" == m_config.DataSource.SelectConditions
                 && eDataProvider.eQuickBooks == m_config.DataSource.DataProvider)
             {
-                ArrayList arrayObj = new ArrayList();
                 DateTime modTime = DateTime.Parse("1/1/1985");
 
                 if (DateTime.MinValue != m_config.LastRun)
                     modTime = m_config.LastRun;
 
-                arrayObj = ((QuickBooksDP.QuickBooksDP)m_dpSrc).
+                return ((QuickBooksDP.QuickBooksDP)m_dpSrc).
                     SelectByModTime(modTime, DateTime.Now, true);
-                return arrayObj;
             }
             return base.SelectDataFromSrc();
         }

@@ -334,11 +334,9 @@ namespace SyncMgr
 		/// <returns></returns>
 		protected bool ValidatePayrollItem(ref AcctObjRef obj)
 		{
-			bool bFound = true;
-			
 			//In the default case, do nothing. Derived classed can extend this method if necessary. 
 
-			return bFound;
+			return true;
 		}//ValidatePayrollItem
 
 
