@@ -558,7 +558,7 @@ namespace SyncMgr
 			// Selects which entries LoadOperationConfigs queues. Set it before calling
 			// LoadOperationConfigs.
 			m_iOperationID = iID;
-		}//setConfigType
+		}//SetOperationID
 
 	}//SyncForm_class
 	

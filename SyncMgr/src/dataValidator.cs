@@ -323,7 +323,7 @@ namespace SyncMgr
 			}//if
 
 			return rc;
-		}//ValidteItem
+		}//ValidateItem
 
 
 		/// <summary>
@@ -456,5 +456,5 @@ namespace SyncMgr
 		}//ValidateEntity
 
 
-	}//SyncMgrVal
+	}//DataValidator
 }//namespace
