@@ -359,7 +359,7 @@ namespace SyncMgr
                         "QB Dest details: Ver={0}.{1}; Edition: {2}; Country: {3}",
                         prodDetails.MajorVer, prodDetails.MinorVer,
                         prodDetails.ProductName, prodDetails.Country));
-                    m_sCoName = ((CompanyInfoDP)dpCoInfo).GetCompanyName();
+                    m_sCoName = dpCoInfo.GetCompanyName();
                     m_sCoFileName = dpCoInfo.GetCoDataFileName();
                     // The company file name reported by the running QuickBooks session replaces
                     // the configured path on whichever side is QuickBooks, with the source checked
@@ -1071,15 +1071,13 @@ namespace SyncMgr
             if ("PRODUCTS_ONLY" == m_config.DataSource.SelectConditions
                 && eDataProvider.eQuickBooks == m_config.DataSource.DataProvider)
             {
-                ArrayList arrayObj = new ArrayList();
                 DateTime modTime = DateTime.Parse("1/1/1985");
 
                 if (DateTime.MinValue != m_config.LastRun)
                     modTime = m_config.LastRun;
 
-                arrayObj = ((QuickBooksDP.QuickBooksDP)m_dpSrc).
+                return ((QuickBooksDP.QuickBooksDP)m_dpSrc).
                     SelectByModTime(modTime, DateTime.Now, true);
-                return arrayObj;
             }
             return base.SelectDataFromSrc();
         }

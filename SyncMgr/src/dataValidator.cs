@@ -323,7 +323,7 @@ namespace SyncMgr
 			}//if
 
 			return rc;
-		}//ValidteItem
+		}//ValidateItem
 
 
 		/// <summary>
@@ -334,11 +334,9 @@ namespace SyncMgr
 		/// <returns></returns>
 		protected bool ValidatePayrollItem(ref AcctObjRef obj)
 		{
-			bool bFound = true;
-			
 			//In the default case, do nothing. Derived classed can extend this method if necessary. 
 
-			return bFound;
+			return true;
 		}//ValidatePayrollItem
 
 
@@ -458,5 +456,5 @@ namespace SyncMgr
 		}//ValidateEntity
 
 
-	}//SyncMgrVal
+	}//DataValidator
 }//namespace
