@@ -25,18 +25,18 @@ namespace DradeTo
     /// </summary>
     public override bool Insert(AcctObj.AcctObj obj)
     {
-      System.Collections.ArrayList _this;
+      System.Collections.ArrayList arrList;
       if(_InsertAllFirstTime)
       {
         _InsertAllFirstTime = false;
-        _this = new System.Collections.ArrayList();
+        arrList = new System.Collections.ArrayList();
       }
       else
       {
-        _this = this.SelectAll();
+        arrList = this.SelectAll();
       }
-      _this.Add(obj);
-      return this.InsertAll(_this);    
+      arrList.Add(obj);
+      return this.InsertAll(arrList);    
     }
 
     /// <summary>
@@ -309,26 +309,26 @@ namespace DradeTo
 
             if( "Entity" == elementLine )
             {
-              XPathNodeIterator anIter = iter.Current.SelectChildren( XPathNodeType.Element );
-              while( anIter.MoveNext() )
+              XPathNodeIterator entityIter = iter.Current.SelectChildren( XPathNodeType.Element );
+              while( entityIter.MoveNext() )
               {
-                string anNodeName  = anIter.Current.Name;                 
-                string anNodeValue = anIter.Current.Value.Trim();         
+                string entityNodeName  = entityIter.Current.Name;                 
+                string entityNodeValue = entityIter.Current.Value.Trim();         
 
-                if( "AccountType" == anNodeName )
+                if( "AccountType" == entityNodeName )
                 {
                   continue;
                 }
 
-                if( "ID" == anNodeName )
+                if( "ID" == entityNodeName )
                 {
-                  jel.Entity.ID = anNodeValue;
+                  jel.Entity.ID = entityNodeValue;
                   continue;
                 }
 
-                if( "FullName" == anNodeName )
+                if( "FullName" == entityNodeName )
                 {
-                  jel.Entity.FullName = anNodeValue;
+                  jel.Entity.FullName = entityNodeValue;
                   continue;
                 }
               }
