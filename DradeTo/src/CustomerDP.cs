@@ -408,11 +408,11 @@ namespace DradeTo
 				else if(key == "ShipAddress")
 				{   
 					// Step 4: Iterate through the ext fields of Address entity for Ship Address
-					XPathNodeIterator addrShiList = descList.Current.SelectDescendants(XPathNodeType.Element,false);
+					XPathNodeIterator addrShipList = descList.Current.SelectDescendants(XPathNodeType.Element,false);
 
 					// Parse AddS
 					AcctObj.Address addrs = customer.AddrShip;
-					AddrXmlParser.PopulateAddr(addrShiList,ref addrs);
+					AddrXmlParser.PopulateAddr(addrShipList,ref addrs);
 				}
 			}
 
