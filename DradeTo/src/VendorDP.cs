@@ -232,11 +232,11 @@ namespace DradeTo
                 }
                 else if (key == "Address")
                 {
-                    XPathNodeIterator addrBillList = descList.Current.SelectDescendants(XPathNodeType.Element, false);
-                    AcctObj.Address addrb = vendor.Addr;
+                    XPathNodeIterator addrIter = descList.Current.SelectDescendants(XPathNodeType.Element, false);
+                    AcctObj.Address addr = vendor.Addr;
                     // The Address object is passed by ref; any replacement made by the parser is
                     // not stored back into vendor.Addr.
-                    AddrXmlParser.PopulateAddr(addrBillList, ref addrb);
+                    AddrXmlParser.PopulateAddr(addrIter, ref addr);
                 }
             }
            
