@@ -523,11 +523,11 @@ namespace DradeTo
                 else if ("Class" == xmlTag) invoice.Class.FullName = value;
                 else if ("ExtFields" == xmlTag) 
                 {
-                    XPathNodeIterator iter1 = 
+                    XPathNodeIterator extFldsList = 
                         fieldIter.Current.SelectDescendants(
                             XPathNodeType.Element , false);
                     invoice.CustFieldsList = 
-                        ExtFieldsParser.PopulateExtFieldList(iter1, DataExtField.eExtFieldType.eTxn);
+                        ExtFieldsParser.PopulateExtFieldList(extFldsList, DataExtField.eExtFieldType.eTxn);
                 }
                 
                 //TaxRate

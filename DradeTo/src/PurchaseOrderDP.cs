@@ -42,16 +42,16 @@ namespace DradeTo
 			while (iter.MoveNext()) 
 			{
 				AcctObj.PurchaseOrder po = new PurchaseOrder();
-				XPathNodeIterator iter1 = 
+				XPathNodeIterator fieldIter = 
 					iter.Current.SelectDescendants(
 					XPathNodeType.Element, false);
-				while (iter1.MoveNext()) 
+				while (fieldIter.MoveNext()) 
 				{
-					String sField = iter1.Current.Name;
-					String sValue = iter1.Current.Value.Trim();
+					String sField = fieldIter.Current.Name;
+					String sValue = fieldIter.Current.Value.Trim();
 					// Vendor and line item children are read by their own parsers, not as the
 					// order's fields.
-					if (!IsOwnField(iter1, iter))
+					if (!IsOwnField(fieldIter, iter))
 						continue;
 					if ("ID" == sField)
 						po.ID = sValue;
@@ -75,10 +75,10 @@ namespace DradeTo
 					// an earlier branch matched; they do not clash because the tag names differ.
 					if ("Vendor" == sField)  {
 						VendorDP dp = new VendorDP();
-						po.Vendor = (Vendor)dp.ParseData(iter1);
+						po.Vendor = (Vendor)dp.ParseData(fieldIter);
 					}
 					else if ("LineItems" == sField)
-						po.LineItems = ParseLineItems(iter1);
+						po.LineItems = ParseLineItems(fieldIter);
 				}	
 				// Purchase orders are added even when they have no line items.
 				arrRetList.Add(po);
