@@ -202,9 +202,9 @@ namespace DradeTo
                 }
                 else if("Customer" == sTag)
                 {
-                    CustomerDP cust = new CustomerDP();
+                    CustomerDP custDP = new CustomerDP();
 
-                    payment.Customer = (Customer)cust.ParseData(children);
+                    payment.Customer = (Customer)custDP.ParseData(children);
                 }
                 else if("CreditCardTxnInfo" == sTag)
                 {
