@@ -357,7 +357,7 @@ namespace DradeTo
 						if(value != string.Empty)
 						{
 							customer.ItemSalesTax.TaxRate = Convert.ToDouble(value);
-							customer.ItemSalesTax.FullName = Convert.ToString(value);
+							customer.ItemSalesTax.FullName = value;
 						}
 					}
 					catch

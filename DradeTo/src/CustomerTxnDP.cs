@@ -229,7 +229,7 @@ namespace DradeTo
 				writer.WriteEndElement();
 
 
-				cust = (invoice.Cust as Customer);     
+				cust = invoice.Cust;     
 
 				//Customer
 				writer.WriteStartElement("Customer");

@@ -159,7 +159,7 @@ namespace DradeTo
                 string sVal = children.Current.Value.Trim();
                 if("AppObjID" == sTag || "ExternalID" == sTag)
                 {
-                    entry.ExternalID = Convert.ToString(sVal);
+                    entry.ExternalID = sVal;
                 }
                 else if("CustomerRef" == sTag)
                 {
