@@ -571,8 +571,7 @@ namespace DradeTo
         }
         protected bool ValidateData(Invoice inv) 
         {
-            bool ret = true;
-            return ret;
+            return true;
         }
 
         public override ArrayList SelectAll() 

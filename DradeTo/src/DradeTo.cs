@@ -98,8 +98,7 @@ public ArrayList SelectAll(String sSelect)
 	// Reading falls back to the data file only when no XML string has been set.
 	if (!String.Empty.Equals(m_sXml))
 	{
-		System.IO.StringReader sr = new StringReader(m_sXml);
-		myXPathDocument = new XPathDocument(XmlReader.Create(sr));
+		myXPathDocument = new XPathDocument(XmlReader.Create(new StringReader(m_sXml)));
 	}
 	else
 	{

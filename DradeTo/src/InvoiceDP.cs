@@ -20,8 +20,7 @@ namespace DradeTo
         #region Overridden Methods
         public override ArrayList SelectAll()
         {
-            ArrayList arrList = SelectAll(CustomerTxnDP.TxnType.eInvoice);
-            return arrList;
+            return SelectAll(CustomerTxnDP.TxnType.eInvoice);
         }
 
         public override bool InsertAll(ArrayList arrList)
