@@ -196,7 +196,7 @@ namespace DradeTo
 				writer.WriteString(customer.Notes);
 				writer.WriteEndElement();
 
-				// ParseRef is written with FullName before ID; ParseData reads either order.
+				// ParentRef is written with FullName before ID; ParseData reads either order.
 				writer.WriteStartElement("ParentRef");
     
 				writer.WriteStartElement("FullName");
