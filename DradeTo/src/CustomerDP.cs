@@ -196,7 +196,7 @@ namespace DradeTo
 				writer.WriteString(customer.Notes);
 				writer.WriteEndElement();
 
-				// ParseRef is written with FullName before ID; ParseData reads either order.
+				// ParentRef is written with FullName before ID; ParseData reads either order.
 				writer.WriteStartElement("ParentRef");
     
 				writer.WriteStartElement("FullName");
@@ -357,7 +357,7 @@ namespace DradeTo
 						if(value != string.Empty)
 						{
 							customer.ItemSalesTax.TaxRate = Convert.ToDouble(value);
-							customer.ItemSalesTax.FullName = Convert.ToString(value);
+							customer.ItemSalesTax.FullName = value;
 						}
 					}
 					catch
@@ -408,11 +408,11 @@ namespace DradeTo
 				else if(key == "ShipAddress")
 				{   
 					// Step 4: Iterate through the ext fields of Address entity for Ship Address
-					XPathNodeIterator addrShiList = descList.Current.SelectDescendants(XPathNodeType.Element,false);
+					XPathNodeIterator addrShipList = descList.Current.SelectDescendants(XPathNodeType.Element,false);
 
 					// Parse AddS
 					AcctObj.Address addrs = customer.AddrShip;
-					AddrXmlParser.PopulateAddr(addrShiList,ref addrs);
+					AddrXmlParser.PopulateAddr(addrShipList,ref addrs);
 				}
 			}
 

@@ -229,7 +229,7 @@ namespace DradeTo
 				writer.WriteEndElement();
 
 
-				cust = (invoice.Cust as Customer);     
+				cust = invoice.Cust;     
 
 				//Customer
 				writer.WriteStartElement("Customer");
@@ -523,11 +523,11 @@ namespace DradeTo
                 else if ("Class" == xmlTag) invoice.Class.FullName = value;
                 else if ("ExtFields" == xmlTag) 
                 {
-                    XPathNodeIterator iter1 = 
+                    XPathNodeIterator extFldsList = 
                         fieldIter.Current.SelectDescendants(
                             XPathNodeType.Element , false);
                     invoice.CustFieldsList = 
-                        ExtFieldsParser.PopulateExtFieldList(iter1, DataExtField.eExtFieldType.eTxn);
+                        ExtFieldsParser.PopulateExtFieldList(extFldsList, DataExtField.eExtFieldType.eTxn);
                 }
                 
                 //TaxRate
@@ -571,8 +571,7 @@ namespace DradeTo
         }
         protected bool ValidateData(Invoice inv) 
         {
-            bool ret = true;
-            return ret;
+            return true;
         }
 
         public override ArrayList SelectAll() 
