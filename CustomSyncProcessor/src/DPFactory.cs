@@ -97,7 +97,7 @@ namespace CustomSyncProcessor
 			throw new System.Exception("The method or operation is not implemented.");
 		}
 
-		public override DataProvider.DataProvider CreatePurcahseOrderDP()
+		public override DataProvider.DataProvider CreatePurchaseOrderDP()
 		{
 			throw new System.Exception("The method or operation is not implemented.");
 		}

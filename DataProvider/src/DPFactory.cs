@@ -85,9 +85,7 @@ namespace DataProvider
 					dp = CreatePaymentDP();
 					break;
 				case eOperationType.ePurchaseOrder:
-					// The misspelled name matches the abstract member below, so derived factories
-					// must override it with the same spelling.
-					dp = CreatePurcahseOrderDP();
+					dp = CreatePurchaseOrderDP();
 					break;
 				case eOperationType.eSalesOrder:
 					dp = CreateSalesOrderDP();
@@ -208,7 +206,7 @@ namespace DataProvider
 
         abstract public DataProvider CreateAccountDP();
 
-        abstract public DataProvider CreatePurcahseOrderDP();
+        abstract public DataProvider CreatePurchaseOrderDP();
 
         /// <summary>
         /// Every derived factory must implement this. It is distinct from CreateCoInfoDP, which

@@ -138,7 +138,7 @@ namespace DelimitedFileDP
         /// Only the writer is passed on, so the header row is never written and SelectAll reads the
         /// file named by FileManager instead of a given reader.
         /// </summary>
-        public override DataProvider.DataProvider CreatePurcahseOrderDP()
+        public override DataProvider.DataProvider CreatePurchaseOrderDP()
         {
             PurchaseOrderDP dp = new PurchaseOrderDP();
             dp.TextWriter = m_TextWriter;

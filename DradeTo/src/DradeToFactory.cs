@@ -117,7 +117,7 @@ namespace DradeTo
 			return new AccountDP();
 		}
 
-		public override DataProvider.DataProvider CreatePurcahseOrderDP()
+		public override DataProvider.DataProvider CreatePurchaseOrderDP()
 		{
 			return new PurchaseOrderDP();
 		}

@@ -126,7 +126,7 @@ namespace FreshBooksDP
         {
             throw new Exception("The method or operation is not implemented.");
         }
-        public override DataProvider.DataProvider CreatePurcahseOrderDP()
+        public override DataProvider.DataProvider CreatePurchaseOrderDP()
         {
             throw new Exception("The method or operation is not implemented.");
         }

@@ -199,7 +199,7 @@ namespace QuickBooksDP
             return new QBAccountDP(InitDP);
         }
 
-        public override DataProvider.DataProvider CreatePurcahseOrderDP()
+        public override DataProvider.DataProvider CreatePurchaseOrderDP()
         {
             return new QBPurchaseOrderDP(InitDP);
         }
