@@ -151,7 +151,7 @@ namespace DelimitedFileDP
             String row=string.Empty;
             // Values are not escaped, so a value holding a quote or the separator makes a row that
             // cannot be split back into the same columns.
-            List<DataField> list=(List<DataField>)obj.ConvertToFields(m_fieldMgr);
+            List<DataField> list=obj.ConvertToFields(m_fieldMgr);
             
             for (int i = 0; i < list.Count-1; i++)
             {
@@ -310,7 +310,7 @@ namespace DelimitedFileDP
         {
             // The invoice's own field manager gives the default columns and their order for
             // writing and reading.
-            m_fieldMgr = ((AcctObj.AcctObj)(new Invoice())).FieldMgr;
+            m_fieldMgr = new Invoice().FieldMgr;
         }
 
         /// <summary>
@@ -420,7 +420,7 @@ namespace DelimitedFileDP
 
                     if (bNew)
                     {
-                        arrInv.Add((Invoice)compObj);
+                        arrInv.Add(compObj);
                         compObj = new Invoice();
                         bNew = false;
                     }
@@ -457,7 +457,7 @@ namespace DelimitedFileDP
         public CustomerDP()
             : base()
         {
-            m_fieldMgr = ((AcctObj.AcctObj)(new Customer())).FieldMgr;
+            m_fieldMgr = new Customer().FieldMgr;
         }
 
         /// <summary>
@@ -498,7 +498,7 @@ namespace DelimitedFileDP
         public PurchaseOrderDP()
             : base()
         {
-            m_fieldMgr = ((AcctObj.AcctObj)(new PurchaseOrder())).FieldMgr;
+            m_fieldMgr = new PurchaseOrder().FieldMgr;
         }
 
         protected override String[] GetDataFields(AcctObj.AcctObj obj)
@@ -607,7 +607,7 @@ namespace DelimitedFileDP
         public CheckDP()
             : base()
         {
-            m_fieldMgr = ((AcctObj.AcctObj)(new Check())).FieldMgr;
+            m_fieldMgr = new Check().FieldMgr;
         }
         protected override string[] GetDataFields(AcctObj.AcctObj obj)
         {
@@ -788,7 +788,7 @@ namespace DelimitedFileDP
         public JournalEntryDP()
             : base()
         {
-            m_fieldMgr = ((AcctObj.AcctObj)(new JournalEntry())).FieldMgr;
+            m_fieldMgr = new JournalEntry().FieldMgr;
         }
 
         /// <summary>
@@ -823,7 +823,7 @@ namespace DelimitedFileDP
 
                     if (bNew)
                     {
-                        arrJE.Add((JournalEntry)compObj);
+                        arrJE.Add(compObj);
                         compObj = new JournalEntry();
                         bNew = false;
                     }
