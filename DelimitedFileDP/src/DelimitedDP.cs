@@ -637,15 +637,13 @@ namespace DelimitedFileDP
 
             for (int iRow = 0; iRow < this.arrDFList.Length; iRow++)
             {
-                // The names do not match what they hold: sVend is the reference number and sCheck
-                // is the payee name; comparisons use them correctly in pairs.
-                String sVend = curCheck.GetDataField(arrDFList[iRow], "Reference Num").Value.ToString();
+                String sRef = curCheck.GetDataField(arrDFList[iRow], "Reference Num").Value.ToString();
                 String sDate = curCheck.GetDataField(arrDFList[iRow], "Txn Date").Value.ToString();
-                String sCheck = curCheck.GetDataField(arrDFList[iRow], "Payee:Full Name").Value.ToString();
+                String sVend = curCheck.GetDataField(arrDFList[iRow], "Payee:Full Name").Value.ToString();
 
                 if (!bNew)
                 {
-                    if (sLastRef != sVend || sLastVend != sCheck || sLastDate != sDate)
+                    if (sLastRef != sRef || sLastVend != sVend || sLastDate != sDate)
                     {
                         //curCheck is now gauranteed to be complete, so add to array
                         arrCheck.Add(curCheck);
@@ -653,9 +651,9 @@ namespace DelimitedFileDP
                     }
                 }
 
-                sLastRef = sVend;
+                sLastRef = sRef;
                 sLastDate = sDate;
-                sLastVend = sCheck;
+                sLastVend = sVend;
 
                 //update the curr check
                 curCheck.UpdateFromFields(arrDFList[iRow]);
