@@ -19,8 +19,7 @@ namespace FreshBooksDP
         /// </summary>
         public override bool Insert(AcctObj.AcctObj obj)
         {
-            bool bRetVal = true;            
-            return bRetVal;
+            return true;
         }
         /// <summary>
         /// UpdateSyncStatus
@@ -29,9 +28,7 @@ namespace FreshBooksDP
         /// <returns>True if successful, false otherwise with new error message in m_sErrorMsg member.</returns>
         public override bool UpdateSyncStatus(AcctObj.AcctObj obj)
         {
-            bool bRetVal = true;
-            
-            return bRetVal;
+            return true;
         }
         /// <summary>
         /// Delegates to the base implementation, which throws.

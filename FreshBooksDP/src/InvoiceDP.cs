@@ -20,20 +20,15 @@ namespace FreshBooksDP
         #region DataProvider Overrides
         public override bool Insert(AcctObj.AcctObj obj)
         {
-            bool bRetVal = true;            
-            return bRetVal;
+            return true;
         }
         public override ArrayList SelectAll()
         {
-            ArrayList arrRetVal = new ArrayList();
-            
-            return arrRetVal;
+            return new ArrayList();
         }
         public override bool UpdateSyncStatus(AcctObj.AcctObj obj)
         {
-            bool bRetVal = true;
-            
-            return bRetVal;
+            return true;
         }
 
         /// <summary>
@@ -58,8 +53,7 @@ namespace FreshBooksDP
                         dtStart.ToString("yyyy-MM-dd HH:mm:ss"), dtEnd.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"), sType, sModTimeField);
 
             //  2. request and parse
-            ArrayList arrRetVal = ParseTxns(ProcessRequest(sRequest));
-            return arrRetVal;
+            return ParseTxns(ProcessRequest(sRequest));
         }
 		#endregion
 

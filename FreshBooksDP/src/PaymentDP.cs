@@ -22,15 +22,11 @@ namespace FreshBooksDP
         /// </summary>
         public override ArrayList SelectAll()
         {
-            ArrayList arrRetVal = new ArrayList();
-            
-            return arrRetVal;
+            return new ArrayList();
         }
         public override bool UpdateSyncStatus(AcctObj.AcctObj obj)
         {
-            bool bRetVal = true;
-            
-            return bRetVal;
+            return true;
         }
         /// <summary>
         /// Selects payments updated within the given date range.
@@ -45,10 +41,9 @@ namespace FreshBooksDP
             dtStart.ToString("yyyy-MM-dd HH:mm:ss"), dtEnd.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"));
 
             //  2. request and parse
-            ArrayList arrRetVal = ParseTxns(ProcessRequest(sRequest));
             // The end date was moved one day forward, so a range ending at midnight of a day asks
             // for records up to midnight of the next day.
-            return arrRetVal;
+            return ParseTxns(ProcessRequest(sRequest));
         }
 		#endregion
 

@@ -21,15 +21,11 @@ namespace FreshBooksDP
         /// </summary>
         public override ArrayList SelectAll()
         {
-            ArrayList arrRetVal = new ArrayList();
-            
-            return arrRetVal;
+            return new ArrayList();
         }
         public override bool UpdateSyncStatus(AcctObj.AcctObj obj)
         {
-            bool bRetVal = true;
-            
-            return bRetVal;
+            return true;
         }
         /// <summary>
         /// Post process after select completes.
@@ -38,9 +34,7 @@ namespace FreshBooksDP
         /// <returns>True if successful.</returns>
         override public bool PostProcess(ArrayList arrListObj)
         {
-            bool bRetVal = true;
-
-            return bRetVal;
+            return true;
         }
 		#endregion
     }
