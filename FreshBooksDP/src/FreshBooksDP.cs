@@ -94,11 +94,11 @@ namespace FreshBooksDP
             }
             
             //  return a simple iterator
-            XPathNodeIterator itAccounts = nav.SelectDescendants(XPathNodeType.Element, false);
+            XPathNodeIterator iter = nav.SelectDescendants(XPathNodeType.Element, false);
             // Advanced once so that Current sits on the first element under the response root when
             // the iterator is returned.
-            itAccounts.MoveNext();
-            return itAccounts;
+            iter.MoveNext();
+            return iter;
         }
 
         #endregion

@@ -71,14 +71,14 @@ namespace FreshBooksDP
 
                 Payment p = new Payment();
 
-                XPathNodeIterator itInvLines = iter.Current.SelectDescendants(XPathNodeType.Element, false);
+                XPathNodeIterator itPaymentLines = iter.Current.SelectDescendants(XPathNodeType.Element, false);
                 // Defaults to now and is replaced by "updated" only when that value parses.
                 DateTime dt = DateTime.Now;
-                while (itInvLines.MoveNext())
+                while (itPaymentLines.MoveNext())
                 {
                     //  move to next line item
-                    string sLabel = itInvLines.Current.Name;
-                    string sValue = itInvLines.Current.Value.Trim();
+                    string sLabel = itPaymentLines.Current.Name;
+                    string sValue = itPaymentLines.Current.Value.Trim();
 
                     if (@"payment_id" == sLabel)
                     {
