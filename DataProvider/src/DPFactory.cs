@@ -111,7 +111,7 @@ namespace DataProvider
                     dp = CreateTimeEntryDP();
                     break;
 				case eOperationType.eNull:
-				// kUnknown and any value not listed above are logged and then thrown, so callers
+				// eNull and any value not listed above are logged and then thrown, so callers
 				// never receive null for an unsupported type.
 				default:
 					string sMsg = string.Format( "trying to create dp of type: {0} via CreateDP", EnumStr.eOperationTypeToString( eOp ) );
