@@ -73,11 +73,11 @@ namespace QuickBooksDP
 
 			// The message set holds this single request, so its response is always at index 0.
 			IResponse response = respSet.ResponseList.GetAt(0);
-			int nSeverity = response.StatusCode;
+			int nStatus = response.StatusCode;
 
 			// A status code of 0 is success. Any other code is copied into ErrorMsg and the log,
 			// and the method returns false.
-			if (nSeverity != 0 )
+			if (nStatus != 0 )
 			{
 				ErrorMsg = String.Format("{0}", response.StatusMessage);
 				ErrorMsgVerbose = String.Format("Error info: Detail={0}, Status={1}, Code={2}", response.Detail, Convert.ToString(response.StatusCode), response.StatusSeverity);
@@ -145,9 +145,9 @@ namespace QuickBooksDP
 			IMsgSetResponse respSet = sessMgr.m_SessionManager.DoRequests(reqSet);
 
 			IResponse response = respSet.ResponseList.GetAt(0);
-			int nSeverity = response.StatusCode;
+			int nStatus = response.StatusCode;
 	
-			if (nSeverity != 0 )
+			if (nStatus != 0 )
 			{
 				ErrorMsg = String.Format("{0}", response.StatusMessage);
 				ErrorMsgVerbose = String.Format("Error info: Detail={0}, Status={1}, Code={2}", response.Detail, Convert.ToString(response.StatusCode), response.StatusSeverity);
@@ -202,11 +202,11 @@ namespace QuickBooksDP
       
 			IResponse response = respSet.ResponseList.GetAt(0);
 
-			int nSeverity = response.StatusCode;
+			int nStatus = response.StatusCode;
 	    
 			// Any non-zero status, including a name with no match, gives false with empty IDs.
 			// ErrorMsg is not set on this path.
-			if (nSeverity == 0)
+			if (nStatus == 0)
 			{
 				IVendorRetList list = response.Detail as IVendorRetList;
 				// Only the first returned vendor is used.
@@ -284,27 +284,27 @@ namespace QuickBooksDP
 			QBSessionMgr sessMgr = QBSessionMgr.Instance();
 
 			IMsgSetRequest reqSet = sessMgr.GetLatestMsgSetRequest();
-			IVendorQuery reqAccount = reqSet.AppendVendorQueryRq();
+			IVendorQuery reqQuery = reqSet.AppendVendorQueryRq();
 
 			// Specify query filter.
-			reqAccount.ORVendorListQuery.VendorListFilter.FromModifiedDate.SetValue( dtStart, false );
-			reqAccount.ORVendorListQuery.VendorListFilter.ToModifiedDate.SetValue( dtEnd, false );
+			reqQuery.ORVendorListQuery.VendorListFilter.FromModifiedDate.SetValue( dtStart, false );
+			reqQuery.ORVendorListQuery.VendorListFilter.ToModifiedDate.SetValue( dtEnd, false );
 			// ActiveStatus chooses between active-only and all vendors. The modified-date range
 			// applies in both cases.
 			if ( bActiveOnly )
-				reqAccount.ORVendorListQuery.VendorListFilter.ActiveStatus.SetValue( ENActiveStatus.asActiveOnly );
+				reqQuery.ORVendorListQuery.VendorListFilter.ActiveStatus.SetValue( ENActiveStatus.asActiveOnly );
 			else
-				reqAccount.ORVendorListQuery.VendorListFilter.ActiveStatus.SetValue( ENActiveStatus.asAll );
+				reqQuery.ORVendorListQuery.VendorListFilter.ActiveStatus.SetValue( ENActiveStatus.asAll );
 
 			IMsgSetResponse respSet = sessMgr.m_SessionManager.DoRequests(reqSet);
       
 			IResponse response = respSet.ResponseList.GetAt(0);
 
-			int nSeverity = response.StatusCode;
+			int nStatus = response.StatusCode;
 	    
 			// On failure the list comes back empty, the same as a range with no vendors. Only
 			// ErrorMsg tells the two apart.
-			if (nSeverity != 0)
+			if (nStatus != 0)
 			{
 				ErrorMsg = String.Format("{0}", response.StatusMessage);
 				ErrorMsgVerbose = String.Format("Error info: Detail={0}, Status={1}, Code={2}", response.Detail, Convert.ToString(response.StatusCode), response.StatusSeverity);
@@ -321,9 +321,9 @@ namespace QuickBooksDP
 				// ParseVendor.
 				for ( int i = 0; i < vendList.Count; i++ )
 				{
-					IVendorRet vendor = vendList.GetAt( i );
+					IVendorRet vendorRet = vendList.GetAt( i );
 
-					list.Add( ParseVendor( vendor ));
+					list.Add( ParseVendor( vendorRet ));
 				}
 			}
 
@@ -353,19 +353,19 @@ namespace QuickBooksDP
 			QBSessionMgr sessMgr = QBSessionMgr.Instance();
 
 			IMsgSetRequest reqSet = sessMgr.GetLatestMsgSetRequest();
-			IVendorQuery reqAccount = reqSet.AppendVendorQueryRq();
+			IVendorQuery reqQuery = reqSet.AppendVendorQueryRq();
 
 			// Specify query filter.
-			reqAccount.ORVendorListQuery.ListIDList.Add( sID );
+			reqQuery.ORVendorListQuery.ListIDList.Add( sID );
       
 
 			IMsgSetResponse respSet = sessMgr.m_SessionManager.DoRequests(reqSet);
 
 			IResponse response = respSet.ResponseList.GetAt(0);
-			int nSeverity = response.StatusCode;
+			int nStatus = response.StatusCode;
 	    
 			// Failure returns null, with the reason in ErrorMsg.
-			if ( nSeverity != 0 )
+			if ( nStatus != 0 )
 			{
 				ErrorMsg = String.Format("{0}", response.StatusMessage);
 				ErrorMsgVerbose = String.Format("Error info: Detail={0}, Status={1}, Code={2}", response.Detail, Convert.ToString(response.StatusCode), response.StatusSeverity);
@@ -379,9 +379,9 @@ namespace QuickBooksDP
 				IVendorRetList vendList = response.Detail as IVendorRetList;
 
 				// A ListID query targets one record, so only the first result is read.
-				IVendorRet vendor = vendList.GetAt( 0 );
+				IVendorRet vendorRet = vendList.GetAt( 0 );
 
-				return ( ParseVendor( vendor ));
+				return ( ParseVendor( vendorRet ));
 			}
 
 		}
