@@ -170,17 +170,17 @@ namespace QuickBooksDP
             // the one line to modify
             IORPurchaseOrderLineMod purchaseOrderLineMod = poMod.ORPurchaseOrderLineModList.Append();
 
-            string sLineItemID = "";
+            string sTxnID = "";
             string sEditSeq = "";
 
             // If the lookup fails, return before any request is sent.
-            if ( !GetID(item, out sLineItemID, out sEditSeq) )
+            if ( !GetID(item, out sTxnID, out sEditSeq) )
             {
                 return false;
             }
 
             // GetID gives the order's TxnID and EditSequence; the line is named by its own ID.
-            poMod.TxnID.SetValue(sLineItemID);
+            poMod.TxnID.SetValue(sTxnID);
             poMod.EditSequence.SetValue(sEditSeq);
             purchaseOrderLineMod.PurchaseOrderLineMod.TxnLineID.SetValue(item.ID);
 
@@ -280,9 +280,9 @@ namespace QuickBooksDP
 			// iterate
 			for ( int i = 0; i < poRetList.Count; i++ )
 			{
-				IPurchaseOrderRet po = poRetList.GetAt(i);
+				IPurchaseOrderRet poRet = poRetList.GetAt(i);
 
-				poList.Add(ParsePO(po));
+				poList.Add(ParsePO(poRet));
 			}
 			return poList;
 		}
