@@ -31,10 +31,10 @@ namespace QuickBooksDP
 
 			QBSessionMgr mgr = QBSessionMgr.Instance();
 			Interop.QBFC6.IMsgSetRequest msgRequest = mgr.GetLatestMsgSetRequest();
-			Interop.QBFC6.ICustomerMsgAdd qbCustMgmt = msgRequest.AppendCustomerMsgAddRq();
+			Interop.QBFC6.ICustomerMsgAdd qbCustMsg = msgRequest.AppendCustomerMsgAddRq();
 
 			// send the entire string as the name
-			qbCustMgmt.Name.SetValue( or.FullName );
+			qbCustMsg.Name.SetValue( or.FullName );
 
 			// submit request
 			Interop.QBFC6.IMsgSetResponse ret = mgr.m_SessionManager.DoRequests(msgRequest);

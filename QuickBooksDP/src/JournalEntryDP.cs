@@ -49,15 +49,15 @@ namespace QuickBooksDP
             //
             // Create a Journal Add request and
             // create an OR list.
-            Interop.QBFC6.IJournalEntryAdd ibillAddRq = QBReqSet.AppendJournalEntryAddRq();
+            Interop.QBFC6.IJournalEntryAdd jeAddRq = QBReqSet.AppendJournalEntryAddRq();
             // DateTime.MinValue marks an unset date, so the date field is left out of the request
             // rather than sent as that value.
             if (DateTime.MinValue != jE.TxnDate)
-                ibillAddRq.TxnDate.SetValue(jE.TxnDate);
+                jeAddRq.TxnDate.SetValue(jE.TxnDate);
             // An empty reference number is left out of the request instead of being sent as an
             // empty value.
             if (string.Empty != jE.RefNumber)
-                ibillAddRq.RefNumber.SetValue(jE.RefNumber);
+                jeAddRq.RefNumber.SetValue(jE.RefNumber);
             //
             // Create Journal lines
             //
@@ -70,7 +70,7 @@ namespace QuickBooksDP
                 // Each Append adds a new OR-line slot; choosing JournalCreditLine makes that slot
                 // a credit. All credits are appended before all debits, so the sent line order
                 // differs from any mixed order read back.
-                Interop.QBFC6.IJournalCreditLine creditLine = ibillAddRq.ORJournalLineList.Append().JournalCreditLine;
+                Interop.QBFC6.IJournalCreditLine creditLine = jeAddRq.ORJournalLineList.Append().JournalCreditLine;
                 creditLine.Amount.SetValue(jeLine.Amount);
                 if (string.Empty != jeLine.Memo)
                     creditLine.Memo.SetValue(jeLine.Memo);
@@ -93,7 +93,7 @@ namespace QuickBooksDP
             for (int i = 0; i < jE.DebitList.Count; i++)
             {
                 AcctObj.JournalEntryLine jeLine = jE.DebitList[i] as AcctObj.JournalEntryLine;
-                Interop.QBFC6.IJournalDebitLine debitLine = ibillAddRq.ORJournalLineList.Append().JournalDebitLine;
+                Interop.QBFC6.IJournalDebitLine debitLine = jeAddRq.ORJournalLineList.Append().JournalDebitLine;
                 debitLine.Amount.SetValue(jeLine.Amount);
                 if (string.Empty != jeLine.Memo)
                     debitLine.Memo.SetValue(jeLine.Memo);

@@ -287,8 +287,8 @@ namespace QuickBooksDP
             {
                 for (int i=0; i < checkRet.ExpenseLineRetList.Count; i++) 
                 {
-                    IExpenseLineRet itemRet = checkRet.ExpenseLineRetList.GetAt(i);
-                    chk.ExpenseLineItems.Add(this.ParseExpenseLineItem(itemRet));
+                    IExpenseLineRet expRet = checkRet.ExpenseLineRetList.GetAt(i);
+                    chk.ExpenseLineItems.Add(this.ParseExpenseLineItem(expRet));
                 }
             }
 

@@ -64,7 +64,7 @@ namespace QuickBooksDP
         /// </summary>
         public double GetBillTotal(AcctObj.Expense exp)
         {
-            double bTotal = 0;
+            double dTotal = 0;
             QBSessionMgr sessMgr = QBSessionMgr.Instance();
             Interop.QBFC6.IMsgSetRequest req = sessMgr.GetLatestMsgSetRequest();
 
@@ -89,9 +89,9 @@ namespace QuickBooksDP
             // When several bills share the reference number, only the first returned one counts.
             Interop.QBFC6.IBillRet billret = ret.GetAt(0);
 
-            bTotal = (double)billret.AmountDue.GetValue();
+            dTotal = (double)billret.AmountDue.GetValue();
 
-            return bTotal;
+            return dTotal;
         }
 
         /// <summary>

@@ -219,15 +219,15 @@ namespace QuickBooksDP
             for (int i = 0; i < stcList.Count; i++)
             {
                 Interop.QBFC6.ISalesTaxCodeRet ret = stcList.GetAt(i);
-                AcctObj.SalesTaxCode customer = new AcctObj.SalesTaxCode();
+                AcctObj.SalesTaxCode stCode = new AcctObj.SalesTaxCode();
                 // Only ListID and Name are copied; IsTaxable is not read back, so returned codes
                 // keep their default taxable value.
                 if (null != ret.ListID)
-                    customer.ID = ret.ListID.GetValue();
+                    stCode.ID = ret.ListID.GetValue();
                 if (null != ret.Name)
-                    customer.FullName = ret.Name.GetValue();
+                    stCode.FullName = ret.Name.GetValue();
                 
-                list.Add(customer);
+                list.Add(stCode);
             }
             return list;
 
