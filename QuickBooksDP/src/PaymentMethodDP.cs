@@ -23,7 +23,7 @@ namespace QuickBooksDP
 
             QBSessionMgr SessionMgr = QBSessionMgr.Instance();
             IMsgSetRequest RequestMsgSet = SessionMgr.GetLatestMsgSetRequest();
-            IPaymentMethodQuery PaymentMethodQuery = (IPaymentMethodQuery)RequestMsgSet.AppendPaymentMethodQueryRq();
+            IPaymentMethodQuery PaymentMethodQuery = RequestMsgSet.AppendPaymentMethodQueryRq();
 
             if (bActiveOnly) {
                 PaymentMethodQuery.ORListQuery.ListFilter.ActiveStatus.SetValue(ENActiveStatus.asActiveOnly);

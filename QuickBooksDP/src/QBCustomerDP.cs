@@ -168,7 +168,7 @@ namespace QuickBooksDP
 
                 //sales tax won't parse for qbcanada at the moment, so omit it
                 if (!m_session.IsQBOE && ("" != cust.ItemSalesTax.FullName))
-                    custMod.ItemSalesTaxRef.FullName.SetValue(Convert.ToString(cust.ItemSalesTax.FullName));
+                    custMod.ItemSalesTaxRef.FullName.SetValue(cust.ItemSalesTax.FullName);
 
                 //add in credit card information
                 if (!m_session.IsQBOE)
@@ -585,7 +585,7 @@ namespace QuickBooksDP
 
             //sales tax won't parse for qbcanada at the moment, so omit it
             if (!m_session.IsQBOE && ("" != customer.ItemSalesTax.FullName))
-                custAdd.ItemSalesTaxRef.FullName.SetValue(Convert.ToString(customer.ItemSalesTax.FullName));
+                custAdd.ItemSalesTaxRef.FullName.SetValue(customer.ItemSalesTax.FullName);
 
             //omit set account number for QBUC..will fail on synching..
             if (!m_session.IsQBOE && ("" != customer.AccountNumber))

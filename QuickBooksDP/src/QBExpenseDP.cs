@@ -89,7 +89,7 @@ namespace QuickBooksDP
             // When several bills share the reference number, only the first returned one counts.
             Interop.QBFC6.IBillRet billret = ret.GetAt(0);
 
-            dTotal = (double)billret.AmountDue.GetValue();
+            dTotal = billret.AmountDue.GetValue();
 
             return dTotal;
         }

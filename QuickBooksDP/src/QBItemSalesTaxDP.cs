@@ -32,7 +32,7 @@ namespace QuickBooksDP
             IMsgSetRequest RequestMsgSet = SessionMgr.GetLatestMsgSetRequest();
             // Appends to the message set returned by the session manager, so the response read
             // below is assumed to sit at index 0.
-            IItemSalesTaxQuery ItemSalesTax = (IItemSalesTaxQuery)RequestMsgSet.AppendItemSalesTaxQueryRq();
+            IItemSalesTaxQuery ItemSalesTax = RequestMsgSet.AppendItemSalesTaxQueryRq();
             ItemSalesTax.ORListQuery.FullNameList.Add(tax.FullName);
 
             IMsgSetResponse ResponseSet = SessionMgr.m_SessionManager.DoRequests(RequestMsgSet);
@@ -68,7 +68,7 @@ namespace QuickBooksDP
 
             QBSessionMgr SessionMgr = QBSessionMgr.Instance();
             IMsgSetRequest RequestMsgSet = SessionMgr.GetLatestMsgSetRequest();
-            IItemSalesTaxAdd ItemSalesTax = (IItemSalesTaxAdd)RequestMsgSet.AppendItemSalesTaxAddRq();
+            IItemSalesTaxAdd ItemSalesTax = RequestMsgSet.AppendItemSalesTaxAddRq();
 
             ItemSalesTax.Name.SetValue(tax.FullName);
             ItemSalesTax.TaxRate.SetValue(tax.TaxRate);
@@ -110,7 +110,7 @@ namespace QuickBooksDP
 
             QBSessionMgr SessionMgr = QBSessionMgr.Instance();
             IMsgSetRequest RequestMsgSet = SessionMgr.GetLatestMsgSetRequest();
-            IItemSalesTaxQuery ItemSalesTax = (IItemSalesTaxQuery)RequestMsgSet.AppendItemSalesTaxQueryRq();
+            IItemSalesTaxQuery ItemSalesTax = RequestMsgSet.AppendItemSalesTaxQueryRq();
 
             if (bActiveOnly) {
                 ItemSalesTax.ORListQuery.ListFilter.ActiveStatus.SetValue(ENActiveStatus.asActiveOnly);

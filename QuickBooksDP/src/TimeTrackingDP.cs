@@ -53,7 +53,7 @@ namespace QuickBooksDP
             bool bRet = true;
             QBSessionMgr SessionMgr = QBSessionMgr.Instance();
             IMsgSetRequest RequestMsgSet = SessionMgr.GetLatestMsgSetRequest();
-            ITimeTrackingAdd TimeTracking = (ITimeTrackingAdd)RequestMsgSet.AppendTimeTrackingAddRq();
+            ITimeTrackingAdd TimeTracking = RequestMsgSet.AppendTimeTrackingAddRq();
             // From qbXML major version 6 on, billability is sent as a BillableStatus enum; older
             // versions take the IsBillable flag.
             if (6 <= SessionMgr.QBXMLMajorVer) {
