@@ -16,9 +16,7 @@ namespace QuickBooksDP
 
 		public override bool Exists(AcctObj.AcctObj obj)
 		{
-			bool bExists = false;
-
-			return bExists;
+			return false;
 		}
 
 

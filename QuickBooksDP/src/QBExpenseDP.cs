@@ -110,9 +110,7 @@ namespace QuickBooksDP
 
             if (BillExists(exp))
             {
-                string sErrorMsg = string.Format("Bill {0} for {1} already exists...skipping insertion", exp.RefNumber, exp.VendorRef.FullName);
-
-                ErrorMsg = sErrorMsg;
+                ErrorMsg = string.Format("Bill {0} for {1} already exists...skipping insertion", exp.RefNumber, exp.VendorRef.FullName);
 
                 return false;
             }
