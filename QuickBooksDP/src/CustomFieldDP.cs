@@ -46,8 +46,8 @@ namespace QuickBooksDP
 			// Verify status code - modify data extension must be 0 or 3100 (if data extension already exists)
 			IResponse response = responseMsgSet.ResponseList.GetAt(0);
 			int statusCode = response.StatusCode;
-			// 3100 is accepted as success here, as the original comment above notes, so a failed
-			// check on an already-existing value is not reported.
+			// 3100 is accepted as success here, so a failed check on an already-existing value is
+			// not reported.
 			if ((statusCode != 0)&&(3100 != statusCode))
 			{
 				ErrorMsg = String.Format("Error info: Detail={0}, Status={1}, Code={2}, Message={3}", response.Detail, Convert.ToString(response.StatusCode), response.StatusSeverity, response.StatusMessage);
