@@ -18,7 +18,7 @@ namespace Tests
             SyncLogEntry entry = new SyncLogEntry();
             entry.Type = SyncLogEntry.eLogEntryType.eSuccessOp;
             entry.Summary = sMark;
-            SyncLogMgr.AddMessge(entry);
+            SyncLogMgr.AddMessage(entry);
             SyncLogEntry back = SyncLogMgr.GetEntries().Find(e => e.Summary == sMark);
             Assert.Equal(entry.GUID, back.GUID);
             Assert.Equal("Successful Operation", back.EntryTypeString);
@@ -31,7 +31,7 @@ namespace Tests
             entry.EntryTypeString = "Customers";
             entry.Summary = System.Guid.NewGuid().ToString();
             entry.Details = "SYNC COMPLETE";
-            SyncLogMgr.AddMessge(entry);
+            SyncLogMgr.AddMessage(entry);
 
             SyncLogViewer viewer = new SyncLogViewer();
             viewer.CreateControl();

@@ -23,7 +23,7 @@ namespace MsgLog
          get { return Path.Combine(LogFolder, "SyncLog.xml"); }
       }
 
-      public static void AddMessge(SyncLogEntry entry)
+      public static void AddMessage(SyncLogEntry entry)
       {
          lock (m_lock)
          {

@@ -232,7 +232,7 @@ namespace SyncMgr
 			// run.
 			entry.Details = GetProgressMessages();
 			entry.Summary = bSuccess ? "Successful" : "Unsuccessful";
-			SyncLogMgr.AddMessge(entry);
+			SyncLogMgr.AddMessage(entry);
 
 
 			if(bSuccess)
