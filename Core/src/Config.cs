@@ -40,7 +40,7 @@ namespace Core
 
     protected bool m_bSilentMode;
     protected bool m_bUseIDMapping;
-    protected bool m_bUseQBerchantSvcs;
+    protected bool m_bUseQBMerchantSvcs;
     protected bool m_bCheckUseForAllItems;
     /// <summary>
     /// Defaults to the local time at which this Config was created.
@@ -71,8 +71,8 @@ namespace Core
     }
     public bool UseQBMerchantSvcs
     {
-      get { return m_bUseQBerchantSvcs; }
-      set { m_bUseQBerchantSvcs = value; }
+      get { return m_bUseQBMerchantSvcs; }
+      set { m_bUseQBMerchantSvcs = value; }
     }
     public string VersionNumber
     {

@@ -487,9 +487,9 @@ namespace Core
 			XmlElement elSilentMode = xmlDoc.CreateElement("SilentMode");
 			elSilentMode.InnerText = cfg.SilentMode.ToString();
 			elOperation.AppendChild(elSilentMode);
-			XmlElement elUseQBerchantSvcs = xmlDoc.CreateElement("UseQBerchantSvcs");
-			elUseQBerchantSvcs.InnerText = cfg.UseQBMerchantSvcs.ToString();
-			elOperation.AppendChild(elUseQBerchantSvcs);
+			XmlElement elUseQBMerchantSvcs = xmlDoc.CreateElement("UseQBerchantSvcs");
+			elUseQBMerchantSvcs.InnerText = cfg.UseQBMerchantSvcs.ToString();
+			elOperation.AppendChild(elUseQBMerchantSvcs);
 			XmlElement elCheckUseForAllItems = xmlDoc.CreateElement("CheckUseForAllItems");
 			elCheckUseForAllItems.InnerText = cfg.CheckUseForAllItems.ToString();
 			elOperation.AppendChild(elCheckUseForAllItems);
