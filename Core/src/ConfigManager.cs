@@ -210,17 +210,17 @@ namespace Core
 					
 					else if (itChildren.Current.Name == "DataFieldsMap")
 					{
-						XPathNodeIterator itDataFile = itChildren.Current.SelectChildren(XPathNodeType.Element);
-						while (itDataFile.MoveNext())
+						XPathNodeIterator itDataFieldsMap = itChildren.Current.SelectChildren(XPathNodeType.Element);
+						while (itDataFieldsMap.MoveNext())
 						{
-							if (itDataFile.Current.Name == "DataField")
+							if (itDataFieldsMap.Current.Name == "DataField")
 							{
 								// ID and Name may come in either order. A Name seen before ID is
 								// held in sDataFieldName and applied once the field is created. A
 								// Value that arrives before ID is dropped.
 								DataField df = null;
 								string sDataFieldName = "";
-								XPathNodeIterator itDataField = itDataFile.Current.SelectChildren(XPathNodeType.Element);
+								XPathNodeIterator itDataField = itDataFieldsMap.Current.SelectChildren(XPathNodeType.Element);
 								while (itDataField.MoveNext())
 								{
 									if (itDataField.Current.Name == "ID")
@@ -701,7 +701,7 @@ namespace Core
 
 		private Dictionary<string, string> ParseExternalFields(XPathNodeIterator itExtFields)
 		{
-			Dictionary<string, string> elExtFields = new Dictionary<string, string>();
+			Dictionary<string, string> mapExtFields = new Dictionary<string, string>();
 			while (itExtFields.MoveNext())
 			{
 				if ("ExtField" == itExtFields.Current.Name)
@@ -724,10 +724,10 @@ namespace Core
 					}
 					// Add throws on a duplicate Name, including two entries with no Name (both are
 					// ""), and that aborts the whole load.
-					elExtFields.Add(sName, sValue);
+					mapExtFields.Add(sName, sValue);
 				}
 			}
-			return elExtFields;
+			return mapExtFields;
 		}
 
 		private void ParseDataSourceDest(XPathNodeIterator itDataSourceDest, DataSourceDest sourceDest )
