@@ -598,7 +598,7 @@ namespace Core
 							if( false == xr.IsEmptyElement )
 							{
 								xr.Read( );
-								if( Convert.ToString( string.Empty ) != xr.Value )
+								if( string.Empty != xr.Value )
 								{
 									f.IsEnabled = Convert.ToBoolean( xr.Value.ToString( ) );
 								}
