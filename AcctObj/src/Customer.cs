@@ -3,16 +3,6 @@ using Core;
 
 namespace AcctObj
 {
-    public enum eStatementDueDates
-    {
-        eCurrent, e1_30_PastDue, e31_60_PastDue, e61_90_PastDue, eOver90_PastDue
-    };
-
-    public enum eItemType
-    {
-        eNonInventoryPart, eService, eOtherCharge, eInventoryPart, eInventoryAssembly, eDiscount
-    };
-
     /// <summary>
     /// Customer record that lists its field names, fills itself from imported field values and
     /// writes its values back into field lists for export. Every string member starts as an empty
