@@ -635,7 +635,7 @@ namespace AcctObj
         }
 
 
-        #region Public Properites
+        #region Public Properties
 
         public AcctObjRef ParentRef
         {

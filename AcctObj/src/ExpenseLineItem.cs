@@ -64,22 +64,22 @@ namespace AcctObj {
             String sField = sPrefix + "Customer" + DataField.FieldDelimiter;
             // A fresh reference supplies only the field names, so this list never depends on the
             // current values.
-            List<DataField> dateRefFieldList = new AcctObjRef().GetDataFields(sField);
-            if (null != dateRefFieldList) {
-                dfList.AddRange(dateRefFieldList);
+            List<DataField> dataRefFieldList = new AcctObjRef().GetDataFields(sField);
+            if (null != dataRefFieldList) {
+                dfList.AddRange(dataRefFieldList);
             }
             // Add Account
             sField = sPrefix + "Account" + DataField.FieldDelimiter;
-            dateRefFieldList = new AcctObjRef().GetDataFields(sField);
-            if (null != dateRefFieldList) {
-                dfList.AddRange(dateRefFieldList);
+            dataRefFieldList = new AcctObjRef().GetDataFields(sField);
+            if (null != dataRefFieldList) {
+                dfList.AddRange(dataRefFieldList);
             }
 
             // Add Class
             sField = sPrefix + "Class" + DataField.FieldDelimiter;
-            dateRefFieldList = new AcctObjRef().GetDataFields(sField);
-            if (null != dateRefFieldList) {
-                dfList.AddRange(dateRefFieldList);
+            dataRefFieldList = new AcctObjRef().GetDataFields(sField);
+            if (null != dataRefFieldList) {
+                dfList.AddRange(dataRefFieldList);
             }
 
             return dfList;

@@ -56,7 +56,7 @@ namespace AcctObj
 			set { m_iDayDue = value; }
 		}
 		
-		public int DueNextmonthDays
+		public int DueNextMonthDays
 		{
 			get { return m_iDueNextMonthDays; }
 			set { m_iDueNextMonthDays = value; }

@@ -21,7 +21,7 @@ namespace AcctObj
 
         protected Class m_class = new Class();
 
-        protected AcctObjRef m_refEntiity = new AcctObjRef();
+        protected AcctObjRef m_refEntity = new AcctObjRef();
         protected AcctObjRef m_refPayrollItem = new AcctObjRef();
 
         protected bool m_bIsEmployee = false;
@@ -62,8 +62,8 @@ namespace AcctObj
         /// </summary>
         public string Name
         {
-            get { return m_refEntiity.FullName; }
-            set { m_refEntiity.FullName = value; }
+            get { return m_refEntity.FullName; }
+            set { m_refEntity.FullName = value; }
         }
         public Item Service
         {
@@ -83,8 +83,8 @@ namespace AcctObj
         }
         public AcctObjRef EntityRef
         {
-            get { return m_refEntiity; }
-            set { m_refEntiity = value; }
+            get { return m_refEntity; }
+            set { m_refEntity = value; }
         }
         public bool IsEmployee
         {

@@ -80,7 +80,7 @@ namespace QuickBooksDP
                 if (null != ret.Name)
                     t.FullName = ret.Name.GetValue();
                 // Standard terms fill DiscountDay and DueInDays, while date-driven ones fill
-                // DayDue and DueNextmonthDays, both sharing DiscountDay and DiscountPercent.
+                // DayDue and DueNextMonthDays, both sharing DiscountDay and DiscountPercent.
                 // TermType tells which set applies.
                 if (null != ret.StdDiscountDays)
                     t.DiscountDay = ret.StdDiscountDays.GetValue();
@@ -125,7 +125,7 @@ namespace QuickBooksDP
                 if (null != ret.DayOfMonthDue)
                     t.DayDue = ret.DayOfMonthDue.GetValue();
                 if (null != ret.DueNextMonthDays)
-                    t.DueNextmonthDays = ret.DueNextMonthDays.GetValue();
+                    t.DueNextMonthDays = ret.DueNextMonthDays.GetValue();
                 // For date-driven terms DiscountDay holds a day of the month, not a count of days.
                 if (null != ret.DiscountDayOfMonth)
                     t.DiscountDay = ret.DiscountDayOfMonth.GetValue();
