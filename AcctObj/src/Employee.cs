@@ -13,7 +13,7 @@ namespace AcctObj
         protected string m_sLastName = string.Empty;
         protected string m_sSuffix = string.Empty;
         protected string m_sSalutation = string.Empty;
-        protected Address m_sAddress = new Address();
+        protected Address m_address = new Address();
         protected string m_sPhone = string.Empty;
         protected string m_sMobilePhone = string.Empty;
         protected string m_sAltPhone = string.Empty;
@@ -21,7 +21,7 @@ namespace AcctObj
         /// <summary>
         /// New employees start active and not using time data for payroll until told otherwise.
         /// </summary>
-        protected bool m_sIsActive = true;
+        protected bool m_bIsActive = true;
         protected bool m_bUseTimeDataForPayroll = false;
 
         // payroll items for the employee
@@ -56,8 +56,8 @@ namespace AcctObj
         }
         public Address Address
         {
-            get { return m_sAddress; }
-            set { m_sAddress = value; }
+            get { return m_address; }
+            set { m_address = value; }
         }
         public string Phone
         {
@@ -82,8 +82,8 @@ namespace AcctObj
 
         public bool IsActive
         {
-            get { return m_sIsActive; }
-            set { m_sIsActive = value; }
+            get { return m_bIsActive; }
+            set { m_bIsActive = value; }
         }
         public bool UseTimeDataForPayroll
         {

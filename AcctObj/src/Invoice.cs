@@ -174,7 +174,7 @@ namespace AcctObj
             // SalesTaxAmt.
             if (null != (df = GetDataField(dfList, "Total Amount")))
             {
-                if (String.Empty != df.Value.ToString()) m_sTotalAmount = Double.Parse(df.Value.ToString());
+                if (String.Empty != df.Value.ToString()) m_dTotalAmount = Double.Parse(df.Value.ToString());
             }
             if (null != (df = GetDataField(dfList, "Other")))
             {
@@ -727,7 +727,7 @@ namespace AcctObj
         protected Double m_dSalesTax = 0.00;
         protected Double m_dSubTotal = 0.00;
         protected Double m_dBalanceRemaining = 0.00;
-        protected Double m_sTotalAmount = 0.00;
+        protected Double m_dTotalAmount = 0.00;
         protected String m_sOther = "";
         protected List<LineItem> m_listItems = new List<LineItem>();
         protected List<Transaction> m_listTxns = new List<Transaction>();
