@@ -47,8 +47,7 @@ namespace AcctObj
         /// </summary>
         public AcctObj()
         {
-            List<Core.DataField> fields = GetDataFields();
-            FieldMgr.Fields = fields;
+            FieldMgr.Fields = GetDataFields();
         }
     #endregion
 

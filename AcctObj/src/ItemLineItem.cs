@@ -60,8 +60,7 @@ namespace AcctObj
         {
             List<DataField> fieldList = new List<DataField>();
 
-            LineItem lineitem = new LineItem();
-            fieldList.AddRange(lineitem.GetDataFields(sPrefix));
+            fieldList.AddRange(new LineItem().GetDataFields(sPrefix));
 
             fieldList.Add(new DataField(sPrefix + "TxnID"));
             fieldList.Add(new DataField(sPrefix + "Description"));
