@@ -163,7 +163,7 @@ namespace AcctObj
             m_iExpMonth = 0;
             // Year defaults to 2000, the same year as Consts.DefaultDate; the month default of 0
             // is not a valid month.
-            m_iExpYear = new DateTime(2000,1,1).Year;
+            m_iExpYear = Consts.DefaultDate.Year;
             m_sNameOnCard = string.Empty;
             m_sCCAddress = string.Empty;
             m_sCCPostalCode = string.Empty;
