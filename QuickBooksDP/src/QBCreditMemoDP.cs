@@ -367,7 +367,7 @@ namespace QuickBooksDP
                 // them through LastInsertID.
                 ICreditMemoRet quberCreditMemoRet = clientResponse.Detail as ICreditMemoRet;
                 m_sLastInsertID = quberCreditMemoRet.TxnID.GetValue();
-                m_sLastInsertedRefNumer = quberCreditMemoRet.RefNumber.GetValue();
+                m_sLastInsertedRefNumber = quberCreditMemoRet.RefNumber.GetValue();
             }
 			return bInserted;
 		}

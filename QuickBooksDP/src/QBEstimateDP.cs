@@ -415,7 +415,7 @@ namespace QuickBooksDP
 			{
 				Interop.QBFC6.IEstimateRet qInvRet = qResponse.Detail as Interop.QBFC6.IEstimateRet;
 				m_sLastInsertID = qInvRet.TxnID.GetValue();
-                m_sLastInsertedRefNumer = qInvRet.RefNumber.GetValue();
+                m_sLastInsertedRefNumber = qInvRet.RefNumber.GetValue();
 			}
 
 			return bRet;

@@ -547,7 +547,7 @@ namespace QuickBooksDP
                 // custom fields below.
                 IInvoiceRet invRet = response.Detail as IInvoiceRet;
                 this.m_sLastInsertID = invRet.TxnID.GetValue();
-                this.m_sLastInsertedRefNumer = invRet.RefNumber.GetValue();
+                this.m_sLastInsertedRefNumber = invRet.RefNumber.GetValue();
             }
 
             // Custom fields are written after a successful add because each one is keyed to the

@@ -14,7 +14,7 @@ namespace QuickBooksDP
         /// <summary>
         /// Stays empty until an insert succeeds; a skipped insert does not reset it.
         /// </summary>
-        protected string m_sLastInsertedRefNumer = string.Empty;
+        protected string m_sLastInsertedRefNumber = string.Empty;
 
 		public QBTxnDP() 
 		{
@@ -42,7 +42,7 @@ namespace QuickBooksDP
         {
             get
             {
-                return m_sLastInsertedRefNumer;
+                return m_sLastInsertedRefNumber;
             }
         }
 		

@@ -418,7 +418,7 @@ namespace QuickBooksDP
                 m_sLastInsertID = ret.TxnID.GetValue();
                 // The TxnID and the reference number are stored only after a successful add. A
                 // failed insert leaves the previous values in place.
-                m_sLastInsertedRefNumer = ret.RefNumber.GetValue();
+                m_sLastInsertedRefNumber = ret.RefNumber.GetValue();
             }
 
             return bSuccess;

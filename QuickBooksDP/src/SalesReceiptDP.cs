@@ -375,7 +375,7 @@ namespace QuickBooksDP
                 // The add response returns the single new receipt, not a list.
                 Interop.QBFC6.ISalesReceiptRet salesReceiptRet = response.Detail as Interop.QBFC6.ISalesReceiptRet;
                 this.m_sLastInsertID = salesReceiptRet.TxnID.GetValue();
-                m_sLastInsertedRefNumer = salesReceiptRet.RefNumber.GetValue();
+                m_sLastInsertedRefNumber = salesReceiptRet.RefNumber.GetValue();
             }
 
             return bRet;
