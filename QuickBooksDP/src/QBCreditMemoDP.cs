@@ -37,8 +37,8 @@ namespace QuickBooksDP
         /// </summary>
         private QBTxnID GetDetailedInvoiceID(string sInvNum)
         {
-            QBTxnID quberID = new QBTxnID();
-            Invoice quberInv = new Invoice();
+            QBTxnID txnID = new QBTxnID();
+            Invoice inv = new Invoice();
             QBSessionMgr session =  QBSessionMgr.Instance();
             IMsgSetRequest msgSet = session.GetLatestMsgSetRequest();
             // The name says invoice, but this appends a credit memo query, so the lookup only
@@ -70,10 +70,10 @@ namespace QuickBooksDP
             ICreditMemoRet CreditMemoRet = CreditMemoRetList.GetAt(0);
             // The EditSequence must be sent back unchanged in the modify request, otherwise
             // QuickBooks rejects the change as stale.
-            quberID.m_id.m_sTxnID = CreditMemoRet.TxnID.GetValue();
-            quberID.m_id.m_sEditSeq = CreditMemoRet.EditSequence.GetValue();
+            txnID.m_id.m_sTxnID = CreditMemoRet.TxnID.GetValue();
+            txnID.m_id.m_sEditSeq = CreditMemoRet.EditSequence.GetValue();
 
-            quberID.m_id.m_sEntityName = CreditMemoRet.CustomerRef.FullName.GetValue();
+            txnID.m_id.m_sEntityName = CreditMemoRet.CustomerRef.FullName.GetValue();
 
             //Item Line
             for (int idx = 0; idx < CreditMemoRet.ORCreditMemoLineRetList.Count; idx++)
@@ -84,22 +84,22 @@ namespace QuickBooksDP
                 {
                     continue;
                 }
-                QBLineItemDetail quberItem = new QBLineItemDetail();
-                quberItem.m_sItemID = lineItem.TxnLineID.GetValue();
+                QBLineItemDetail lineDetail = new QBLineItemDetail();
+                lineDetail.m_sItemID = lineItem.TxnLineID.GetValue();
 
                 // Optional fields are null when QuickBooks omits them. In that case quantity and
                 // rate keep their QBLineItemDetail defaults.
                 if (lineItem.Quantity != null)
                 {
-                    quberItem.m_dQty = lineItem.Quantity.GetValue();
+                    lineDetail.m_dQty = lineItem.Quantity.GetValue();
                 }
                 if (lineItem.ORRate != null && lineItem.ORRate.Rate != null)
                 {
-                    quberItem.m_dRate = lineItem.ORRate.Rate.GetValue();
+                    lineDetail.m_dRate = lineItem.ORRate.Rate.GetValue();
                 }
-                quberID.m_listItems.Add(quberItem);
+                txnID.m_listItems.Add(lineDetail);
             }
-            return quberID;
+            return txnID;
         }
 
         /// <summary>
@@ -111,11 +111,11 @@ namespace QuickBooksDP
             bool bSuccess = true;
             // Select throws in this class, so this call raises an exception before any void
             // request is built.
-            AcctObj.Invoice quberInv = Select(sTxnID) as AcctObj.Invoice;
-            QBTxnID quberID = GetDetailedInvoiceID(sTxnID);
+            AcctObj.Invoice inv = Select(sTxnID) as AcctObj.Invoice;
+            QBTxnID txnID = GetDetailedInvoiceID(sTxnID);
             // When no matching credit memo is found there is nothing to void, and this is reported
             // as success.
-            if (null == quberID)
+            if (null == txnID)
             {
                 return true;
             }
@@ -127,16 +127,16 @@ namespace QuickBooksDP
             // Renaming the reference, for example 1042 to "1042-void", frees the original number,
             // so a new credit memo can reuse it in Insert.
             creditMemoMod.RefNumber.SetValue(String.Format("{0}-void", sTxnID));
-            creditMemoMod.TxnID.SetValue(quberID.m_id.m_sTxnID);
-            creditMemoMod.EditSequence.SetValue(quberID.m_id.m_sEditSeq);
+            creditMemoMod.TxnID.SetValue(txnID.m_id.m_sTxnID);
+            creditMemoMod.EditSequence.SetValue(txnID.m_id.m_sEditSeq);
             // Each line is matched by its TxnLineID. Lines left out of the modify request are not
             // changed.
-            for (int idx = 0; idx < quberID.m_listItems.Count; ++idx)
+            for (int idx = 0; idx < txnID.m_listItems.Count; ++idx)
             {
                 ICreditMemoLineMod lineMod = creditMemoMod.ORCreditMemoLineModList.Append().CreditMemoLineMod;
                 // Lines with a quantity get both amount and quantity set to zero. Lines without a
                 // quantity get their rate zeroed instead.
-                if (0 != quberID.m_listItems[idx].m_dQty)
+                if (0 != txnID.m_listItems[idx].m_dQty)
                 {
                     lineMod.Amount.SetValue(0);
                     lineMod.Quantity.SetValue(0);
@@ -145,9 +145,9 @@ namespace QuickBooksDP
                 {
                     lineMod.ORRatePriceLevel.Rate.SetValue(0.0);
                 }
-                lineMod.TxnLineID.SetValue(quberID.m_listItems[idx].m_sItemID);
+                lineMod.TxnLineID.SetValue(txnID.m_listItems[idx].m_sItemID);
             }
-            String sVoidedMemo = String.Format("VOID: {0}", quberInv.Memo);
+            String sVoidedMemo = String.Format("VOID: {0}", inv.Memo);
             creditMemoMod.Memo.SetValue(sVoidedMemo);
 
             IMsgSetResponse msgSetResponse = session.m_SessionManager.DoRequests(msgSet);
@@ -208,10 +208,10 @@ namespace QuickBooksDP
         public override bool Insert(AcctObj.AcctObj obj)
 		{			
             bool bInserted = true;
-            AcctObj.Invoice quberInv = obj as AcctObj.Invoice;
+            AcctObj.Invoice inv = obj as AcctObj.Invoice;
 
             //Log the current action
-            MsgLog.MsgLog.AddMessage(String.Format("adding credit memo for '{0}'", quberInv.Cust.FullName));
+            MsgLog.MsgLog.AddMessage(String.Format("adding credit memo for '{0}'", inv.Cust.FullName));
 
 			//Create QB Session
             QBSessionMgr session = QBSessionMgr.Instance();
@@ -220,13 +220,13 @@ namespace QuickBooksDP
             // depends on GetLatestMsgSetRequest.
             IMsgSetRequest msgSet = session.GetLatestMsgSetRequest();
             //Check for existence of credit memo, then void or skip
-            if (quberInv.RefNumber != "" &&
-                CreditMemoExists(quberInv.RefNumber) == true)
+            if (inv.RefNumber != "" &&
+                CreditMemoExists(inv.RefNumber) == true)
             {
                 // A failed void stops the insert, with the void's error message.
                 if (m_bVoidOnUpdate == true)
                 {
-                    if (VoidTransaction(quberInv.RefNumber) == false)
+                    if (VoidTransaction(inv.RefNumber) == false)
                     {
                         return false;
                     }
@@ -234,7 +234,7 @@ namespace QuickBooksDP
                 else
                 {                  
                     string sErrMsg = String.Format("Credit memo {0} for {1} already exists...skipping insertion",
-                        quberInv.RefNumber, quberInv.Cust.FullName);
+                        inv.RefNumber, inv.Cust.FullName);
                     MsgLog.MsgLog.AddMessage(sErrMsg);
                     m_sErrMsg = sErrMsg;                   
                     // Returns false without sending anything, and m_sErrMsg holds the skip
@@ -245,105 +245,105 @@ namespace QuickBooksDP
             //Add a credit memo
             ICreditMemoAdd qbmAdd = msgSet.AppendCreditMemoAddRq();
             //Set field value for CustomerRef
-            if (!quberInv.Cust.ID.Equals(""))
+            if (!inv.Cust.ID.Equals(""))
             {
-                qbmAdd.CustomerRef.ListID.SetValue(quberInv.Cust.ID);
+                qbmAdd.CustomerRef.ListID.SetValue(inv.Cust.ID);
             }            
-            else if (!quberInv.Cust.JobName.Equals(""))
+            else if (!inv.Cust.JobName.Equals(""))
             {
                 qbmAdd.CustomerRef.FullName.SetValue(
-                    string.Format("{0}:{1}", quberInv.Cust.Name, quberInv.Cust.JobName));
+                    string.Format("{0}:{1}", inv.Cust.Name, inv.Cust.JobName));
             }
             else
             {
-                qbmAdd.CustomerRef.FullName.SetValue("" != quberInv.Cust.FullName ? quberInv.Cust.FullName : quberInv.Cust.Name);
+                qbmAdd.CustomerRef.FullName.SetValue("" != inv.Cust.FullName ? inv.Cust.FullName : inv.Cust.Name);
             }
             // Set field value for TxnDate
-            if (!quberInv.TxnDate.Equals(""))
+            if (!inv.TxnDate.Equals(""))
             {
-                qbmAdd.TxnDate.SetValue(quberInv.TxnDate);
+                qbmAdd.TxnDate.SetValue(inv.TxnDate);
             }
             // Set field value for RefNumber
-            if (!quberInv.RefNumber.Equals(""))
-                qbmAdd.RefNumber.SetValue(quberInv.RefNumber);
+            if (!inv.RefNumber.Equals(""))
+                qbmAdd.RefNumber.SetValue(inv.RefNumber);
             // Set field value for PONumber
-            if (!quberInv.PONumber.Equals(""))
-                qbmAdd.PONumber.SetValue(quberInv.PONumber);
+            if (!inv.PONumber.Equals(""))
+                qbmAdd.PONumber.SetValue(inv.PONumber);
             // Set field value for CustomerMsgRef
-            if ("" != quberInv.CustMessage)
+            if ("" != inv.CustMessage)
             {
-                qbmAdd.CustomerMsgRef.FullName.SetValue(quberInv.CustMessage);
+                qbmAdd.CustomerMsgRef.FullName.SetValue(inv.CustMessage);
             }
 
-            if ("" != quberInv.Cust.ItemSalesTax.FullName)
+            if ("" != inv.Cust.ItemSalesTax.FullName)
             {
-                qbmAdd.ItemSalesTaxRef.FullName.SetValue(quberInv.Cust.ItemSalesTax.FullName);
+                qbmAdd.ItemSalesTaxRef.FullName.SetValue(inv.Cust.ItemSalesTax.FullName);
             }
             //Item Line
-            for (int idx = 0; idx < quberInv.ItemsList.Count; ++idx)
+            for (int idx = 0; idx < inv.ItemsList.Count; ++idx)
             {
-                AcctObj.LineItem quberItem = quberInv.ItemsList[idx];
+                AcctObj.LineItem itemLine = inv.ItemsList[idx];
                 ICreditMemoLineAdd CreditMemoLineAdd = qbmAdd.ORCreditMemoLineAddList.Append().CreditMemoLineAdd;
                 // An item ListID takes precedence. Otherwise FullName is used, falling back to the
                 // short Name when FullName is empty.
-                if ("" != quberItem.m_item.ID)
+                if ("" != itemLine.m_item.ID)
                 {
-                    CreditMemoLineAdd.ItemRef.ListID.SetValue(quberItem.m_item.ID);
+                    CreditMemoLineAdd.ItemRef.ListID.SetValue(itemLine.m_item.ID);
                 }
                 else
                 {
-                    string sFullName = quberItem.m_item.FullName;
+                    string sFullName = itemLine.m_item.FullName;
                     if ("" == sFullName)
                     {
-                        sFullName = quberItem.m_item.Name;
+                        sFullName = itemLine.m_item.Name;
                     }
                     CreditMemoLineAdd.ItemRef.FullName.SetValue(sFullName);
                 }
                 //Description
-                if (quberItem.m_sItemDesc != "")
+                if (itemLine.m_sItemDesc != "")
                 {
-                    CreditMemoLineAdd.Desc.SetValue(quberItem.m_sItemDesc);
+                    CreditMemoLineAdd.Desc.SetValue(itemLine.m_sItemDesc);
                 }
                 //Service date
-                if (DateTime.MinValue != quberItem.ServiceDate)
+                if (DateTime.MinValue != itemLine.ServiceDate)
                 {
-                    CreditMemoLineAdd.ServiceDate.SetValue(quberItem.ServiceDate);
+                    CreditMemoLineAdd.ServiceDate.SetValue(itemLine.ServiceDate);
                 }
 
                 //Quantity, Amount and Rate
                 double dRate = 0;
                 // A rate of -1 means "use the item's price".
-                if (-1 == quberItem.m_dRate)
+                if (-1 == itemLine.m_dRate)
                 {
-                    dRate = quberItem.m_item.ItemPrice;
+                    dRate = itemLine.m_item.ItemPrice;
                 }
                 else
                 {
-                    dRate = quberItem.m_dRate;
+                    dRate = itemLine.m_dRate;
                 }
 
                 CreditMemoLineAdd.ORRatePriceLevel.Rate.SetValue(dRate);
 
                 // The amount is the rate times the quantity, rounded to cents. For example, 19.995
                 // × 3 = 59.985 rounds to 59.98 or 59.99 depending on its double representation.
-                double dAmount = Math.Round(dRate * (double)quberItem.m_dQuantity, 2);
+                double dAmount = Math.Round(dRate * (double)itemLine.m_dQuantity, 2);
 
                 // Quantity and amount are sent only for a non-zero quantity. A zero-quantity line
                 // sends its own Amount only if that amount is positive; otherwise it sends only
                 // the rate.
-                if (0 != quberItem.m_dQuantity)
+                if (0 != itemLine.m_dQuantity)
                 {
-                    CreditMemoLineAdd.Quantity.SetValue((double)quberItem.m_dQuantity);
+                    CreditMemoLineAdd.Quantity.SetValue((double)itemLine.m_dQuantity);
                     CreditMemoLineAdd.Amount.SetValue(Convert.ToDouble(dAmount));
                 }
-                else if (0 == quberItem.m_dQuantity && 0 < quberItem.Amount)
+                else if (0 == itemLine.m_dQuantity && 0 < itemLine.Amount)
                 {
-                    CreditMemoLineAdd.Amount.SetValue(Convert.ToDouble(quberItem.Amount));
+                    CreditMemoLineAdd.Amount.SetValue(Convert.ToDouble(itemLine.Amount));
                 }
 
-                if ("" != quberItem.m_item.SalesTaxCode.FullName)
+                if ("" != itemLine.m_item.SalesTaxCode.FullName)
                 {
-                    CreditMemoLineAdd.SalesTaxCodeRef.FullName.SetValue(quberItem.m_item.SalesTaxCode.FullName);
+                    CreditMemoLineAdd.SalesTaxCodeRef.FullName.SetValue(itemLine.m_item.SalesTaxCode.FullName);
                 }
             }
 
@@ -365,9 +365,9 @@ namespace QuickBooksDP
             {
                 // The TxnID and reference number of the new memo are saved so callers can read
                 // them through LastInsertID.
-                ICreditMemoRet quberCreditMemoRet = clientResponse.Detail as ICreditMemoRet;
-                m_sLastInsertID = quberCreditMemoRet.TxnID.GetValue();
-                m_sLastInsertedRefNumber = quberCreditMemoRet.RefNumber.GetValue();
+                ICreditMemoRet creditMemoRet = clientResponse.Detail as ICreditMemoRet;
+                m_sLastInsertID = creditMemoRet.TxnID.GetValue();
+                m_sLastInsertedRefNumber = creditMemoRet.RefNumber.GetValue();
             }
 			return bInserted;
 		}

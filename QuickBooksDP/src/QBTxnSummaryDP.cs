@@ -90,16 +90,16 @@ namespace QuickBooksDP
                 throw new Exception(m_sErrMsg);
             }
 
-            ITransactionRetList quberTransactionRetList = clientResponse.Detail as ITransactionRetList;
-            if (quberTransactionRetList == null)
+            ITransactionRetList txnRetList = clientResponse.Detail as ITransactionRetList;
+            if (txnRetList == null)
             {
                 return arrList;
             }
             //Loop thru the returned transactions
 
-            for (int idx = 0; idx < quberTransactionRetList.Count; ++idx)
+            for (int idx = 0; idx < txnRetList.Count; ++idx)
             {
-                ITransactionRet qbTxnRet = quberTransactionRetList.GetAt(idx);
+                ITransactionRet qbTxnRet = txnRetList.GetAt(idx);
                 arrList.Add(CreateTxnSummary(qbTxnRet));
             }
             return arrList;
