@@ -56,7 +56,7 @@ namespace QuickBooksDP
 			{
 				ENOREntityRet value = EntityRetList.GetAt(i).ortype;
 				
-				IOREntityRet EntityType = EntityRetList.GetAt(i);
+				IOREntityRet EntityRet = EntityRetList.GetAt(i);
 				AcctObjRef objRef = new AcctObjRef();
 
 				// Only customer, other-name and vendor entries are filled in; any other type is
@@ -65,19 +65,19 @@ namespace QuickBooksDP
 				switch (value)
 				{
 					case ENOREntityRet.orCustomer:
-						ICustomerRet customer = EntityType.CustomerRet;
+						ICustomerRet customer = EntityRet.CustomerRet;
 						objRef.ID = customer.ListID.GetValue();
 						// Customers use FullName, which carries the job hierarchy, while other
 						// names and vendors use Name.
 						objRef.FullName = customer.FullName.GetValue();
 						break;
 					case ENOREntityRet.orOtherName:
-						IOtherNameRet otherName = EntityType.OtherNameRet;
+						IOtherNameRet otherName = EntityRet.OtherNameRet;
 						objRef.ID = otherName.ListID.GetValue();
 						objRef.FullName = otherName.Name.GetValue();
 						break;
 					case ENOREntityRet.orVendor:
-						IVendorRet vendor = EntityType.VendorRet;
+						IVendorRet vendor = EntityRet.VendorRet;
 						objRef.ID = vendor.ListID.GetValue();
 						objRef.FullName = vendor.Name.GetValue();
 						break;

@@ -203,7 +203,7 @@ namespace QuickBooksDP
 
         public override ArrayList SelectByModTime(DateTime dtStart, DateTime dtEnd)
         {
-            const int QB_SUCCESS_CODE = 2;
+            const int QB_ERROR_CODE = 2;
 
             ArrayList arrInvoices = new ArrayList();
 
@@ -224,7 +224,7 @@ namespace QuickBooksDP
             int iStatusCode = response.StatusCode;
             // Status codes 0 and 1 both pass this check. A response with no invoice list then
             // returns an empty list, while a code of 2 or above returns null with ErrorMsg set.
-            if (iStatusCode >= QB_SUCCESS_CODE)
+            if (iStatusCode >= QB_ERROR_CODE)
             {
                 ErrorMsg = string.Format("Error info: Detail={0}, Status={1}, Code={2}",
                         response.StatusMessage, System.Convert.ToString(response.StatusCode), response.StatusSeverity);

@@ -717,8 +717,8 @@ namespace QuickBooksDP
             IORTxnQuery queryType = invQuery.ORTxnNoAccountQuery;
 
             // An empty list adds no reference filter, so the query returns every sales order.
-            int nNumFacilities = arrRefNumberList.Count;
-            for (int i = 0; i < nNumFacilities; i++)
+            int nNumRefNumbers = arrRefNumberList.Count;
+            for (int i = 0; i < nNumRefNumbers; i++)
             {
                 // Entries that are not strings become null before they are added to the filter.
                 string sID = arrRefNumberList[i] as string;

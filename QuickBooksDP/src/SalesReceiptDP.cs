@@ -504,13 +504,13 @@ namespace QuickBooksDP
             bool bRet = true;
             sListID = "";
             sEditSeq = "";
-            Invoice invRet = obj as Invoice;
+            Invoice inv = obj as Invoice;
             QBSessionMgr qbSessionMgr = QBSessionMgr.Instance();
             Interop.QBFC6.IMsgSetRequest reqSet = qbSessionMgr.GetLatestMsgSetRequest();
 
             Interop.QBFC6.ISalesReceiptQuery qbQuery = reqSet.AppendSalesReceiptQueryRq();
             qbQuery.IncludeLineItems.SetValue(true);
-            qbQuery.ORTxnQuery.RefNumberList.Add(invRet.RefNumber);
+            qbQuery.ORTxnQuery.RefNumberList.Add(inv.RefNumber);
 
             // Send the request and retrieve response.
             Interop.QBFC6.IMsgSetResponse resSet = qbSessionMgr.m_SessionManager.DoRequests(reqSet);
@@ -522,11 +522,11 @@ namespace QuickBooksDP
                 ErrorMsg = string.Format("Error info: Detail={0}, Status={1}, Code={2}", response.StatusMessage, System.Convert.ToString(response.StatusCode), response.StatusSeverity);
                 return false;
             }
-            Interop.QBFC6.ISalesReceiptRetList invoiceRet = response.Detail as Interop.QBFC6.ISalesReceiptRetList;
-            if (invoiceRet == null)
+            Interop.QBFC6.ISalesReceiptRetList salesReceiptRetList = response.Detail as Interop.QBFC6.ISalesReceiptRetList;
+            if (salesReceiptRetList == null)
                 return false;
-            sListID = invoiceRet.GetAt(0).TxnID.GetValue();
-            sEditSeq = invoiceRet.GetAt(0).EditSequence.GetValue();
+            sListID = salesReceiptRetList.GetAt(0).TxnID.GetValue();
+            sEditSeq = salesReceiptRetList.GetAt(0).EditSequence.GetValue();
 
             return bRet;
         }
