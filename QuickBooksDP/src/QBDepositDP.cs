@@ -31,14 +31,14 @@ namespace QuickBooksDP
 
 		public override bool Insert(AcctObj.AcctObj obj)
 		{
-			Deposit mf = obj as Deposit;
+			Deposit deposit = obj as Deposit;
 
 			m_requestMsgSet = m_session.GetLatestMsgSetRequest();
 			IDepositAdd DepositAdd = m_requestMsgSet.AppendDepositAddRq();			
 			
 			// The check below reads the FullName that SetRefValue filled in; a blank name throws
 			// instead of returning false.
-			SetRefValue(DepositAdd.DepositToAccountRef, mf.DepositToAcctRef);
+			SetRefValue(DepositAdd.DepositToAccountRef, deposit.DepositToAcctRef);
 
 			if (DepositAdd.DepositToAccountRef.FullName.GetValue() == "" )
 			{
@@ -46,24 +46,24 @@ namespace QuickBooksDP
 			}
 
 			// Set deposit fields
-			DepositAdd.TxnDate.SetValue(mf.TxnDate);		
-			DepositAdd.Memo.SetValue(mf.Memo);
+			DepositAdd.TxnDate.SetValue(deposit.TxnDate);		
+			DepositAdd.Memo.SetValue(deposit.Memo);
 
 			// Memo and check number are set unconditionally, so empty values are still sent as-is;
 			// a received-from, payment method or class reference is sent only when it is named.
-			for (int i=0; i<mf.LineItems.Count; i++)
+			for (int i=0; i<deposit.LineItems.Count; i++)
 			{
-				IDepositLineAdd obj2	= DepositAdd.DepositLineAddList.Append();
-				if ("" != mf.LineItems[i].ReceivedFrom.FullName)
-					obj2.ORDepositLineAdd.DepositInfo.EntityRef.FullName.SetValue(mf.LineItems[i].ReceivedFrom.FullName);
-				obj2.ORDepositLineAdd.DepositInfo.AccountRef.FullName.SetValue(mf.LineItems[i].AccountRef.FullName);
-				obj2.ORDepositLineAdd.DepositInfo.Memo.SetValue(mf.LineItems[i].Memo);
-				obj2.ORDepositLineAdd.DepositInfo.CheckNumber.SetValue(mf.LineItems[i].CheckNum);
-				if ("" != mf.LineItems[i].PaymentMethodRef.FullName)
-					obj2.ORDepositLineAdd.DepositInfo.PaymentMethodRef.FullName.SetValue(mf.LineItems[i].PaymentMethodRef.FullName);
-				if ("" != mf.LineItems[i].ClassRef.FullName)
-					obj2.ORDepositLineAdd.DepositInfo.ClassRef.FullName.SetValue(mf.LineItems[i].ClassRef.FullName);
-				obj2.ORDepositLineAdd.DepositInfo.Amount.SetValue(mf.LineItems[i].Amount);
+				IDepositLineAdd lineAdd	= DepositAdd.DepositLineAddList.Append();
+				if ("" != deposit.LineItems[i].ReceivedFrom.FullName)
+					lineAdd.ORDepositLineAdd.DepositInfo.EntityRef.FullName.SetValue(deposit.LineItems[i].ReceivedFrom.FullName);
+				lineAdd.ORDepositLineAdd.DepositInfo.AccountRef.FullName.SetValue(deposit.LineItems[i].AccountRef.FullName);
+				lineAdd.ORDepositLineAdd.DepositInfo.Memo.SetValue(deposit.LineItems[i].Memo);
+				lineAdd.ORDepositLineAdd.DepositInfo.CheckNumber.SetValue(deposit.LineItems[i].CheckNum);
+				if ("" != deposit.LineItems[i].PaymentMethodRef.FullName)
+					lineAdd.ORDepositLineAdd.DepositInfo.PaymentMethodRef.FullName.SetValue(deposit.LineItems[i].PaymentMethodRef.FullName);
+				if ("" != deposit.LineItems[i].ClassRef.FullName)
+					lineAdd.ORDepositLineAdd.DepositInfo.ClassRef.FullName.SetValue(deposit.LineItems[i].ClassRef.FullName);
+				lineAdd.ORDepositLineAdd.DepositInfo.Amount.SetValue(deposit.LineItems[i].Amount);
 			}
 
 			if (!PerformRequests())
