@@ -89,9 +89,8 @@ namespace QuickBooksDP
                 if (null != charge.Desc)
                     statCharge.Desc = charge.Desc.GetValue();
 
-                // The decimal amount is narrowed to double for StatementCharge.
                 if (null != charge.Amount)
-                    statCharge.Amount = (double)charge.Amount.GetValue();
+                    statCharge.Amount = charge.Amount.GetValue();
 
                 if (null != charge.TxnDate)
                     statCharge.TxnDate = charge.TxnDate.GetValue();

@@ -145,7 +145,7 @@ namespace QuickBooksDP
 
         public override DataProvider.DataProvider CreatePaymentDP()
         {
-            DataProvider.DataProvider DataPrv = (DataProvider.DataProvider) new QBPaymentDP(InitDP);
+            DataProvider.DataProvider DataPrv = new QBPaymentDP(InitDP);
             return DataPrv;
         }
 

@@ -326,14 +326,14 @@ namespace QuickBooksDP
 
                 // The amount is the rate times the quantity, rounded to cents. For example, 19.995
                 // × 3 = 59.985 rounds to 59.98 or 59.99 depending on its double representation.
-                double dAmount = Math.Round(dRate * (double)itemLine.m_dQuantity, 2);
+                double dAmount = Math.Round(dRate * itemLine.m_dQuantity, 2);
 
                 // Quantity and amount are sent only for a non-zero quantity. A zero-quantity line
                 // sends its own Amount only if that amount is positive; otherwise it sends only
                 // the rate.
                 if (0 != itemLine.m_dQuantity)
                 {
-                    CreditMemoLineAdd.Quantity.SetValue((double)itemLine.m_dQuantity);
+                    CreditMemoLineAdd.Quantity.SetValue(itemLine.m_dQuantity);
                     CreditMemoLineAdd.Amount.SetValue(Convert.ToDouble(dAmount));
                 }
                 else if (0 == itemLine.m_dQuantity && 0 < itemLine.Amount)

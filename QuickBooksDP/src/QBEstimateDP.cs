@@ -335,7 +335,7 @@ namespace QuickBooksDP
 			// add all information for line items
 			for(int i = 0; i < inv.ItemsList.Count; ++i)
 			{
-				LineItem li = (inv.ItemsList[i] as LineItem);
+				LineItem li = inv.ItemsList[i];
                 Interop.QBFC6.IEstimateLineAdd qLineItem = addRq.OREstimateLineAddList.Append().EstimateLineAdd;
 
 				// item name

@@ -423,7 +423,7 @@ namespace QuickBooksDP
 
             for (int i = 0; i < inv.ItemsList.Count; i++)
             {
-                AcctObj.LineItem itemLine = (LineItem)inv.ItemsList[i];
+                AcctObj.LineItem itemLine = inv.ItemsList[i];
                 IInvoiceLineAdd lineAdd = invAddRq.ORInvoiceLineAddList.Append().InvoiceLineAdd;
 
                 // if we know the ID of the item then we specify it as the way to insert

@@ -340,7 +340,7 @@ namespace QuickBooksDP
             
 			for(int i =0;i < invoice.ItemsList.Count;i++)
 			{
-                AcctObj.LineItem item = invoice.ItemsList[i] as AcctObj.LineItem;
+                AcctObj.LineItem item = invoice.ItemsList[i];
                 ISalesOrderLineAdd salesLineAdd = invAdd.ORSalesOrderLineAddList.Append().SalesOrderLineAdd;
                 
                 //first try to lookup the item by id from qb, then by name

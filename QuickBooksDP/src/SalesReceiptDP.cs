@@ -307,7 +307,7 @@ namespace QuickBooksDP
 
             for (int i = 0; i < inv.ItemsList.Count; i++)
             {
-                LineItem li = (LineItem)inv.ItemsList[i];
+                LineItem li = inv.ItemsList[i];
                 Interop.QBFC6.ISalesReceiptLineAdd qbLineItem = qbQuery.ORSalesReceiptLineAddList.Append().SalesReceiptLineAdd;
 
                 if ("" != li.m_item.ID)
