@@ -334,11 +334,11 @@ namespace QuickBooksDP
                 if (0 != itemLine.m_dQuantity)
                 {
                     CreditMemoLineAdd.Quantity.SetValue(itemLine.m_dQuantity);
-                    CreditMemoLineAdd.Amount.SetValue(Convert.ToDouble(dAmount));
+                    CreditMemoLineAdd.Amount.SetValue(dAmount);
                 }
                 else if (0 == itemLine.m_dQuantity && 0 < itemLine.Amount)
                 {
-                    CreditMemoLineAdd.Amount.SetValue(Convert.ToDouble(itemLine.Amount));
+                    CreditMemoLineAdd.Amount.SetValue(itemLine.Amount);
                 }
 
                 if ("" != itemLine.m_item.SalesTaxCode.FullName)
@@ -565,8 +565,8 @@ namespace QuickBooksDP
                     if (CreditMemoLineRet.Quantity != null) aoItem.m_dQuantity = CreditMemoLineRet.Quantity.GetValue();
                     if (CreditMemoLineRet.ORRate != null && CreditMemoLineRet.ORRate.Rate != null)
                     {
-                        aoItem.m_item.ItemPrice = Convert.ToDouble(CreditMemoLineRet.ORRate.Rate.GetValue());
-                        aoItem.m_dRate = Convert.ToDouble(CreditMemoLineRet.ORRate.Rate.GetValue());
+                        aoItem.m_item.ItemPrice = CreditMemoLineRet.ORRate.Rate.GetValue();
+                        aoItem.m_dRate = CreditMemoLineRet.ORRate.Rate.GetValue();
                     }
                     if (CreditMemoLineRet.ServiceDate != null) aoItem.ServiceDate = CreditMemoLineRet.ServiceDate.GetValue();
                     if (CreditMemoLineRet.Amount != null) aoItem.Amount = CreditMemoLineRet.Amount.GetValue();

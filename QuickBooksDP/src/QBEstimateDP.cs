@@ -384,7 +384,7 @@ namespace QuickBooksDP
 				if(li.m_dQuantity != 0.0)
 				{
 					qLineItem.Quantity.SetValue(li.m_dQuantity);
-					qLineItem.Amount.SetValue(System.Convert.ToDouble(dAmt));
+					qLineItem.Amount.SetValue(dAmt);
 				}
 				qLineItem.ORRate.Rate.SetValue(dRate);
 
@@ -611,7 +611,7 @@ namespace QuickBooksDP
                     }
                     if (null != qEstimateLineRet.ORRate && null != qEstimateLineRet.ORRate.Rate)
                     {
-                        item.m_item.ItemPrice = Convert.ToDouble(qEstimateLineRet.ORRate.Rate.GetValue());
+                        item.m_item.ItemPrice = qEstimateLineRet.ORRate.Rate.GetValue();
                     }
 
                     inv.ItemsList.Add(item);

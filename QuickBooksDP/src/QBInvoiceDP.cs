@@ -487,7 +487,7 @@ namespace QuickBooksDP
                 }
                 else if (0d == itemLine.m_dQuantity && 0d < itemLine.Amount)
                 {
-                    lineAdd.Amount.SetValue(System.Convert.ToDouble(itemLine.Amount));
+                    lineAdd.Amount.SetValue(itemLine.Amount);
                 }
 
 				if( "" != itemLine.m_item.SalesTaxCode.FullName )
@@ -792,8 +792,8 @@ namespace QuickBooksDP
                     }
                     if (null != invLineRet.ORRate && null != invLineRet.ORRate.Rate)
                     {
-                        lineItem.m_item.ItemPrice = System.Convert.ToDouble(invLineRet.ORRate.Rate.GetValue());
-                        lineItem.m_dRate = System.Convert.ToDouble(invLineRet.ORRate.Rate.GetValue());
+                        lineItem.m_item.ItemPrice = invLineRet.ORRate.Rate.GetValue();
+                        lineItem.m_dRate = invLineRet.ORRate.Rate.GetValue();
                     }
                     if (null != invLineRet.Amount)
                     {

@@ -376,7 +376,7 @@ namespace QuickBooksDP
                 if (0.0 != item.m_dQuantity)
                 {
                     salesLineAdd.Quantity.SetValue(item.m_dQuantity);
-                    salesLineAdd.Amount.SetValue(Convert.ToDouble(dAmountToBill));
+                    salesLineAdd.Amount.SetValue(dAmountToBill);
                 }
                                 
                 
@@ -597,8 +597,8 @@ namespace QuickBooksDP
                         // The rate is a per-unit price and is copied to both the item price and
                         // the line rate. Re-inserting the result therefore sends this rate rather
                         // than falling back to the item price.
-                        lItem.m_item.ItemPrice = Convert.ToDouble(item.ORRate.Rate.GetValue()); //this is per unit
-                        lItem.m_dRate = Convert.ToDouble(item.ORRate.Rate.GetValue()); //this is per unit
+                        lItem.m_item.ItemPrice = item.ORRate.Rate.GetValue(); //this is per unit
+                        lItem.m_dRate = item.ORRate.Rate.GetValue(); //this is per unit
                     }
  
                     invoice.ItemsList.Add(lItem);

@@ -350,10 +350,10 @@ namespace QuickBooksDP
                 if (0.0 != li.m_dQuantity)
                 {
                     qbLineItem.Quantity.SetValue(li.m_dQuantity);
-                    qbLineItem.Amount.SetValue(System.Convert.ToDouble(dAmount));
+                    qbLineItem.Amount.SetValue(dAmount);
                 }
                 else if (0.0 == li.m_dQuantity && 0.0 < li.Amount)
-                    qbLineItem.Amount.SetValue(System.Convert.ToDouble(li.Amount));
+                    qbLineItem.Amount.SetValue(li.Amount);
 
                 if ("" != li.m_item.SalesTaxCode.FullName)
                 {
