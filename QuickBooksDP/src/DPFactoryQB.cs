@@ -97,9 +97,7 @@ namespace QuickBooksDP
                     }
                 }
             } catch (InitFailed initEx) {
-                string sExMsg = initEx.Message;
-
-                MsgLog.MsgLog.AddMessage(String.Format("init failed exception thrown - details: {0}", sExMsg));
+                MsgLog.MsgLog.AddMessage(String.Format("init failed exception thrown - details: {0}", initEx.Message));
                 // Return the QB session mgr err message, rather than the default init failed message (which doesn't contain as much info in this scenario)
                 throw new Exception(QBSessionMgr.Instance().ErrorMsg);
             } catch (Exception ex) {
@@ -145,8 +143,7 @@ namespace QuickBooksDP
 
         public override DataProvider.DataProvider CreatePaymentDP()
         {
-            DataProvider.DataProvider DataPrv = new QBPaymentDP(InitDP);
-            return DataPrv;
+            return new QBPaymentDP(InitDP);
         }
 
         public override DataProvider.DataProvider CreateEstimateDP()
