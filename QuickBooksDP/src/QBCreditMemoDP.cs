@@ -38,7 +38,6 @@ namespace QuickBooksDP
         private QBTxnID GetDetailedInvoiceID(string sInvNum)
         {
             QBTxnID txnID = new QBTxnID();
-            Invoice inv = new Invoice();
             QBSessionMgr session =  QBSessionMgr.Instance();
             IMsgSetRequest msgSet = session.GetLatestMsgSetRequest();
             // The name says invoice, but this appends a credit memo query, so the lookup only

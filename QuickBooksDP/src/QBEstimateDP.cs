@@ -24,8 +24,6 @@ namespace QuickBooksDP
 		{
 			QBTxnID detailedID = new QBTxnID();
 
-			new Invoice();
-
 			// get list and edit seq of entry that matches this transaction's ref num
 			QBSessionMgr mgr = QBSessionMgr.Instance();
 			Interop.QBFC6.IMsgSetRequest msgRequest = mgr.GetLatestMsgSetRequest();
@@ -486,8 +484,6 @@ namespace QuickBooksDP
 		/// </summary>
 		public override AcctObj.AcctObj Select(string sID)
 		{
-			new Invoice();
-
 			// query for invoice with the given ID
 			QBSessionMgr mgr = QBSessionMgr.Instance();
 			Interop.QBFC6.IMsgSetRequest msgRequest = mgr.GetLatestMsgSetRequest();

@@ -65,7 +65,6 @@ namespace QuickBooksDP
         private QBTxnID GetDetailedInvoiceID(string sInvNum)
         {
             QBTxnID qbTxnID = new QBTxnID();
-            Invoice invoice = new Invoice();
 
             QBSessionMgr sessionMgr = QBSessionMgr.Instance();
             IMsgSetRequest requestSet = sessionMgr.GetLatestMsgSetRequest();

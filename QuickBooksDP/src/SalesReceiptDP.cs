@@ -65,7 +65,6 @@ namespace QuickBooksDP
         protected QBTxnID GetDetailedReceiptID(string sInvNum)
         {
             QBTxnID txnId = new QBTxnID();
-            Invoice invRet = new Invoice();
             QBSessionMgr qbSessionMgr = QBSessionMgr.Instance();
             Interop.QBFC6.IMsgSetRequest reqSet = qbSessionMgr.GetLatestMsgSetRequest();
 
@@ -542,7 +541,6 @@ namespace QuickBooksDP
         /// </summary>
         public override AcctObj.AcctObj Select(string sID)
         {
-            Invoice invRet = new Invoice();
             QBSessionMgr qbSessionMgr = QBSessionMgr.Instance();
             Interop.QBFC6.IMsgSetRequest reqSet = qbSessionMgr.GetLatestMsgSetRequest();
 
