@@ -24,8 +24,6 @@ namespace QuickBooksDP
 		{
 			QBTxnID detailedID = new QBTxnID();
 
-			new Invoice();
-
 			// get list and edit seq of entry that matches this transaction's ref num
 			QBSessionMgr mgr = QBSessionMgr.Instance();
 			Interop.QBFC6.IMsgSetRequest msgRequest = mgr.GetLatestMsgSetRequest();
@@ -335,7 +333,7 @@ namespace QuickBooksDP
 			// add all information for line items
 			for(int i = 0; i < inv.ItemsList.Count; ++i)
 			{
-				LineItem li = (inv.ItemsList[i] as LineItem);
+				LineItem li = inv.ItemsList[i];
                 Interop.QBFC6.IEstimateLineAdd qLineItem = addRq.OREstimateLineAddList.Append().EstimateLineAdd;
 
 				// item name
@@ -384,7 +382,7 @@ namespace QuickBooksDP
 				if(li.m_dQuantity != 0.0)
 				{
 					qLineItem.Quantity.SetValue(li.m_dQuantity);
-					qLineItem.Amount.SetValue(System.Convert.ToDouble(dAmt));
+					qLineItem.Amount.SetValue(dAmt);
 				}
 				qLineItem.ORRate.Rate.SetValue(dRate);
 
@@ -415,7 +413,7 @@ namespace QuickBooksDP
 			{
 				Interop.QBFC6.IEstimateRet qInvRet = qResponse.Detail as Interop.QBFC6.IEstimateRet;
 				m_sLastInsertID = qInvRet.TxnID.GetValue();
-                m_sLastInsertedRefNumer = qInvRet.RefNumber.GetValue();
+                m_sLastInsertedRefNumber = qInvRet.RefNumber.GetValue();
 			}
 
 			return bRet;
@@ -486,8 +484,6 @@ namespace QuickBooksDP
 		/// </summary>
 		public override AcctObj.AcctObj Select(string sID)
 		{
-			new Invoice();
-
 			// query for invoice with the given ID
 			QBSessionMgr mgr = QBSessionMgr.Instance();
 			Interop.QBFC6.IMsgSetRequest msgRequest = mgr.GetLatestMsgSetRequest();
@@ -611,7 +607,7 @@ namespace QuickBooksDP
                     }
                     if (null != qEstimateLineRet.ORRate && null != qEstimateLineRet.ORRate.Rate)
                     {
-                        item.m_item.ItemPrice = Convert.ToDouble(qEstimateLineRet.ORRate.Rate.GetValue());
+                        item.m_item.ItemPrice = qEstimateLineRet.ORRate.Rate.GetValue();
                     }
 
                     inv.ItemsList.Add(item);

@@ -203,7 +203,7 @@ namespace QuickBooksDP
 
         public override ArrayList SelectByModTime(DateTime dtStart, DateTime dtEnd)
         {
-            const int QB_SUCCESS_CODE = 2;
+            const int QB_ERROR_CODE = 2;
 
             ArrayList arrInvoices = new ArrayList();
 
@@ -224,7 +224,7 @@ namespace QuickBooksDP
             int iStatusCode = response.StatusCode;
             // Status codes 0 and 1 both pass this check. A response with no invoice list then
             // returns an empty list, while a code of 2 or above returns null with ErrorMsg set.
-            if (iStatusCode >= QB_SUCCESS_CODE)
+            if (iStatusCode >= QB_ERROR_CODE)
             {
                 ErrorMsg = string.Format("Error info: Detail={0}, Status={1}, Code={2}",
                         response.StatusMessage, System.Convert.ToString(response.StatusCode), response.StatusSeverity);
@@ -423,7 +423,7 @@ namespace QuickBooksDP
 
             for (int i = 0; i < inv.ItemsList.Count; i++)
             {
-                AcctObj.LineItem itemLine = (LineItem)inv.ItemsList[i];
+                AcctObj.LineItem itemLine = inv.ItemsList[i];
                 IInvoiceLineAdd lineAdd = invAddRq.ORInvoiceLineAddList.Append().InvoiceLineAdd;
 
                 // if we know the ID of the item then we specify it as the way to insert
@@ -487,7 +487,7 @@ namespace QuickBooksDP
                 }
                 else if (0d == itemLine.m_dQuantity && 0d < itemLine.Amount)
                 {
-                    lineAdd.Amount.SetValue(System.Convert.ToDouble(itemLine.Amount));
+                    lineAdd.Amount.SetValue(itemLine.Amount);
                 }
 
 				if( "" != itemLine.m_item.SalesTaxCode.FullName )
@@ -547,7 +547,7 @@ namespace QuickBooksDP
                 // custom fields below.
                 IInvoiceRet invRet = response.Detail as IInvoiceRet;
                 this.m_sLastInsertID = invRet.TxnID.GetValue();
-                this.m_sLastInsertedRefNumer = invRet.RefNumber.GetValue();
+                this.m_sLastInsertedRefNumber = invRet.RefNumber.GetValue();
             }
 
             // Custom fields are written after a successful add because each one is keyed to the
@@ -792,8 +792,8 @@ namespace QuickBooksDP
                     }
                     if (null != invLineRet.ORRate && null != invLineRet.ORRate.Rate)
                     {
-                        lineItem.m_item.ItemPrice = System.Convert.ToDouble(invLineRet.ORRate.Rate.GetValue());
-                        lineItem.m_dRate = System.Convert.ToDouble(invLineRet.ORRate.Rate.GetValue());
+                        lineItem.m_item.ItemPrice = invLineRet.ORRate.Rate.GetValue();
+                        lineItem.m_dRate = invLineRet.ORRate.Rate.GetValue();
                     }
                     if (null != invLineRet.Amount)
                     {

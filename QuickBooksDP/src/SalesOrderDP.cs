@@ -65,7 +65,6 @@ namespace QuickBooksDP
         private QBTxnID GetDetailedInvoiceID(string sInvNum)
         {
             QBTxnID qbTxnID = new QBTxnID();
-            Invoice invoice = new Invoice();
 
             QBSessionMgr sessionMgr = QBSessionMgr.Instance();
             IMsgSetRequest requestSet = sessionMgr.GetLatestMsgSetRequest();
@@ -340,7 +339,7 @@ namespace QuickBooksDP
             
 			for(int i =0;i < invoice.ItemsList.Count;i++)
 			{
-                AcctObj.LineItem item = invoice.ItemsList[i] as AcctObj.LineItem;
+                AcctObj.LineItem item = invoice.ItemsList[i];
                 ISalesOrderLineAdd salesLineAdd = invAdd.ORSalesOrderLineAddList.Append().SalesOrderLineAdd;
                 
                 //first try to lookup the item by id from qb, then by name
@@ -376,7 +375,7 @@ namespace QuickBooksDP
                 if (0.0 != item.m_dQuantity)
                 {
                     salesLineAdd.Quantity.SetValue(item.m_dQuantity);
-                    salesLineAdd.Amount.SetValue(Convert.ToDouble(dAmountToBill));
+                    salesLineAdd.Amount.SetValue(dAmountToBill);
                 }
                                 
                 
@@ -418,7 +417,7 @@ namespace QuickBooksDP
                 m_sLastInsertID = ret.TxnID.GetValue();
                 // The TxnID and the reference number are stored only after a successful add. A
                 // failed insert leaves the previous values in place.
-                m_sLastInsertedRefNumer = ret.RefNumber.GetValue();
+                m_sLastInsertedRefNumber = ret.RefNumber.GetValue();
             }
 
             return bSuccess;
@@ -597,8 +596,8 @@ namespace QuickBooksDP
                         // The rate is a per-unit price and is copied to both the item price and
                         // the line rate. Re-inserting the result therefore sends this rate rather
                         // than falling back to the item price.
-                        lItem.m_item.ItemPrice = Convert.ToDouble(item.ORRate.Rate.GetValue()); //this is per unit
-                        lItem.m_dRate = Convert.ToDouble(item.ORRate.Rate.GetValue()); //this is per unit
+                        lItem.m_item.ItemPrice = item.ORRate.Rate.GetValue(); //this is per unit
+                        lItem.m_dRate = item.ORRate.Rate.GetValue(); //this is per unit
                     }
  
                     invoice.ItemsList.Add(lItem);
@@ -717,8 +716,8 @@ namespace QuickBooksDP
             IORTxnQuery queryType = invQuery.ORTxnNoAccountQuery;
 
             // An empty list adds no reference filter, so the query returns every sales order.
-            int nNumFacilities = arrRefNumberList.Count;
-            for (int i = 0; i < nNumFacilities; i++)
+            int nNumRefNumbers = arrRefNumberList.Count;
+            for (int i = 0; i < nNumRefNumbers; i++)
             {
                 // Entries that are not strings become null before they are added to the filter.
                 string sID = arrRefNumberList[i] as string;

@@ -65,7 +65,6 @@ namespace QuickBooksDP
         protected QBTxnID GetDetailedReceiptID(string sInvNum)
         {
             QBTxnID txnId = new QBTxnID();
-            Invoice invRet = new Invoice();
             QBSessionMgr qbSessionMgr = QBSessionMgr.Instance();
             Interop.QBFC6.IMsgSetRequest reqSet = qbSessionMgr.GetLatestMsgSetRequest();
 
@@ -307,7 +306,7 @@ namespace QuickBooksDP
 
             for (int i = 0; i < inv.ItemsList.Count; i++)
             {
-                LineItem li = (LineItem)inv.ItemsList[i];
+                LineItem li = inv.ItemsList[i];
                 Interop.QBFC6.ISalesReceiptLineAdd qbLineItem = qbQuery.ORSalesReceiptLineAddList.Append().SalesReceiptLineAdd;
 
                 if ("" != li.m_item.ID)
@@ -350,10 +349,10 @@ namespace QuickBooksDP
                 if (0.0 != li.m_dQuantity)
                 {
                     qbLineItem.Quantity.SetValue(li.m_dQuantity);
-                    qbLineItem.Amount.SetValue(System.Convert.ToDouble(dAmount));
+                    qbLineItem.Amount.SetValue(dAmount);
                 }
                 else if (0.0 == li.m_dQuantity && 0.0 < li.Amount)
-                    qbLineItem.Amount.SetValue(System.Convert.ToDouble(li.Amount));
+                    qbLineItem.Amount.SetValue(li.Amount);
 
                 if ("" != li.m_item.SalesTaxCode.FullName)
                 {
@@ -375,7 +374,7 @@ namespace QuickBooksDP
                 // The add response returns the single new receipt, not a list.
                 Interop.QBFC6.ISalesReceiptRet salesReceiptRet = response.Detail as Interop.QBFC6.ISalesReceiptRet;
                 this.m_sLastInsertID = salesReceiptRet.TxnID.GetValue();
-                m_sLastInsertedRefNumer = salesReceiptRet.RefNumber.GetValue();
+                m_sLastInsertedRefNumber = salesReceiptRet.RefNumber.GetValue();
             }
 
             return bRet;
@@ -504,13 +503,13 @@ namespace QuickBooksDP
             bool bRet = true;
             sListID = "";
             sEditSeq = "";
-            Invoice invRet = obj as Invoice;
+            Invoice inv = obj as Invoice;
             QBSessionMgr qbSessionMgr = QBSessionMgr.Instance();
             Interop.QBFC6.IMsgSetRequest reqSet = qbSessionMgr.GetLatestMsgSetRequest();
 
             Interop.QBFC6.ISalesReceiptQuery qbQuery = reqSet.AppendSalesReceiptQueryRq();
             qbQuery.IncludeLineItems.SetValue(true);
-            qbQuery.ORTxnQuery.RefNumberList.Add(invRet.RefNumber);
+            qbQuery.ORTxnQuery.RefNumberList.Add(inv.RefNumber);
 
             // Send the request and retrieve response.
             Interop.QBFC6.IMsgSetResponse resSet = qbSessionMgr.m_SessionManager.DoRequests(reqSet);
@@ -522,11 +521,11 @@ namespace QuickBooksDP
                 ErrorMsg = string.Format("Error info: Detail={0}, Status={1}, Code={2}", response.StatusMessage, System.Convert.ToString(response.StatusCode), response.StatusSeverity);
                 return false;
             }
-            Interop.QBFC6.ISalesReceiptRetList invoiceRet = response.Detail as Interop.QBFC6.ISalesReceiptRetList;
-            if (invoiceRet == null)
+            Interop.QBFC6.ISalesReceiptRetList salesReceiptRetList = response.Detail as Interop.QBFC6.ISalesReceiptRetList;
+            if (salesReceiptRetList == null)
                 return false;
-            sListID = invoiceRet.GetAt(0).TxnID.GetValue();
-            sEditSeq = invoiceRet.GetAt(0).EditSequence.GetValue();
+            sListID = salesReceiptRetList.GetAt(0).TxnID.GetValue();
+            sEditSeq = salesReceiptRetList.GetAt(0).EditSequence.GetValue();
 
             return bRet;
         }
@@ -542,7 +541,6 @@ namespace QuickBooksDP
         /// </summary>
         public override AcctObj.AcctObj Select(string sID)
         {
-            Invoice invRet = new Invoice();
             QBSessionMgr qbSessionMgr = QBSessionMgr.Instance();
             Interop.QBFC6.IMsgSetRequest reqSet = qbSessionMgr.GetLatestMsgSetRequest();
 
